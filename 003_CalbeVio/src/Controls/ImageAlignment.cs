@@ -1,0 +1,4 @@
+namespace CalbeVio.Controls
+{
+    public enum ImageAlignment { Left, Right }
+}

@@ -1,0 +1,4 @@
+namespace CalbeVio.CustomControls
+{
+    public enum ImageAlignment { Left, Right }
+}

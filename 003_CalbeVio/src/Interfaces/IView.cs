@@ -1,0 +1,9 @@
+using System.Threading.Tasks;
+
+namespace CalbeVio.Interfaces
+{
+    public interface IView
+    {
+        Task Clear();
+    }
+}

@@ -1,0 +1,1264 @@
+using MvvmHelpers;
+using Plugin.DeviceInfo;
+using Plugin.Permissions.Abstractions;
+using PortSip;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows.Input;
+using CalbeVio.Helper;
+using CalbeVio.Helper.BravetoAPI;
+using CalbeVio.Interfaces;
+using CalbeVio.Models;
+using CalbeVio.ViewModels.Base;
+using CalbeVio.Views;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+
+namespace CalbeVio.ViewModels
+{
+    public class ChatPageViewModel : ViewModelBase
+    {
+        static readonly NLog.Logger Logger = NLog.LogManager.GetCurrentClassLogger();
+        private SemaphoreSlim oSemaphoreSlimFileDownload = new SemaphoreSlim(1, 1);
+        public volatile smsMessageThread smsMessageThread;
+        private smsMessage[] smsMessages;
+        private string publicNumber;
+        private string destinationNumber;
+        private string callerName;
+        private GridLength mMSPreviewHeightAndWidth;
+        private string directory;
+        private string thumbdirectory;
+        int bufferSize = 4095;
+
+        ObservableCollection<smsMessage> _osmsMessageTempChat = new ObservableCollection<smsMessage>();
+        ObservableCollection<string> _PreviewItems = new ObservableCollection<string>();
+        ObservableCollection<string> _FileExistItems = new ObservableCollection<string>();
+        ObservableCollection<smsMessage> _Items = new ObservableCollection<smsMessage>();
+        ObservableCollection<smsMessage> _ItemOnDownload = new ObservableCollection<smsMessage>();
+        ObservableCollection<smsMessage> _ItemStored = new ObservableCollection<smsMessage>();
+        public int LastMessageId;
+        private ObservableCollection<smsMessage> _lstAllChat = new ObservableCollection<smsMessage>();
+        int threadId;
+        public ObservableCollection<smsMessage> osmsMessageTempChat
+        {
+            get { return _osmsMessageTempChat; }
+            private set
+            {
+                if (Equals(osmsMessageTempChat, value))
+                    return;
+                _osmsMessageTempChat = value;
+                OnPropertyChanged(nameof(osmsMessageTempChat));
+            }
+        }
+        public ObservableCollection<string> PreviewItems
+        {
+            get { return _PreviewItems; }
+            private set
+            {
+                if (Equals(PreviewItems, value))
+                    return;
+                _PreviewItems = value;
+                OnPropertyChanged(nameof(PreviewItems));
+            }
+        }
+        public ObservableCollection<string> FileExistItems
+        {
+            get { return _FileExistItems; }
+            private set
+            {
+                if (Equals(FileExistItems, value))
+                    return;
+                _FileExistItems = value;
+                OnPropertyChanged(nameof(FileExistItems));
+            }
+        }
+        public ObservableCollection<smsMessage> Items
+        {
+            get { return _Items; }
+            private set
+            {
+                if (Equals(Items, value))
+                    return;
+                _Items = value;
+                OnPropertyChanged(nameof(Items));
+            }
+        }
+        public ObservableCollection<smsMessage> ItemOnDownload
+        {
+            get { return _ItemOnDownload; }
+            private set
+            {
+                if (Equals(ItemOnDownload, value))
+                    return;
+                _ItemOnDownload = value;
+                OnPropertyChanged(nameof(ItemOnDownload));
+            }
+        }
+        public ObservableCollection<smsMessage> ItemStored
+        {
+            get { return _ItemStored; }
+            private set
+            {
+                if (Equals(ItemStored, value))
+                    return;
+                _ItemStored = value;
+                OnPropertyChanged(nameof(ItemStored));
+            }
+        }
+        public ObservableCollection<smsMessage> LstAllChat
+        {
+            get { return this._lstAllChat; }
+            set
+            {
+                if (Equals(LstAllChat, value))
+                    return;
+                _lstAllChat = value;
+                OnPropertyChanged(nameof(LstAllChat));
+            }
+        }
+        public string someurl;
+        HttpClient _client;
+
+        volatile bool carouselViewSwipe = true;
+        private IView _view;
+        private Command _cmdDownload;
+        private INavigation _navigation;
+        private ICommand _refreshDataCommand;
+        private IView View
+        {
+            get { return _view; }
+            set
+            {
+                if (Equals(_view, value))
+                    return;
+                _view = value;
+                OnPropertyChanged(nameof(View));
+            }
+        }
+        public Command CmdDownload
+        {
+            get { return _cmdDownload; }
+            private set
+            {
+                if (Equals(_cmdDownload, value))
+                    return;
+                _cmdDownload = value;
+                OnPropertyChanged(nameof(CmdDownload));
+            }
+        }
+        public INavigation Navigation
+        {
+            get { return _navigation; }
+            set
+            {
+                if (Equals(_navigation, value))
+                    return;
+                _navigation = value;
+                OnPropertyChanged(nameof(Navigation));
+            }
+        }
+
+        #region Vars
+        private Command myProperty;
+        private string name;
+        public double rotationValue;
+        private HttpResponseMessage response;
+        string urlname;
+        string urlsource;
+        string urlext;
+        private double progressValue;
+        private int carouselPosition;
+        #endregion
+        public ChatPageViewModel(IView View, INavigation navigation)
+        {
+            try
+            {
+                _client = new HttpClient();
+                Navigation = navigation;
+                this.View = View;
+                RotationValue = AppConstants.RotationValueForSMSList;
+                CmdSharePreview = new Command(this.SharePreview);
+                CmdClosePreview = new Command(this.ClosePreviewAsync);
+                CmdDownload = new Command<smsMessage>(async (smsMessage x) => await ImageDownloader(x));
+                RefreshDataCommand = new Command<int>(async (int x) => await RefreshData(true));
+                Init();
+            }
+            catch (Exception exception)
+            {
+                Logger.Error(exception);
+            }
+        }
+        public ICommand CmdClosePreview { get; }
+        public ICommand CmdSharePreview { get; }
+
+        #region Commands
+        private void SharePreview(object obj)
+        {
+            Uri uri = new Uri(someurl);
+            urlext = Path.GetFileName(uri.LocalPath);
+            string UserName = Name;
+            int UserNameLessThree = this.CarouselPosition;
+            UserName = UserName.Remove(UserName.Length - (UserName.Length - 3));
+            string file = Path.GetFileName("VUM-" + UserName + urlext);
+            string[] AllFiles = Directory.GetFiles(directory);
+
+            int fileindex = 0;
+            for (int i = 0; i < AllFiles.Length; i++)
+            {
+                if (AllFiles[i] == AllFiles[UserNameLessThree])
+                    fileindex = i;
+            }
+
+            // Share single file
+            var FileShare = new ShareFileRequest
+            {
+                Title = "Share With",
+                File = new ShareFile(AllFiles[fileindex])
+            };
+
+            Share.RequestAsync(FileShare);
+        }
+        private void ClosePreviewAsync(object obj)
+        {
+            Navigation.PopModalAsync();
+        }
+        #endregion
+
+
+        public Command MyProperty
+        {
+            get { return myProperty; }
+            set
+            {
+                if (Equals(MyProperty, value))
+                    return;
+                myProperty = value;
+                OnPropertyChanged(nameof(MyProperty));
+            }
+        }
+        #region Properties
+
+        public ICommand RefreshDataCommand
+        {
+            get { return _refreshDataCommand; }
+            private set
+            {
+                if (Equals(RefreshDataCommand, value))
+                    return;
+                _refreshDataCommand = value;
+                OnPropertyChanged(nameof(RefreshDataCommand));
+            }
+        }
+
+        void RefreshCanExecutes()
+        {
+            ((Command)RefreshDataCommand).ChangeCanExecute();
+        }
+        volatile bool busy;
+        public bool IsBusy
+        {
+            get { return this.busy; }
+            set
+            {
+                if (this.busy == value)
+                    return;
+
+                this.busy = value;
+                OnPropertyChanged("IsBusy");
+                RefreshCanExecutes();
+            }
+        }
+        public bool CarouselViewSwipe
+        {
+            get { return this.carouselViewSwipe; }
+            set
+            {
+                if (this.carouselViewSwipe == value)
+                    return;
+
+                this.carouselViewSwipe = value;
+                OnPropertyChanged("CarouselViewSwipe");
+            }
+        }
+        public string Name
+        {
+            get { return App.Instance.BravetoAPI.oUser.userName; }
+            set
+            {
+                if (name != value)
+                {
+                    name = value;
+                    OnPropertyChanged(nameof(Name));
+                }
+            }
+        }
+        public double RotationValue
+        {
+            get { return rotationValue; }
+            set
+            {
+                if (rotationValue == value)
+                    return;
+                rotationValue = value;
+                OnPropertyChanged(nameof(RotationValue));
+            }
+        }
+        public string PublicNumber
+        {
+            get { return this.publicNumber; }
+            set
+            {
+                if (this.publicNumber == value)
+                    return;
+
+                this.publicNumber = value;
+                OnPropertyChanged("PublicNumber");
+                RefreshCanExecutes();
+            }
+        }
+        public string DestinationNumber
+        {
+            get
+            {
+                destinationNumber = DeviceContacts.GetContactFromPhoneNumber(this.smsMessageThread?.destinationNumber)?.Name ?? this.smsMessageThread?.destinationNumber;
+                return this.destinationNumber; 
+            }
+            set
+            {
+                if (this.destinationNumber == value)
+                    return;
+
+                this.destinationNumber = value;
+                OnPropertyChanged("DestinationNumber");
+                RefreshCanExecutes();
+            }
+        }
+        public string CallerName
+        {
+            get
+            {
+                callerName = smsMessageThread?.callerName ?? "";
+                return this.callerName;
+            }
+            set
+            {
+                if (this.callerName == value)
+                    return;
+
+                this.callerName = value;
+                OnPropertyChanged("CallerName");
+                RefreshCanExecutes();
+            }
+        }
+        public GridLength MMSPreviewHeightAndWidth
+        {
+            get { return mMSPreviewHeightAndWidth; }
+            set
+            {
+                if (EqualityComparer<GridLength>.Default.Equals(mMSPreviewHeightAndWidth, value))
+                    return;
+                mMSPreviewHeightAndWidth = value;
+                OnPropertyChanged(nameof(MMSPreviewHeightAndWidth));
+            }
+        }
+
+        public double ProgressValue
+        {
+            get { return progressValue; }
+            set
+            {
+                if (progressValue == value)
+                    return;
+                progressValue = value;
+                OnPropertyChanged(nameof(ProgressValue));
+            }
+        }
+        public int CarouselPosition
+        {
+            get { return carouselPosition; }
+            set
+            {
+                if (carouselPosition == value)
+                    return;
+                carouselPosition = value;
+                OnPropertyChanged(nameof(CarouselPosition));
+            }
+        }
+
+
+        #endregion
+
+        #region Clear/Init
+        public async Task Clear()
+        {
+            try
+            {
+                Logger.Trace("");
+
+                View.Clear();
+
+                this.publicNumber = null;
+                this.destinationNumber = null;
+                this.callerName = null;
+                this.smsMessages = null;
+                this.smsMessageThread = null;
+                LastMessageId = 0;
+                this.busy = false;
+                this.busy = false;
+            }
+            catch (Exception exception)
+            {
+                Logger.Error(exception);
+            }
+        }
+        public async Task Init()
+        {
+            try
+            {
+                Logger.Trace("");
+                await Task.Yield();
+
+            }
+            catch (Exception exception)
+            {
+                Logger.Error(exception);
+            }
+        }
+        #endregion
+        #region ImageDownloader
+        public async Task ImageDownloader(smsMessage item)
+        {
+            try
+            {
+                await DevicePermissions.QueryPermissions(AppStates.PermissionType.Storage);
+                if (DevicePermissions.oPermissionStorage == PermissionStatus.Granted)
+                {
+                    directory = DependencyService.Get<IDirectory>().CreateDirectory("Braveto/Braveto Images");
+                    if (!string.IsNullOrWhiteSpace(item.mmsLinks))
+                    {
+                        someurl = "https://files.braveto.com/mms/" + item.mmsLinks;
+                    }
+                    string currentSmsFileExtension = Path.GetExtension(someurl);
+                    string UserName = Name;
+                    UserName = UserName.Remove(UserName.Length - (UserName.Length - 3));
+                    List<string> ListOfFiles = item.mmsLinks.Split(',').Where(i => i.EndsWith(".png") || i.EndsWith(".jpg") || i.EndsWith(".svg") || i.EndsWith(".gif") || i.EndsWith(".jpeg")).ToList();
+                    if (ListOfFiles.Count() == 0)
+                    {
+                        return;
+                    }
+
+                    if (ListOfFiles.Count() > 1)
+                    {
+                        string[] gx = Directory.GetFiles(directory);
+
+                        FileExistItems = new ObservableCollection<string>();
+
+                        foreach (var murl in ListOfFiles)
+                        {
+                            Uri uri = new Uri("https://files.braveto.com/mms/" + murl);
+                            urlext = Path.GetFileName(uri.LocalPath);
+
+                            urlname = Path.GetFileName("VUM-" + UserName + urlext);
+                            urlsource = Path.Combine(directory, urlname);
+
+                            for (var i = 0; i < gx.Length; i++)
+                            {
+                                string pp = Path.GetExtension(gx[i]);
+                                if (gx[i] == urlsource)
+                                {
+                                    FileExistItems.Add(murl);
+                                }
+                            }
+                        }
+                        if (FileExistItems.Count() == ListOfFiles.Count())
+                        {
+                            if(Device.RuntimePlatform== "iOS")
+                            {
+                                DependencyService.Get<IDirectory>().PreviewFile(directory, urlsource);
+                            }
+                            else
+                            {
+                                if (currentSmsFileExtension == ".png" || currentSmsFileExtension == ".jpg" || currentSmsFileExtension == ".svg" || currentSmsFileExtension == ".gif" || currentSmsFileExtension == ".jpeg")
+                                {
+                                    string[] gett = Directory.GetFiles(directory);
+                                    PreviewItems = new ObservableCollection<string>();
+
+                                    List<string> ListOfFilesLast = (gett).Where(i => i.EndsWith(".png") || i.EndsWith(".jpg") || i.EndsWith(".svg") || i.EndsWith(".gif") || i.EndsWith(".jpeg")).ToList();
+                                    for (var i = 0; i < ListOfFilesLast.Count(); i++)
+                                    {
+                                        string pp = Path.GetExtension(ListOfFilesLast[i]);
+                                        if (pp == ".png" || pp == ".jpg" || pp == ".svg" || pp == ".gif" || pp == ".jpeg")
+                                        {
+                                            if (ListOfFilesLast[i] == urlsource)
+                                            {
+                                                App.Instance.oChatPage.oChatPageViewModel.CarouselPosition = i;
+                                            }
+                                            PreviewItems.Add(ListOfFilesLast[i]);
+                                        }
+                                    }
+                                    await Navigation.PushModalAsync(new FilePreview());
+                                }
+                                else
+                                {
+                                    await Launcher.OpenAsync(new OpenFileRequest
+                                    {
+                                        File = new ReadOnlyFile(urlsource)
+                                    });
+                                }
+                            }
+                        }
+                        else
+                        {
+                            try
+                            {
+                                if (Utilities.NetworkConnected())
+                                {
+                                    if (item.ProgressBusy || item.ProgressVisiblity)
+                                    {
+                                        return;
+                                    }
+                                    item.ProgressBusy = true;
+                                    var progress = new Progress<double>(ReportProgress);
+                                    var cts = new CancellationTokenSource();
+                                    await DownloadFileAsync("https://files.braveto.com/mms/" + ListOfFiles[0], progress, cts.Token, item, FileExistItems);
+                                    await CheckIfExistAsync(item);
+
+                                }
+                                else
+                                {
+                                    Utilities.ToastMessage(AppStrings.NetworkNotConected + " Switch On to Download");
+                                }
+                            }
+                            catch (OperationCanceledException exception)
+                            {
+                                Logger.Error(exception);
+                            }
+                        }
+                    }
+                    else
+                    {
+                        Uri uri = new Uri("https://files.braveto.com/mms/" + ListOfFiles[0]);
+                        urlext = Path.GetFileName(uri.LocalPath);
+                        urlname = Path.GetFileName("VUM-" + UserName + urlext);
+                        urlsource = Path.Combine(directory, urlname);
+                        if (!File.Exists(urlsource))
+                        {
+                            try
+                            {
+                                if (Utilities.NetworkConnected())
+                                {
+                                    if (item.ProgressBusy || item.ProgressVisiblity)
+                                    {
+                                        return;
+                                    }
+                                    item.ProgressBusy = true;
+                                    var progress = new Progress<double>(ReportProgress);
+                                    var cts = new CancellationTokenSource();
+                                    await DownloadFileAsync("https://files.braveto.com/mms/" + ListOfFiles[0], progress, cts.Token, item, FileExistItems);
+                                    await CheckIfExistAsync(item);
+                                }
+                                else
+                                {
+                                    Utilities.ToastMessage(AppStrings.NetworkNotConected + "Switch On to Download");
+                                }
+                            }
+                            catch (OperationCanceledException exception)
+                            {
+                                Logger.Error(exception);
+                            }
+                        }
+                        else
+                        {
+                            if (Device.RuntimePlatform == "iOS")
+                            {
+                                DependencyService.Get<IDirectory>().PreviewFile(directory, urlsource);
+                            }
+                            else
+                            {
+                                if (currentSmsFileExtension == ".png" || currentSmsFileExtension == ".jpg" || currentSmsFileExtension == ".svg" || currentSmsFileExtension == ".gif" || currentSmsFileExtension == ".jpeg")
+                                {
+                                    string[] lfiles = Directory.GetFiles(directory);
+                                    PreviewItems = new ObservableCollection<string>();
+                                    List<string> ListOfFilesLast = (lfiles).Where(i => i.EndsWith(".png") || i.EndsWith(".jpg") || i.EndsWith(".svg") || i.EndsWith(".gif") || i.EndsWith(".jpeg")).ToList();
+
+                                    for (var i = 0; i < ListOfFilesLast.Count(); i++)
+                                    {
+                                        string pp = Path.GetExtension(ListOfFilesLast[i]);
+                                        if (pp == ".png" || pp == ".jpg" || pp == ".svg" || pp == ".gif" || pp == ".jpeg")
+                                        {
+                                            if (ListOfFilesLast[i] == urlsource)
+                                            {
+                                                App.Instance.oChatPage.oChatPageViewModel.CarouselPosition = i;
+                                            }
+                                            PreviewItems.Add(ListOfFilesLast[i]);
+                                        }
+                                    }
+                                    await Navigation.PushModalAsync(new FilePreview());
+                                }
+                                else
+                                {
+                                    await Launcher.OpenAsync(new OpenFileRequest
+                                    {
+                                        File = new ReadOnlyFile(urlsource)
+                                    });
+                                }
+
+                            }
+                        }
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                item.ProgressBusy = false;
+                item.ProgressVisiblity = false;
+                item.tempprogressValue = item.ProgressValue = 0;
+                Logger.Error(e);
+            }
+        }
+        #endregion
+
+        #region DownloadFileAsync
+        public async Task DownloadFileAsync(string url, IProgress<double> progress, CancellationToken token, smsMessage item, ObservableCollection<string> FileExistItems)
+        {
+
+            item.URLSMSLost.Clear();
+            try
+            {
+                List<DownloadResponse> _list = new List<DownloadResponse>();
+                List<string> _sdlist = new List<string>();
+                foreach (var murl in url.Split(',').ToList())
+                {
+                    var uri = new Uri("https://files.braveto.com/mms/" + murl);
+                    string urlext = Path.GetFileName(uri.LocalPath);
+                    urlname = Path.GetFileName("VUM-" + Name + urlext);
+                    urlsource = Path.Combine(directory, urlname);
+                    var xn = new DownloadResponse();
+                    xn.DirectoryName = directory;
+                    xn.FileName = urlname;
+                    xn.Url = murl;
+                    _list.Add(xn);
+                    response = await _client.GetAsync(murl);
+                    switch (response.StatusCode)
+                    {
+                        case System.Net.HttpStatusCode.OK:
+                            break;
+                        case System.Net.HttpStatusCode.InternalServerError:
+                            _sdlist.Add(uri.ToString());
+                            break;
+                        case System.Net.HttpStatusCode.RequestTimeout:
+                            _sdlist.Add(uri.ToString());
+                            break;
+                        case System.Net.HttpStatusCode.GatewayTimeout:
+                            _sdlist.Add(uri.ToString());
+                            break;
+                        default:
+                            break;
+                    }
+                }
+                if (_sdlist.Count != 0)
+                {
+                    ProgressValue = 0;
+                    Utilities.ToastMessage(AppStrings.DownloadMessageServerError);
+                }
+                else
+                {
+                    await MultipleImageDownloadAsync(response, url, progress, token, item);
+                }
+            }
+            catch (Exception e)
+            {
+                Utilities.ToastMessage(AppStrings.DownloadMessageServerError);
+                ProgressValue = 0;
+                Logger.Error(e);
+            }
+            finally
+            {
+                item.ProgressBusy = false;
+                ProgressValue = 0;
+                response.Dispose();
+            }
+
+        }
+        #endregion
+
+        #region MultipleImageDownloadAsync
+        private async Task MultipleImageDownloadAsync(HttpResponseMessage response, string url, IProgress<double> progress, CancellationToken token, smsMessage item)
+        {
+            try
+            {
+                foreach (var murl in url.Split(',').ToList())
+                {
+                    var uri = new Uri("https://files.braveto.com/mms/" + murl);
+                    string urlext = Path.GetFileName(uri.LocalPath);
+                    urlname = Path.GetFileName("VUM-" + Name + urlext);
+                    urlsource = Path.Combine(directory, urlname);
+                    using (var stream = await response.Content.ReadAsStreamAsync())
+                    {
+                        var fileStream = OpenStream(urlsource);
+                        try
+                        {
+                            var totalRead = 0L;
+                            var totalReads = response.Content.Headers.ContentLength ?? 0L;
+                            var isMoreToRead = true;
+                            var buffer = new byte[bufferSize];
+                            var read = 0;
+                            while (isMoreToRead)
+                            {
+                                if (token.IsCancellationRequested)
+                                {
+                                    throw new OperationCanceledException("Operation Cancelled");
+                                }
+                                read = await stream.ReadAsync(buffer, 0, buffer.Length);
+                                if (read == 0)
+                                {
+
+                                    item.URLSMSLost.Clear();
+                                    item.ProgressBusy = false;
+                                    item.ProgressVisiblity = false;
+                                    isMoreToRead = false;
+                                }
+                                else
+                                {
+                                    await fileStream.WriteAsync(buffer, 0, read);
+                                    totalRead += read;
+                                    if (totalReads > 0L && progress != null)
+                                        progress.Report((totalRead * 1d) / (totalReads * 1d) * 100);
+
+                                    item.ProgressBusy = false;
+                                    item.ProgressVisiblity = true;
+                                }
+                            }
+                            await fileStream.FlushAsync();
+
+                            response = null;
+                            stream.Close();
+                            stream.Dispose();
+                            fileStream.Close();
+                            fileStream.Dispose();
+                            GC.Collect();
+                        }
+                        finally
+                        {
+                            fileStream.Close();
+                            fileStream.Dispose();
+                            item.ProgressBusy = false;
+                            item.ProgressVisiblity = false;
+                            stream.Flush();
+                            stream.Close();
+                            stream.Dispose();
+                        }
+
+                    }
+
+                }
+            }
+            finally
+            {
+                item.URLSMSLost.Clear();
+                item.ProgressBusy = false;
+                item.ProgressVisiblity = false;
+            }
+        }
+        #endregion
+
+        private Stream OpenStream(string path)
+        {
+            return new FileStream(path, FileMode.OpenOrCreate, FileAccess.Write, FileShare.None, bufferSize);
+        }
+
+
+        internal void ReportProgress(double value)
+        {
+            this.ProgressValue = value;
+        }
+
+        #region Listen
+        public void Listen(bool Enable)
+        {
+            try
+            {
+                Logger.Trace("Enable: " + Enable);
+
+                if (Enable)
+                {
+                    MessagingCenter.Subscribe<AppStates>(this, AppStates.StateChanges.ActivePublicNumberChanged.ToString(), async (x) => await Clear());
+
+                    MessagingCenter.Subscribe<AppStates, smsMessageThread>(this, AppStates.Commands.RefreshRecentMessageActivityDetails.ToString(), async (x, mt) => await RefreshData(false, mt));
+
+                    MessagingCenter.Subscribe<AppStates>(this, AppStates.StateChanges.UnAuthenticated.ToString(), async (x) => await Clear());
+                }
+                else
+                {
+                    MessagingCenter.Unsubscribe<AppStates>(this, AppStates.StateChanges.ActivePublicNumberChanged.ToString());
+                    MessagingCenter.Unsubscribe<AppStates, smsMessageThread>(this, AppStates.Commands.RefreshRecentMessageActivityDetails.ToString());
+                    MessagingCenter.Unsubscribe<AppStates>(this, AppStates.StateChanges.UnAuthenticated.ToString());
+                }
+            }
+            catch (Exception exception)
+            {
+                Logger.Error(exception);
+            }
+        }
+        #endregion
+        #region RemoveTemp
+        public void RemoveTemp(smsMessage osmsMessage = null)
+        {
+            try
+            {
+                Logger.Trace("");
+                if (osmsMessage != null)
+                {
+                    Items.Remove(osmsMessage);
+                    return;
+                }
+                for (int i = Items.Count - 1; i >= 0; i--)
+                {
+                    if (Items[i].messageId == Int32.MaxValue)
+                        Items.RemoveAt(i);
+                    if ((10 - i) <= 0)
+                        break;
+                }
+
+
+            }
+            catch (Exception exception)
+            {
+                Logger.Error(exception);
+            }
+        }
+        #endregion
+
+        #region Load
+        public async Task RefreshData(bool ShowIsBusy = true, smsMessageThread insmsMessageThread = null, [CallerMemberName] string CallerName = "")
+        {
+            try
+            {
+                Logger.Trace("CallerName:" + CallerName);
+
+                if (smsMessages == null || smsMessages.Length == 0)
+                {
+
+                    var foo = await Task.WhenAll(App.Instance.BravetoAPI.smsMessageThread(LastMessageId, CallerName));
+
+
+
+                    smsMessages = foo[0].ToArray();
+
+                    if (LastMessageId != 0)
+                        Items.Insert(0, new smsMessage() { threadId = Items[0].threadId, eventDateTimeFriendly = "Loading...", type = "LoadingPlaceholder", status = "", message = "", node = "", messageId = int.MaxValue - 1 });
+
+                    if (smsMessages == null || smsMessages.Length == 0)
+                        ShowIsBusy = false;
+                }
+
+                if (ShowIsBusy == true)
+                    View.ToggleBusy(true);
+
+
+                var itemsReverse = Items.Reverse();
+
+                var chatsToRemove = new List<smsMessage>();
+                if (smsMessages != null && smsMessages.Length > 0)
+                {
+                    chatsToRemove = smsMessages.Where(x => !itemsReverse.Any(y => y.messageId == x.messageId)).ToList();
+                }
+
+                if (chatsToRemove != null && chatsToRemove.Count > 0)
+                {
+                    foreach (var osmsMessage in chatsToRemove)
+                    {
+                        await CheckIfExistAsync(osmsMessage);
+                        var IsExist = LstAllChat.Any(i => i.messageId.Equals(osmsMessage.messageId));
+                        await Task.WhenAll(App.Instance.AppDatabase.SaveChatItemAsync(osmsMessage, IsExist)).CF();
+                    }
+                }
+
+                threadId = itemsReverse.FirstOrDefault()?.threadId ?? (insmsMessageThread?.threadId ?? 0);
+                publicNumber = smsMessageThread?.publicNumber;
+                destinationNumber = CalbeVio.Helper.DeviceContacts.GetContactFromPhoneNumber(smsMessageThread?.destinationNumber)?.Name ?? smsMessageThread?.destinationNumber;
+                callerName = smsMessageThread?.callerName;
+                LastMessageId = chatsToRemove.LastOrDefault()?.messageId.ToInt(LastMessageId) ?? LastMessageId;
+
+
+
+                for (var i = 0; i < chatsToRemove.Count; i++)
+                {
+                    if (chatsToRemove[i].eventDateTime == null)
+                        _ = Items.Remove(chatsToRemove[i]);
+                    else if (!Items.Any(a => a.messageId == chatsToRemove[i].messageId))
+                    {
+                        if (chatsToRemove[i].eventDateTime != null)
+                        {
+                            if (chatsToRemove[i].DownloadPlaceholder == false)
+                            {
+                                chatsToRemove[i].DownloadPlaceholder = true;
+                            }
+                            if (chatsToRemove[i].ProgressBusy == false)
+                            {
+                                chatsToRemove[i].ProgressBusy = true;
+                            }
+                        }
+                        if (chatsToRemove[i].status == "DELIVRD")
+                            Items.Insert(0, chatsToRemove[i]);
+                    }
+                }
+
+                for (var i = 0; i < ItemOnDownload.Count; i++)
+                    if (!chatsToRemove.Any(a => a.messageId == ItemOnDownload[i].messageId))
+                        chatsToRemove.Add(ItemOnDownload[i]);
+
+                foreach (var message in chatsToRemove)
+                {
+                    var urlextfile = Path.GetExtension(urlsource);
+
+                    if (urlextfile != ".png" && urlextfile != ".jpg" && urlextfile != ".gif" && urlextfile != ".svg" && urlextfile != ".jpeg" && urlextfile != ".mp4" && urlextfile != ".mp3")
+                    {
+                        foreach (var murl in message.mmsLinks.Split(',').ToList())
+                        {
+                            var uri = new Uri("https://files.braveto.com/mms/" + murl);
+                            var reqName = Path.GetFileNameWithoutExtension(uri.LocalPath);
+                            urlname = Path.GetFileNameWithoutExtension(uri.LocalPath);
+                            string urlext = Path.GetFileName(uri.LocalPath);
+                            string UserName = Name;
+                            UserName = UserName.Remove(UserName.Length - (UserName.Length - 3));
+                            string file = Path.GetFileName("VUM-" + UserName + urlext);
+                            var sourcePath = Path.Combine(directory, file);
+                        }
+                    }
+                    else
+                    {
+                        if (message.DownloadPlaceholder == false)
+                        {
+                            message.DownloadPlaceholder = true;
+                        }
+                        if (message.ProgressBusy == false)
+                        {
+                            message.ProgressBusy = true;
+                        }
+                    }
+
+                    switch (message.status)
+                    {
+                        case "DELIVRD":
+                            break;
+                    }
+
+                    switch (string.Join(", ", itemsReverse.Select(a => a.messageId.ToString())))
+                    {
+                        case var name1 when string.Join(", ", smsMessages.Select(a => a.messageId.ToString())).Contains(name1):
+                            break;
+
+                        default:
+                            Items.Remove(message);
+                            break;
+                    }
+                }
+
+                for (var i = ItemOnDownload.Count; i > 0; i--)
+                    if (!chatsToRemove.Exists(a => a.messageId == ItemOnDownload[i - 1].messageId))
+                        ItemOnDownload.RemoveAt(i - 1);
+
+                for (var i = ItemStored.Count; i > 0; i--)
+                    if (!chatsToRemove.Exists(a => a.messageId == ItemStored[i - 1].messageId))
+                        ItemStored.RemoveAt(i - 1);
+
+                if (ShowIsBusy == true)
+                    View.ToggleBusy(false);
+            }
+            catch (Exception exception)
+            {
+                Logger.Error(exception);
+            }
+        }
+        #endregion
+
+
+
+        #region SmsDelete
+        internal async Task SmsDeleteOffline(int othreadID)
+        {
+            try
+            {
+                List<smsMessage> _messagesChats = new List<smsMessage>();
+                var chats = await App.Instance.AppDatabase.GetChatItemsAsync();
+                LstAllChat = new ObservableCollection<smsMessage>(chats);
+                _messagesChats = LstAllChat.Where(i => i.threadId == othreadID).ToList();
+
+
+                if (_messagesChats != null && _messagesChats.Count() > 0)
+                {
+                    foreach (var _singleItem in _messagesChats)
+                    {
+                        await App.Instance.AppDatabase.DeleteChatItemMasterIdAsync(_singleItem.messageId);
+                    }
+                }
+
+
+
+            }
+            catch (Exception exception)
+            {
+                Logger.Error(exception);
+            }
+        }
+
+        public async Task ChatDelete()
+        {
+            try
+            {
+                List<smsMessage> _messagesChats = new List<smsMessage>();
+                var chats = await App.Instance.AppDatabase.GetChatItemsAsync();
+                LstAllChat = new ObservableCollection<smsMessage>(chats);
+                _messagesChats = LstAllChat.Where(i => i.threadId == threadId).ToList();
+
+
+                if (_messagesChats != null && _messagesChats.Count() > 0)
+                {
+                    foreach (var _singleItem in _messagesChats)
+                    {
+                        await App.Instance.AppDatabase.DeleteChatItemMasterIdAsync(_singleItem.messageId);
+                    }
+                    await Navigation.PopAsync(AppSettings.Animations);
+                    MessagingCenter.Send<AppStates>(App.Instance.AppStates, AppStates.Commands.RefreshRecentMessageActivity.ToString());
+                }
+            }
+            catch (Exception exception)
+            {
+                Logger.Error(exception);
+            }
+        }
+
+
+        #endregion
+
+        #region InitLoading
+        internal async Task InitLoading(smsMessageThread osmsMessageThread, bool hideLoading = true)
+        {
+            try
+            {
+                Logger.Trace("");
+
+                var chats = await App.Instance.AppDatabase.GetChatItemsAsync();
+                LstAllChat = new ObservableCollection<smsMessage>(chats);
+                ItemStored = new ObservableCollection<smsMessage>(chats.Where(i => i.threadId == osmsMessageThread.threadId).ToList());
+                for (var i = 0; i < ItemStored.Count; i++)
+                {
+                    Items.Insert(0, ItemStored[i]);
+                }
+                foreach (smsMessage item in ItemStored)
+                {
+                    if (item.mmsLinks != null)
+                    {
+                        string currentSmsFileExtension = Path.GetExtension(item.mmsLinks);
+                        if (currentSmsFileExtension != ".mp4" || currentSmsFileExtension != ".mp3")
+                        {
+
+                            var UserName = Name;
+                            UserName = UserName.Remove(UserName.Length - (UserName.Length - 3));
+                            var urlname = Path.Combine(directory, "VUM-" + UserName + currentSmsFileExtension);
+
+
+                            string[] Storefilepath = Directory.GetFiles(directory);
+                            for (var i = 0; i < Storefilepath.Length; i++)
+                            {
+                                if (Storefilepath[i] == urlname)
+                                {
+
+                                    item.ImageVisible = true;
+                                    item.ImageURL = Storefilepath[i];
+                                    item.DownloadPlaceholder = false;
+                                }
+                                else
+                                {
+                                    item.ImageVisible = false;
+                                }
+                                if (item.ImageVisible == true)
+                                {
+
+                                }
+                                else
+                                {
+                                    item.DownloadPlaceholder = true;
+                                    item.ProgressVisiblity = false;
+                                    item.ProgressBusy = false;
+                                }
+                            }
+                            if (currentSmsFileExtension == ".mp3" && item.DownloadPlaceholder == false)
+                            {
+                                item.AudioVisible = true;
+                                item.AudioURL = item.mmsLinks;
+                                item.DownloadPlaceholder = false;
+                                item.ProgressVisiblity = false;
+                                item.ProgressBusy = false;
+                            }
+                            else if (currentSmsFileExtension == ".mp3")
+                            {
+                                item.AudioVisible = true;
+                                item.AudioURL = item.mmsLinks;
+                            }
+                        }
+                        else if (currentSmsFileExtension == ".mp4")
+                        {
+                            item.DownloadPlaceholder = true;
+                            item.VideoVisible = true;
+                            item.DownloadPlaceholder = false;
+                        }
+
+                    }
+                }
+                if (ItemStored.Count != 0 && hideLoading == true)
+                {
+                    LastMessageId = ItemStored[(ItemStored.Count - 1)].messageId;
+                    RefreshData().ConfigureAwait(continueOnCapturedContext: true);
+                    View.ToggleBusy(false);
+                }
+            }
+            catch (Exception exception)
+            {
+                Logger.Error(exception);
+            }
+        }
+        #endregion
+        #region CheckStoredAndInsert
+        private async Task CheckIfExistAsync(smsMessage osmsMessage)
+        {
+            try
+            {
+                if (!string.IsNullOrWhiteSpace(osmsMessage.mmsLinks))
+                {
+                    await DevicePermissions.QueryPermissions(AppStates.PermissionType.Storage);
+                    if (DevicePermissions.oPermissionStorage == PermissionStatus.Granted)
+                    {
+                        thumbdirectory = DependencyService.Get<IDirectory>().CreateDirectory("Braveto/Braveto Images/.thumbnails");
+                        directory = DependencyService.Get<IDirectory>().CreateDirectory("Braveto/Braveto Images");
+                        var ListOfFiles = osmsMessage.mmsLinks.Split(',').Where(i => i.EndsWith(".png") || i.EndsWith(".jpg") || i.EndsWith(".svg") || i.EndsWith(".gif") || i.EndsWith(".jpeg")).ToList();
+                        if (ListOfFiles.Count() > 1)
+                        {
+                            foreach (var murl in ListOfFiles)
+                            {
+                                Uri uri = new Uri("https://files.braveto.com/mms/" + murl);
+                                urlname = Path.GetFileNameWithoutExtension(uri.LocalPath);
+                                urlext = Path.GetFileName(uri.LocalPath);
+                                string UserName = Name;
+                                UserName = UserName.Remove(UserName.Length - (UserName.Length - 3));
+                                string file = Path.GetFileName("VUM-" + UserName + urlext);
+                                var sourcePath = Path.Combine(directory, file);
+                                if (File.Exists(sourcePath))
+                                {
+                                    FileExist(urlext, osmsMessage);
+                                }
+                                else
+                                {
+                                    FileNotExist(urlext, osmsMessage);
+                                }
+                            }
+                        }
+                        else
+                        {
+                            Uri uri = new Uri("https://files.braveto.com/mms/" + ListOfFiles[0]);
+                            urlname = Path.GetFileNameWithoutExtension(uri.LocalPath);
+                            urlext = Path.GetFileName(uri.LocalPath);
+                            string UserName = Name;
+                            UserName = UserName.Remove(UserName.Length - (UserName.Length - 3));
+                            string file = Path.GetFileName("VUM-" + UserName + urlext);
+                            var sourcePath = Path.Combine(directory, file);
+                            if (File.Exists(sourcePath))
+                            {
+                                FileExist(urlext, osmsMessage);
+                            }
+                            else
+                            {
+                                FileNotExist(urlext, osmsMessage);
+                            }
+                        }
+                        var IsExist = LstAllChat.Any(i => i.messageId.Equals(osmsMessage.messageId));
+                        await App.Instance.AppDatabase.SaveChatItemAsync(osmsMessage, IsExist);
+                    }
+                }
+            }
+            catch (Exception exception)
+            {
+                Logger.Error(exception);
+            }
+        }
+        #endregion
+
+        #region FileNotExist
+        private void FileNotExist(string urlext, smsMessage osmsMessage)
+        {
+            string currentSmsFileExtension = Path.GetExtension(urlext);
+            if (currentSmsFileExtension == ".mp4")
+            {
+                osmsMessage.DownloadPlaceholder = true;
+                osmsMessage.VideoVisible = true;
+            }
+            else if (currentSmsFileExtension == ".mp3")
+            {
+                osmsMessage.AudioURL = osmsMessage.mmsLinks;
+                osmsMessage.DownloadPlaceholder = true;
+                osmsMessage.AudioVisible = true;
+            }
+            else if (currentSmsFileExtension == ".png" || currentSmsFileExtension == ".jpg" || currentSmsFileExtension == ".gif" || currentSmsFileExtension == ".svg" || currentSmsFileExtension == ".jpeg")
+            {
+                osmsMessage.DownloadPlaceholder = true;
+                osmsMessage.ImageVisible = true;
+            }
+        }
+        #endregion
+        #region FileExist
+        private void FileExist(string urlext, smsMessage osmsMessage)
+        {
+            string UserName = Name;
+            string currentSmsFileExtension = Path.GetExtension(urlext);
+            UserName = UserName.Remove(UserName.Length - (UserName.Length - 3));
+            string file = Path.GetFileName("VUM-" + UserName + urlext);
+            string sourcePath = Path.Combine(directory, file);
+            if (currentSmsFileExtension == ".mp4")
+            {
+                osmsMessage.DownloadPlaceholder = false;
+                osmsMessage.VideoVisible = true;
+            }
+            else if (currentSmsFileExtension == ".mp3")
+            {
+                osmsMessage.AudioURL = sourcePath;
+                osmsMessage.DownloadPlaceholder = false;
+                osmsMessage.AudioVisible = true;
+            }
+            else if (currentSmsFileExtension == ".png" || currentSmsFileExtension == ".jpg" || currentSmsFileExtension == ".jpeg")
+            {
+                string file2 = Path.GetFileName("VUM_Thumbnail-" + UserName + urlext);
+                string sourcePath2 = Path.Combine(thumbdirectory, file2);
+
+                if (!string.IsNullOrEmpty(osmsMessage.MultiImagePath))
+                {
+                    osmsMessage.MultiImagePath = osmsMessage.MultiImagePath + "," + sourcePath2;
+                }
+                else
+                {
+                    osmsMessage.MultiImagePath += sourcePath2;
+                }
+
+
+                osmsMessage.ImageURL = sourcePath2;
+                osmsMessage.DownloadPlaceholder = false;
+                osmsMessage.ImageVisible = true;
+            }
+            else if (currentSmsFileExtension == ".gif" || currentSmsFileExtension == ".svg")
+            {
+                osmsMessage.DownloadPlaceholder = false;
+                osmsMessage.ImageVisible = true;
+            }
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,16 @@
+using FFImageLoading.Svg.Forms;
+using NLog;
+using CalbeVio.CustomControls;
+using CalbeVio.ViewModels.ConfigurationVMs;
+using Xamarin.Forms;
+
+namespace CalbeVio.Views
+{
+    public partial class BlockedCallersListPage : ContentPage
+    {
+        public BlockedCallersListPage()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,25 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+using CalbeVio.Utils;
+using CalbeVio.Utils.Models;
+using CalbeVio.Utils.Views;
+using CalbeVio.ViewModels.Configuration.Blockit;
+using CalbeVio.Services.SettingsApp;
+using CalbeVio.ViewModels.Configuration;
+using Rg.Plugins.Popup.Extensions;
+using CalbeVio.Utils.Controls;
+
+namespace CalbeVio.Views.Configuration.ContentViews.CallForwardingView
+{
+    // XAML: Views/Configuration/ContentViews/CallForwardingView/ChallengeCallers.xaml
+    [XamlFilePath("Views/Configuration/ContentViews/CallForwardingView/ChallengeCallers.xaml")]
+    public partial class ChallengeCallers : ContentView
+    {
+        /// <summary>
+        /// InitializeComponent builds the layout declared in ChallengeCallers.xaml; without this
+        /// call the section stays empty and named elements remain null.
+        /// </summary>
+        public ChallengeCallers() => InitializeComponent();
+    }
+}

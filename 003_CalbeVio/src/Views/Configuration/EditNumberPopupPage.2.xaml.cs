@@ -1,0 +1,23 @@
+using Acr.UserDialogs;
+using NLog;
+using Rg.Plugins.Popup.Services;
+using CalbeVio.Core;
+using CalbeVio.Core.Logging;
+using CalbeVio.ViewModels;
+using CalbeVio.ViewModels.Main;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace CalbeVio.Views.Configuration
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class EditNumberPopupPage : Rg.Plugins.Popup.Pages.PopupPage
+    {
+
+        private static readonly Logger Logger = LogManager.GetCurrentClassLogger();
+        public EditNumberPopupPage()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,22 @@
+using CalbeVio.Contracts.Services;
+using CalbeVio.Resources.Strings;
+using CalbeVio.Services;
+using NLog;
+using CalbeVio.Core.Contracts.Services;
+using CalbeVio.Core.ViewModels;
+using CalbeVio.Helper;
+using CalbeVio.Models;
+
+using Xamarin.Essentials;
+
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace CalbeVio.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class ConfigureSettingsPage : ContentPage
+    {
+        private static readonly Logger Logger = LogManager.GetCurrentClassLogger();
+    }
+}

@@ -1,0 +1,7 @@
+namespace CalbeVio.Views
+{
+    public interface LoginToast
+    {
+        void Show(string message);
+    }
+}

@@ -1,0 +1,203 @@
+using System;
+using CalbeVio.CustomControls;
+using CalbeVio.ViewModels;
+using Plugin.PushNotification;
+using Rg.Plugins.Popup.Services;
+using CalbeVio.Modal;
+using CalbeVio.Factories;
+using CalbeVio.Models;
+using CalbeVio.Interfaces;
+using CalbeVio.Resource.Localization;
+using FFImageLoading.Svg.Forms;
+
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace CalbeVio.Views.TextMessage
+{
+    public partial class MessagePage : ContentPage,IView
+    {
+        private ListScrollEvent lvSMSList;
+
+        private void InitializeComponent()
+        {
+            NavigationPage.SetHasNavigationBar(this, true);
+            BackgroundColor = (Color)GetStaticResource("White");
+            Title = "Message";
+            IconImageSource = ImageSource.FromFile("ic_tab_message.png");
+
+            var tbiEdit = new ToolbarItem
+            {
+                Text = "Edit",
+                Order = ToolbarItemOrder.Primary,
+                Priority = 1
+            };
+            tbiEdit.SetBinding(MenuItem.CommandProperty, "EditCommand");
+            ToolbarItems.Add(tbiEdit);
+
+            var mainGrid = new Grid
+            {
+                RowSpacing = 0,
+                ColumnSpacing = 0,
+                HorizontalOptions = LayoutOptions.FillAndExpand,
+                VerticalOptions = LayoutOptions.FillAndExpand,
+                BackgroundColor = (Color)GetStaticResource("White")
+            };
+            mainGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+            mainGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+            mainGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(92, GridUnitType.Star) });
+            mainGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(3, GridUnitType.Star) });
+            mainGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(94, GridUnitType.Star) });
+            mainGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(3, GridUnitType.Star) });
+
+            // Header
+            var headerGrid = new Grid
+            {
+                Style = (Style)GetStaticResource("HeaderSecondaryMainGrid"),
+                HorizontalOptions = LayoutOptions.FillAndExpand
+            };
+            Grid.SetRow(headerGrid, 0);
+            Grid.SetColumn(headerGrid, 1);
+
+            var titleGrid = new Grid
+            {
+                VerticalOptions = LayoutOptions.FillAndExpand,
+                HorizontalOptions = LayoutOptions.StartAndExpand
+            };
+            titleGrid.SetDynamicResource(VisualElement.StyleProperty, "HeaderGrid");
+            Grid.SetRow(titleGrid, 0);
+            Grid.SetColumn(titleGrid, 1);
+            titleGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
+            titleGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
+
+            var titleIcon = new SvgCachedImage
+            {
+                IsOpaque = true,
+                Source = (ImageSource)new FFImageLoading.Forms.ImageSourceConverter().ConvertFromInvariantString("resource://CalbeVio.Resource.ic_message_square_tab.svg"),
+                Style = (Style)GetStaticResource("SVGIconForHeader")
+            };
+            Grid.SetColumn(titleIcon, 0);
+            titleGrid.Children.Add(titleIcon);
+
+            var titleLabel = new Label
+            {
+                Text = "MESSAGES",
+                Style = (Style)GetStaticResource("LableForHeader")
+            };
+            Grid.SetColumn(titleLabel, 1);
+            titleGrid.Children.Add(titleLabel);
+
+            headerGrid.Children.Add(titleGrid);
+
+            var newGrid = new Grid
+            {
+                VerticalOptions = LayoutOptions.FillAndExpand,
+                HorizontalOptions = LayoutOptions.EndAndExpand
+            };
+            newGrid.SetDynamicResource(VisualElement.StyleProperty, "HeaderGrid");
+            Grid.SetRow(newGrid, 0);
+            Grid.SetColumn(newGrid, 2);
+            var newTap = new TapGestureRecognizer();
+            newTap.Tapped += tbiNew_Clicked;
+            newGrid.GestureRecognizers.Add(newTap);
+            newGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
+            newGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
+
+            var newIcon = new SvgCachedImage
+            {
+                IsOpaque = true,
+                Source = (ImageSource)new FFImageLoading.Forms.ImageSourceConverter().ConvertFromInvariantString("resource://CalbeVio.Resource.ic_add_blue.svg"),
+                Style = (Style)GetStaticResource("SVGIconForHeader"),
+                VerticalOptions = LayoutOptions.CenterAndExpand,
+                HorizontalOptions = LayoutOptions.End
+            };
+            newGrid.Children.Add(newIcon);
+
+            var newLabel = new Label
+            {
+                Text = "NEW",
+                TextColor = (Color)GetStaticResource("NavigationBarColor"),
+                HorizontalOptions = LayoutOptions.EndAndExpand,
+                HorizontalTextAlignment = TextAlignment.End,
+                Style = (Style)GetStaticResource("LableForHeader")
+            };
+            Grid.SetColumn(newLabel, 1);
+            newGrid.Children.Add(newLabel);
+
+            headerGrid.Children.Add(newGrid);
+            mainGrid.Children.Add(headerGrid);
+
+            // Separator
+            var separator = new BoxView
+            {
+                BackgroundColor = (Color)GetStaticResource("SeperatorColor"),
+                HeightRequest = 2,
+                VerticalOptions = LayoutOptions.CenterAndExpand
+            };
+            Grid.SetRow(separator, 1);
+            Grid.SetColumnSpan(separator, 3);
+            mainGrid.Children.Add(separator);
+
+            // Empty list
+            var emptyGrid = new Grid
+            {
+                RowSpacing = 0
+            };
+            Grid.SetRow(emptyGrid, 2);
+            Grid.SetColumn(emptyGrid, 0);
+            Grid.SetColumnSpan(emptyGrid, 3);
+            emptyGrid.SetBinding(VisualElement.IsVisibleProperty, "IsEmptyVisible");
+            emptyGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1.5, GridUnitType.Star) });
+            emptyGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(5, GridUnitType.Star) });
+            emptyGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1.5, GridUnitType.Star) });
+            emptyGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(4, GridUnitType.Star) });
+            emptyGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(92, GridUnitType.Star) });
+            emptyGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(4, GridUnitType.Star) });
+
+            var emptyImage = new SvgCachedImage
+            {
+                Scale = 1,
+                HorizontalOptions = LayoutOptions.FillAndExpand,
+                VerticalOptions = LayoutOptions.FillAndExpand
+            };
+            Grid.SetRow(emptyImage, 1);
+            Grid.SetColumn(emptyImage, 1);
+            emptyImage.SetBinding(FFImageLoading.Forms.CachedImage.SourceProperty, "EmptyListView");
+            emptyGrid.Children.Add(emptyImage);
+
+            mainGrid.Children.Add(emptyGrid);
+
+            // Message list
+            lvSMSList = new ListScrollEvent
+            {
+                VerticalOptions = LayoutOptions.FillAndExpand,
+                VerticalScrollBarVisibility = ScrollBarVisibility.Never,
+                HasUnevenRows = true,
+                SelectionMode = ListViewSelectionMode.Single,
+                SeparatorVisibility = SeparatorVisibility.None,
+                IsPullToRefreshEnabled = true,
+                RefreshControlColor = (Color)GetStaticResource("NavigationBarColor"),
+                BackgroundColor = Color.Transparent,
+                StyleId = "lvSMSList"
+            };
+            Grid.SetRow(lvSMSList, 2);
+            Grid.SetColumn(lvSMSList, 0);
+            Grid.SetColumnSpan(lvSMSList, 3);
+            lvSMSList.SetBinding(ListView.ItemsSourceProperty, new Binding("Items", BindingMode.OneWay));
+            lvSMSList.SetBinding(ListView.IsRefreshingProperty, "IsBusy");
+            lvSMSList.SetBinding(ListView.RefreshCommandProperty, "RefreshDataCommand");
+            lvSMSList.SetValue(Xamarin.Forms.PlatformConfiguration.iOSSpecific.ListView.RowAnimationsEnabledProperty, false);
+            lvSMSList.ItemSelected += lvSMSList_ItemSelected;
+            mainGrid.Children.Add(lvSMSList);
+
+            Content = mainGrid;
+        }
+
+        private object GetStaticResource(string key)
+        {
+            if (Resources != null && Resources.TryGetValue(key, out var value))
+                return value;
+            return Application.Current.Resources[key];
+        }
+    }
+}
