@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using System.Diagnostics;
 
 using Newtonsoft.Json;
-using CalbeVio.SCM;
 using Xamarin.Forms;
 using Xamarin.Essentials;
 using Plugin.PushNotification;

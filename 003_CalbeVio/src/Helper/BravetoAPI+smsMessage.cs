@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using CalbeVio.Utils;
 using NLog;
 using CalbeVio.Validators;
 using SQLite;

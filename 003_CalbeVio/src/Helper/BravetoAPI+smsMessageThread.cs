@@ -1,7 +1,6 @@
 using System;
 using System.Xml.Serialization;
 using System.ComponentModel;
-using CalbeVio.Utils;
 using NLog;
 using SQLite;
 using Xamarin.Forms;

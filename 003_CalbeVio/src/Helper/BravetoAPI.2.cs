@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Net;
 using PhoneNumbers;
-using CalbeVio.DependencyServices.HockeyApp;
 using CalbeVio.ViewModels.Base;
 
 namespace CalbeVio.Helper

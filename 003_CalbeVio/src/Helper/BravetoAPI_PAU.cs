@@ -9,7 +9,6 @@ using CalbeVio.Helper;
 using System.Linq;
 using CalbeVio.ViewModels.Settings;
 using System.Diagnostics;
-using CalbeVio.Pages.ForwardingPopupView;
 
 
 namespace CalbeVio.Helper

@@ -6,9 +6,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Timers;
-using CalbeVio.Helper.Contact;
-using CalbeVio.Helper.SQLite;
-using CalbeVio.Model;
 using Xamarin.Forms;
 
 namespace CalbeVio.Helper

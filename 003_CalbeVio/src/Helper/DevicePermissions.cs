@@ -3,7 +3,7 @@ using Plugin.Permissions;
 using Plugin.Permissions.Abstractions;
 using System;
 using System.Threading.Tasks;
-using CalbeVio.AppStates;
+using static CalbeVio.Helper.AppStates;
 using CalbeVio.ViewModels.Settings;
 using Xamarin.Forms;
 

@@ -1,5 +1,5 @@
 using System.Threading.Tasks;
-using CalbeVio.Helper.BravetoAPI;
+using static CalbeVio.Helper.BravetoAPI;
 
 namespace CalbeVio.Interfaces
 {

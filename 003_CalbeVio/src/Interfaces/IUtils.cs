@@ -1,7 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using CalbeVio.Helper;
-using CalbeVio.Helper.BravetoAPI;
+using static CalbeVio.Helper.BravetoAPI;
 
 namespace CalbeVio.Interfaces
 {

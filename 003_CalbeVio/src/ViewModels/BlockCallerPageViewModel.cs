@@ -7,7 +7,7 @@ using System.Linq;
 using System.Collections.ObjectModel;
 using System.Runtime.CompilerServices;
 using CalbeVio.Helper;
-using CalbeVio.Helper.BravetoAPI;
+using static CalbeVio.Helper.BravetoAPI;
 using CalbeVio.Models;
 using CalbeVio.Validators;
 using CalbeVio.Validators.Rules;

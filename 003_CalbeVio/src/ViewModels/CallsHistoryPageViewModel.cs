@@ -11,7 +11,7 @@ using NLog;
 using PhoneNumbers;
 using Plugin.ContactService.Shared;
 using CalbeVio.Helper;
-using CalbeVio.Helper.BravetoAPI;
+using static CalbeVio.Helper.BravetoAPI;
 using CalbeVio.Interfaces;
 using CalbeVio.Models;
 using CalbeVio.ViewModels.Base;

@@ -8,13 +8,9 @@ using Xamarin.Essentials;
 using Plugin.SimpleAudioPlayer;
 using Sharpnado.CollectionView.RenderedViews;
 using Acr.UserDialogs;
-using CalbeVio.Customs;
 using CalbeVio.Helper;
-using CalbeVio.Helper.BravetoAPI;
+using static CalbeVio.Helper.BravetoAPI;
 using CalbeVio.Models;
-using CalbeVio.Popups;
-using CalbeVio.Enums;
-using CalbeVio.Helper.Notifications;
 
 namespace CalbeVio.ViewModels
 {

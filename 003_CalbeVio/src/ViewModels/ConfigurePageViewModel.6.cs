@@ -9,13 +9,12 @@ using System.Linq;
 using System.Security.Cryptography;
 using Plugin.SimpleAudioPlayer.Abstractions;
 using CalbeVio.Helper;
-using CalbeVio.Helper.BravetoAPI;
+using static CalbeVio.Helper.BravetoAPI;
 using CalbeVio.Models;
 using CalbeVio.Views;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using CalbeVio.Helper.CustomRenderes;
 using static CalbeVio.Helper.AppStates;
 
 namespace CalbeVio.ViewModels

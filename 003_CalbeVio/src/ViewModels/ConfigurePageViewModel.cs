@@ -7,7 +7,7 @@ using System.Windows.Input;
 using Plugin.AudioRecorder;
 using Plugin.SimpleAudioPlayer;
 using CalbeVio.Behaviours;
-using CalbeVio.Helper.BravetoAPI;
+using static CalbeVio.Helper.BravetoAPI;
 using CalbeVio.Interfaces;
 using CalbeVio.Models;
 using Xamarin.Forms;

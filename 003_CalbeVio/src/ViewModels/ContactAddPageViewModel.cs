@@ -14,7 +14,7 @@ using Plugin.SimpleAudioPlayer;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using CalbeVio.Helper;
-using CalbeVio.Helper.BravetoAPI;
+using static CalbeVio.Helper.BravetoAPI;
 using CalbeVio.Interfaces;
 using CalbeVio.Models;
 using CalbeVio.ViewModels.Base;

@@ -5,7 +5,7 @@ using Acr.UserDialogs;
 using NLog;
 using Rg.Plugins.Popup.Services;
 using CalbeVio.Helper;
-using CalbeVio.Helper.BravetoAPI;
+using static CalbeVio.Helper.BravetoAPI;
 using CalbeVio.Models;
 using CalbeVio.ViewModels.Base;
 using CalbeVio.Views;

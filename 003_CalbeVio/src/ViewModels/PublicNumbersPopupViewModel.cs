@@ -5,7 +5,7 @@ using System.Linq;
 using Xamarin.Forms;
 using NLog;
 using System.Collections.ObjectModel;
-using CalbeVio.Helper.BravetoAPI;
+using static CalbeVio.Helper.BravetoAPI;
 using CalbeVio.ViewModels.Base;
 using CalbeVio.Views;
 using Xamarin.Forms.Xaml;

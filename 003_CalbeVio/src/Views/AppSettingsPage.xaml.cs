@@ -7,7 +7,6 @@ using NLog;
 
 using CalbeVio;
 using CalbeVio.Interfaces;
-using CalbeVio.Services;
 
 namespace CalbeVio.Views
 {

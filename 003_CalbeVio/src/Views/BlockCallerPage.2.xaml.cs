@@ -3,7 +3,6 @@ using Rg.Plugins.Popup.Extensions;
 using Xamarin.Forms.Xaml;
 using CalbeVio.CustomControls;
 using CalbeVio.ViewModels;
-using CalbeVio.Services;
 using Acr.UserDialogs;
 
 

@@ -1,5 +1,4 @@
 using CalbeVio.ViewModels;
-using CalbeVio.QuaberiaCallerSDK;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,7 +1,6 @@
 using FFImageLoading.Svg.Forms;
 using NLog;
 using CalbeVio.CustomControls;
-using CalbeVio.ViewModels.ConfigurationVMs;
 using Xamarin.Forms;
 
 namespace CalbeVio.Views

@@ -2,12 +2,10 @@ using NLog;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using CalbeVio.CustomControls;
-using CalbeVio.Data.Repository.Models;
 using CalbeVio.Interfaces;
 using CalbeVio.ViewModels;
 using FFImageLoading.Svg.Forms;
 using Plugin.DeviceInfo;
-using CalbeVio.Utils;
 
 namespace CalbeVio.Views
 {

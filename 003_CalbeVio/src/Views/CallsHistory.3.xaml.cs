@@ -5,13 +5,9 @@ using Xamarin.Forms;
 using FFImageLoading.Forms;
 using FFImageLoading.Svg.Forms;
 
-using CalbeVio.Helpers;
 using CalbeVio.Interfaces;
-using CalbeVio.Common;
-using CalbeVio.Services;
 using CalbeVio.ViewModels;
 using CalbeVio.CustomControls;
-using CalbeVio.Enums;
 
 namespace CalbeVio.Views
 {

@@ -5,7 +5,7 @@ using Xamarin.Forms.Xaml;
 
 namespace CalbeVio.Views
 {
-    using CalbeVio.Helper.BravetoAPI;
+    using static CalbeVio.Helper.BravetoAPI;
     using CalbeVio.ViewModels;
 
     [XamlCompilation(XamlCompilationOptions.Compile)]

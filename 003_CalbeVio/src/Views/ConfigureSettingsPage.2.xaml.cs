@@ -1,9 +1,4 @@
-using CalbeVio.Contracts.Services;
-using CalbeVio.Resources.Strings;
-using CalbeVio.Services;
 using NLog;
-using CalbeVio.Core.Contracts.Services;
-using CalbeVio.Core.ViewModels;
 using CalbeVio.Helper;
 using CalbeVio.Models;
 

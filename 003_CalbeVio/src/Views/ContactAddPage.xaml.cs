@@ -1,7 +1,6 @@
 using System;
 using Xamarin.Forms;
 using static CalbeVio.Helper.Define;
-using CalbeVio.Manager;
 using CalbeVio.Helper;
 using CalbeVio.ViewModels;
 

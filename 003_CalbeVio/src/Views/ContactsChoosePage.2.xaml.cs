@@ -3,7 +3,6 @@ using System;
 using FFImageLoading.Forms;
 using CalbeVio.CustomControls;
 using CalbeVio.Interfaces;
-using CalbeVio.Services;
 using CalbeVio.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;

@@ -11,7 +11,6 @@ using Plugin.ContactService.Shared;
 
 using CalbeVio.Helper;
 using CalbeVio.Interfaces;
-using CalbeVio.Services;
 using CalbeVio.ViewModels;
 using CalbeVio.ViewModels.Settings;
 

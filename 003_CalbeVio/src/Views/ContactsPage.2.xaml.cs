@@ -2,7 +2,6 @@ using Plugin.ContactService.Shared;
 using System;
 using FFImageLoading.Svg.Forms;
 using CalbeVio.CustomControls;
-using CalbeVio.Services;
 using CalbeVio.Interfaces;
 using CalbeVio.ViewModels;
 using Xamarin.Forms;

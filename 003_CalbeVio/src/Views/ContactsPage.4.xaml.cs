@@ -2,11 +2,7 @@ using FFImageLoading.Forms;
 using FFImageLoading.Svg.Forms;
 using System.Collections.Generic;
 using CalbeVio.Interfaces;
-using CalbeVio.Interfaces.iOS.Implementation;
-using CalbeVio.Managers;
 using CalbeVio.Models;
-using CalbeVio.PreferenceManager;
-using CalbeVio.Services;
 using Braveto.RestClient;
 
 using Xamarin.Essentials;

@@ -1,7 +1,7 @@
 using System.Collections.ObjectModel;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
-using CalbeVio.Helper.BravetoAPI;
+using static CalbeVio.Helper.BravetoAPI;
 using CalbeVio.Models;
 using CalbeVio.ViewModels;
 using Xamarin.Forms;

@@ -6,7 +6,6 @@ using Plugin.ContactService.Shared;
 using Rg.Plugins.Popup.Animations;
 using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Pages;
-using CalbeVio.Data;
 using CalbeVio.Helper;
 using CalbeVio.Interfaces;
 using CalbeVio.Views;

@@ -10,7 +10,6 @@ using CalbeVio.Interfaces;
 using Plugin.ContactService.Shared;
 using System.Collections.ObjectModel;
 using System.Linq;
-using CalbeVio.Helper.SQLite;
 using CalbeVio.ViewModels;
 using CalbeVio.ViewModels.Settings;
 

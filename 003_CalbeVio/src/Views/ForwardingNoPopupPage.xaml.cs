@@ -2,10 +2,9 @@ using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Rg.Plugins.Popup.Pages;
-using CalbeVio.Helper.BravetoAPI;
+using static CalbeVio.Helper.BravetoAPI;
 using CalbeVio.ViewModels;
 using Rg.Plugins.Popup.Services;
-using CalbeVio.Constant;
 using Rg.Plugins.Popup.Events;
 
 namespace CalbeVio.Views

@@ -8,8 +8,6 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using CalbeVio.CustomControls;
 using CalbeVio.Helper;
-using CalbeVio.Pages;
-using CalbeVio.ViewModels.Login;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -6,7 +6,6 @@ using System.ComponentModel;
 using FFImageLoading.Forms;
 using FFImageLoading.Svg.Forms;
 using CalbeVio.Behaviours;
-using CalbeVio.Constant;
 using CalbeVio.CustomControls;
 
 namespace CalbeVio.Views

@@ -6,16 +6,12 @@ using Xamarin.Forms.Xaml;
 using CalbeVio.ViewModels;
 using CalbeVio.CustomControls;
 using Xamarin.Essentials;
-using CalbeVio.Services.Contracts;
-using CalbeVio.Enums;
 using CalbeVio.Helper;
 using PhoneNumbers;
-using CalbeVio.Services.Implementations;
 using Rg.Plugins.Popup.Extensions;
 using CalbeVio.Controls;
 using FFImageLoading;
 using FFImageLoading.Svg.Forms;
-using CalbeVio.Resources;
 using Plugin.FirebaseCrashlytics;
 using Acr.UserDialogs;
 

@@ -5,8 +5,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using CalbeVio.ViewModels;
 using Acr.UserDialogs;
-using CalbeVio.Model;
-using CalbeVio.Renderers;
 using NLog;
 
 using CalbeVio.CustomControls;

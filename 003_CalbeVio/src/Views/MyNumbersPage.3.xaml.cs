@@ -8,8 +8,6 @@ using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Services;
 using CalbeVio.Controls;
-using CalbeVio.PopupPages;
-using CalbeVio.Views.ViewModels;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using static CalbeVio.Helpers;

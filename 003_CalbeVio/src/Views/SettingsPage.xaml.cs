@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 using System.Threading.Tasks;
 using CalbeVio.ViewModels;
 using CalbeVio.Helper;
-using CalbeVio.Resource;
 using NLog;
 using CalbeVio.Interfaces;
 

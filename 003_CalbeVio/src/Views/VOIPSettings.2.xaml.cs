@@ -1,6 +1,5 @@
 using Acr.UserDialogs;
 using CalbeVio.CustomControls;
-using CalbeVio.Services;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

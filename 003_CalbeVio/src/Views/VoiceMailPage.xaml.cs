@@ -11,7 +11,6 @@ using CalbeVio.Models;
 using CalbeVio.ViewModels;
 using CalbeVio.Helper;
 using System.Threading.Tasks;
-using CalbeVio.Popups;
 
 namespace CalbeVio.Views
 {

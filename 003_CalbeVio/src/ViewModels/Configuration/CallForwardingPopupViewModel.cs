@@ -6,7 +6,7 @@ using System.Runtime.CompilerServices;
 using NLog;
 using Rg.Plugins.Popup.Services;
 using CalbeVio.Helper;
-using CalbeVio.Helper.BravetoAPI;
+using static CalbeVio.Helper.BravetoAPI;
 using CalbeVio.Models;
 using CalbeVio.ViewModels.Base;
 using Xamarin.Essentials;

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using CalbeVio.Helper;
-using CalbeVio.Helper.BravetoAPI;
+using static CalbeVio.Helper.BravetoAPI;
 using CalbeVio.ViewModels.Base;
 using CalbeVio.Views;
 using Xamarin.Forms;

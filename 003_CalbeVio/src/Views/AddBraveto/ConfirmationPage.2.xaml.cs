@@ -3,8 +3,6 @@ using Plugin.InputKit.Shared;
 using Plugin.InputKit.Shared.Controls;
 using CalbeVio.CustomControls;
 using CalbeVio.Models;
-using CalbeVio.Views.AddBraveto.Steps;
-using CalbeVio.Views.MyVumbers;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

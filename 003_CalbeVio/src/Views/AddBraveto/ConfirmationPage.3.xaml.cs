@@ -6,9 +6,6 @@ using Xamarin.Forms.Xaml;
 using Xamarin.Essentials;
 using Acr.UserDialogs;
 
-using CalbeVio.Services;
-using CalbeVio.Helpers;
-using CalbeVio.Views.Popups;
 
 using PhoneNumbers;
 

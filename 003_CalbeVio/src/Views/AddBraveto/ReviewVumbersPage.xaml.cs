@@ -2,8 +2,6 @@ using FFImageLoading.Svg.Forms;
 using CalbeVio.Converters;
 using CalbeVio.CustomControls;
 using CalbeVio.Models;
-using CalbeVio.Services;
-using CalbeVio.Utility;
 using CalbeVio.ViewModels.AddBraveto;
 using CalbeVio.ViewModels.Base;
 using Xamarin.Forms;

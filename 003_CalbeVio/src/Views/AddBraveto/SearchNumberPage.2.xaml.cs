@@ -1,14 +1,9 @@
 using Xamarin.Forms;
-using CalbeVio.Helpers;
 using CalbeVio.ViewModels;
-using CalbeVio.Resources;
 using CalbeVio.Views.Popup;
 using FFImageLoading.Transformations;
-using CalbeVio.Controllers;
-using CalbeVio.Enums;
 using Acr.UserDialogs;
 using Xamarin.Essentials;
-using CalbeVio.Services.AppServices;
 using NLog;
 using CalbeVio.CustomControls;
 

@@ -1,7 +1,6 @@
 using Acr.UserDialogs;
 using CalbeVio.Interfaces;
 using CalbeVio.Models;
-using CalbeVio.Services;
 using CalbeVio.Views.Menu;
 using CalbeVio.CustomControls;
 using Xamarin.Forms;

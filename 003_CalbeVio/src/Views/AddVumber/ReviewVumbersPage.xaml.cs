@@ -1,8 +1,6 @@
 using FFImageLoading.Transformations;
 using NLog;
 using System;
-using CalbeVio.Utility;
-using CalbeVio.ViewModels.AddVumber;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

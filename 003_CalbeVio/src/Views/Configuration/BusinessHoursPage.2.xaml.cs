@@ -2,7 +2,7 @@ using System.Linq;
 using NLog;
 using CalbeVio.CustomControls;
 using CalbeVio.Helper;
-using CalbeVio.Helper.BravetoAPI;
+using static CalbeVio.Helper.BravetoAPI;
 using CalbeVio.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

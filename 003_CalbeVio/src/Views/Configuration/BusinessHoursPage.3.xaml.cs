@@ -1,14 +1,9 @@
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using CalbeVio.Views.CreateAccount;
 using CalbeVio.Models;
 using static CalbeVio.Models.QuaberiaModels;
-using CalbeVio.Business;
 using Plugin.ContactService.Shared;
 using Xamarin.Forms.Xaml;
-using CalbeVio.Validations;
-using CalbeVio.ModelsApi;
-using CalbeVio.Business.AddAccountTypePerson;
 using FFImageLoading.Svg.Forms;
 
 namespace CalbeVio.Views.Configuration

@@ -1,5 +1,4 @@
 using NLog;
-using CalbeVio.Services;
 using CalbeVio.ViewModels;
 using CalbeVio.ViewModels.Configuration;
 using Xamarin.Forms;

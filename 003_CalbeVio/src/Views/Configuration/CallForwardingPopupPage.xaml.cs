@@ -1,6 +1,6 @@
 using System.Collections.ObjectModel;
 using Rg.Plugins.Popup.Pages;
-using CalbeVio.Helper.BravetoAPI;
+using static CalbeVio.Helper.BravetoAPI;
 using CalbeVio.Models;
 using CalbeVio.ViewModels.Configuration;
 using Xamarin.Forms;

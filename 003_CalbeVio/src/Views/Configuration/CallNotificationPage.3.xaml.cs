@@ -2,10 +2,8 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using CalbeVio;
 using CalbeVio.Models;
-using CalbeVio.Constants;
 using Acr.UserDialogs;
 using CalbeVio.CustomControls;
-using CalbeVio.Services;
 using FFImageLoading.Svg.Forms;
 
 namespace CalbeVio.Views.Configuration

@@ -2,7 +2,6 @@ using System;
 using NLog;
 using Plugin.ContactService;
 using CalbeVio.CustomControls;
-using CalbeVio.Helpers;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

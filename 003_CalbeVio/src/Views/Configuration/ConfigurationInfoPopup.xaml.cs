@@ -1,8 +1,6 @@
 using Rg.Plugins.Popup.Pages;
-using CalbeVio.Helper.Interface;
-using CalbeVio.Helper.BravetoAPI;
+using static CalbeVio.Helper.BravetoAPI;
 using CalbeVio.ViewModels.Configuration;
-using CalbeVio.Views.Extentions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

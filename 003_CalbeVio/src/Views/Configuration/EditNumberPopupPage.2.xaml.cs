@@ -1,10 +1,7 @@
 using Acr.UserDialogs;
 using NLog;
 using Rg.Plugins.Popup.Services;
-using CalbeVio.Core;
-using CalbeVio.Core.Logging;
 using CalbeVio.ViewModels;
-using CalbeVio.ViewModels.Main;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -4,20 +4,8 @@ using FFImageLoading.Svg.Forms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using CalbeVio.CustomControls;
-using CalbeVio.Resources;
 
-using CalbeVio.Common;
-using CalbeVio.Common.Responses;
-using CalbeVio.DependencyServices.Calling;
-using CalbeVio.DependencyServices.Communication;
-using CalbeVio.DependencyServices.Configuration;
-using CalbeVio.DependencyServices.Device;
-using CalbeVio.DependencyServices.Fax;
-using CalbeVio.DependencyServices.Sms;
-using CalbeVio.DependencyServices.Utility;
 using CalbeVio.Models;
-using CalbeVio.Models.ControlModels;
-using CalbeVio.Views.Other;
 
 namespace CalbeVio.Views.Configuration
 {

@@ -2,7 +2,6 @@ using System;
 using NLog;
 using CalbeVio.CustomControls;
 using CalbeVio.Models;
-using CalbeVio.Services;
 using CalbeVio.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

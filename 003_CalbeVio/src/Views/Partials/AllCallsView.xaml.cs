@@ -5,7 +5,7 @@ using NLog;
 using Xamarin.Forms;
 using CalbeVio.CustomControls;
 using CalbeVio.Interfaces;
-using CalbeVio.Helper.BravetoAPI;
+using static CalbeVio.Helper.BravetoAPI;
 
 namespace CalbeVio.Views.Partials
 {

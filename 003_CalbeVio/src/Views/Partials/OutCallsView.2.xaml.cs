@@ -3,10 +3,8 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using CalbeVio.CustomControls;
-using CalbeVio.Endpoints;
 using CalbeVio.Interfaces;
 using CalbeVio.Models;
-using CalbeVio.Utils;
 
 namespace CalbeVio.Views.Partials
 {

@@ -5,8 +5,7 @@ using System.Threading.Tasks;
 using FFImageLoading.Forms;
 using FFImageLoading.Svg.Forms;
 using CalbeVio.CustomControls;
-using CalbeVio.Helper.BravetoAPI;
-using CalbeVio.WebServices;
+using static CalbeVio.Helper.BravetoAPI;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

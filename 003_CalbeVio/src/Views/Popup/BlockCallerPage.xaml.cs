@@ -3,12 +3,10 @@ using Rg.Plugins.Popup.Pages;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using CalbeVio.Helper;
-using CalbeVio.Helper.BravetoAPI;
+using static CalbeVio.Helper.BravetoAPI;
 using CalbeVio.ViewModels;
-using CalbeVio.Helper.SettingsVM;
 using Acr.UserDialogs;
 using PhoneNumbers;
-using CalbeVio.PhoneBook;
 
 namespace CalbeVio.Views.Popup
 {

@@ -1,5 +1,5 @@
 using System;
-using CalbeVio.Helper.BravetoAPI;
+using static CalbeVio.Helper.BravetoAPI;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 namespace CalbeVio.Views.Popup;

@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using CalbeVio.Helper;
 using CalbeVio.Interfaces;
 using CalbeVio.Models;
-using CalbeVio.Resources;
 using CalbeVio.ViewModels;
 using CalbeVio.ViewModels.Menu;
 using Xamarin.Essentials;

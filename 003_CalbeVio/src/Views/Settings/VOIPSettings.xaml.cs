@@ -1,7 +1,5 @@
 using FFImageLoading.Svg.Forms;
 using CalbeVio.Controls;
-using CalbeVio.Controls.Votp;
-using CalbeVio.Helpers;
 using CalbeVio.Interfaces;
 using CalbeVio.Views.Settings;
 using Xamarin.Forms;

@@ -3,11 +3,8 @@ using CalbeVio.CustomControls;
 using CalbeVio.ViewModels;
 using Plugin.PushNotification;
 using Rg.Plugins.Popup.Services;
-using CalbeVio.Modal;
-using CalbeVio.Factories;
 using CalbeVio.Models;
 using CalbeVio.Interfaces;
-using CalbeVio.Resource.Localization;
 using FFImageLoading.Svg.Forms;
 
 using Xamarin.Forms;

@@ -1,7 +1,6 @@
 using System;
 using Xamarin.Essentials;
 using NLog;
-using CalbeVio.Contracts;
 using CalbeVio.Helper;
 using CalbeVio.Interfaces;
 using CalbeVio.ViewModels;

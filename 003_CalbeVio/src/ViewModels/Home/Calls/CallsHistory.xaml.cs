@@ -11,7 +11,7 @@ using NLog;
 using Plugin.ContactService.Shared;
 using Rg.Plugins.Popup.Services;
 using CalbeVio.Helper;
-using CalbeVio.Helper.BravetoAPI;
+using static CalbeVio.Helper.BravetoAPI;
 using CalbeVio.Models;
 using CalbeVio.ViewModels.Base;
 using CalbeVio.ViewModels.Settings;

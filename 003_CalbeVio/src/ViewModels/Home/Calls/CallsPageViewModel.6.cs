@@ -7,18 +7,8 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using CalbeVio.Helper;
-using CalbeVio.Helper.Commands;
-using CalbeVio.Helper.Common;
 using CalbeVio.ViewModels.Base;
-using CalbeVio.ViewModels.Controls;
-using CalbeVio.ViewModels.Home.Popup;
-using CalbeVio.ViewModels.Main.SecondTabPage.Popup;
-using CalbeVio.ViewModels.TrialVersion;
-using CalbeVio.Views.Home;
 using CalbeVio.Views.Home.Calls;
-using CalbeVio.Views.Home.Popup;
-using CalbeVio.Views.Home.Settings;
-using CalbeVio.Views.TrialVersion;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 

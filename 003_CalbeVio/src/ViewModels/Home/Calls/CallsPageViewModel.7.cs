@@ -4,18 +4,11 @@ using System.Collections.Concurrent;
 using System.Linq;
 using System.Threading.Tasks;
 using CalbeVio.Helper;
-using CalbeVio.Helper.DI;
-using CalbeVio.Resources.Helper;
-using CalbeVio.Services;
-using CalbeVio.Services.Interfaces;
 using CalbeVio.ViewModels.Base;
 using CalbeVio.ViewModels.Menu;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using TinyMessenger;
-using CalbeVio.Models.Home.CallsModel;
-using CalbeVio.Models.Home.CallsModel.BaseModel;
-using CalbeVio.Models.Home.CallsModel.CellDataTemplate;
 
 namespace CalbeVio.ViewModels.Home.Calls
 {

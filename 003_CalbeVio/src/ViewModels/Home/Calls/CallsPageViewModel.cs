@@ -14,8 +14,6 @@ using Rg.Plugins.Popup.Services;
 using CalbeVio.Helper;
 using CalbeVio.Interfaces;
 using CalbeVio.Models;
-using CalbeVio.Models.Calls;
-using CalbeVio.Themes;
 using CalbeVio.ViewModels.Base;
 using Xamarin.Essentials;
 using Xamarin.Forms;

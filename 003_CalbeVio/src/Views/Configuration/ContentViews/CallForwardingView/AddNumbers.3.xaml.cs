@@ -6,9 +6,7 @@ namespace CalbeVio.Views.Configuration.ContentViews.CallForwardingView
     using Plugins.ContactService.Shared;
     using Plugins.InputKit.Shared.Controls;
     using Sharpnado.CollectionView.RenderedViews;
-    using CalbeVio.Dependencies.Configuration;
     using CalbeVio.Models;
-    using CalbeVio.Models.StaticModels;
     using Xamarin.Essentials;
     using Xamarin.Forms;
     using Xamarin.Forms.Xaml;

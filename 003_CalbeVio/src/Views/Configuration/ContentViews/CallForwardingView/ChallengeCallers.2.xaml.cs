@@ -1,17 +1,8 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using CalbeVio.Views.CustomPopUp;
 using CalbeVio.Models;
-using CalbeVio.Views.ForwardingTreeMenu;
-using CalbeVio.Services.FilterContacts;
 using Rg.Plugins.Popup.Services;
-using CalbeVio.Services.CallForwardingService;
-using CalbeVio.Services.FileStorege;
-using CalbeVio.Services.RecordVoiceMail;
-using CalbeVio.Services.MediaPlayer;
 using CalbeVio.Helper;
-using CalbeVio.Views.Configuration.ContentViews.CallerVoiceMailOption;
-using CalbeVio.Services.CallerIDService;
 using CalbeVio.CustomControls;
 using FFImageLoading.Forms;
 using FFImageLoading.Svg.Forms;

@@ -1,14 +1,8 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using CalbeVio.Utils;
-using CalbeVio.Utils.Models;
-using CalbeVio.Utils.Views;
-using CalbeVio.ViewModels.Configuration.Blockit;
-using CalbeVio.Services.SettingsApp;
 using CalbeVio.ViewModels.Configuration;
 using Rg.Plugins.Popup.Extensions;
-using CalbeVio.Utils.Controls;
 
 namespace CalbeVio.Views.Configuration.ContentViews.CallForwardingView
 {

@@ -1,6 +1,5 @@
 using System;
 using CalbeVio.Effects;
-using CalbeVio.Views.Calling.CustomControls;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
