@@ -134,6 +134,9 @@ namespace CalbeVio
         private SemaphoreSlim oSemaphoreSignOut = new SemaphoreSlim(1, 1);
         #endregion
 
+        public static App Instance;
+        private static readonly NLog.ILogger Logger = NLog.LogManager.GetCurrentClassLogger();
+
         #region Public Doubles
         public static double ScreenWidth { get; set; }
         public static double ScreenHeight { get; set; }
@@ -742,5 +745,99 @@ namespace CalbeVio
         }
         #endregion
 
+        #region Setup
+        /// <summary>The device contact "Braveto" holds every virtual number, labelled with its nickname.</summary>
+        public async Task SetupContacts()
+        {
+            try
+            {
+                var numbers = BravetoAPI?.oVirtualNumbers?.Where(x => x.number != AppStrings.AllVumbers)
+                    .GroupBy(x => x.number).ToDictionary(x => x.Key, x => x.First().NickName ?? "");
+
+                if (numbers == null || oContactHelper == null)
+                    return;
+
+                if (numbers.Count > 0)
+                    await oContactHelper.AddContacts("Braveto", "", numbers);
+                else
+                    await oContactHelper.DeleteContact("Braveto");
+
+                AppStates.RefreshContact = false;
+            }
+            catch (Exception exception)
+            {
+                Logger.Error(exception);
+            }
+        }
+
+        /// <summary>Hands the virtual numbers and their nicknames to the call directory extension.</summary>
+        public Task SetupDirectory()
+        {
+            try
+            {
+                var numbers = BravetoAPI?.oVirtualNumbers?.Where(x => x.number != AppStrings.AllVumbers)
+                    .GroupBy(x => x.number_E164 ?? x.number).ToDictionary(x => x.Key, x => x.First().NickName ?? "");
+
+                if (numbers != null && oDirectoryExtension != null && oDirectoryExtension.SavePhoneNumbers(numbers))
+                    oDirectoryExtension.ReloadExtension("");
+            }
+            catch (Exception exception)
+            {
+                Logger.Error(exception);
+            }
+
+            return Task.CompletedTask;
+        }
+
+        /// <summary>Periodic housekeeping while awake: the client's address and the API's sign-in.</summary>
+        public async Task SystemMaintenance(bool Timed)
+        {
+            try
+            {
+                Logger.Debug("Timed: " + Timed);
+
+                AppNetwork.UpdateIPAddress();
+
+                if (AppStates.Authenticated)
+                    await AttemptRefresh();
+            }
+            catch (Exception exception)
+            {
+                Logger.Error(exception);
+            }
+        }
+
+        private void OnConnectivityChanged(object sender, ConnectivityChangedEventArgs e)
+        {
+            try
+            {
+                Logger.Debug("NetworkAccess: " + e.NetworkAccess);
+
+                AppVoIP.IsVoIPReachable = e.NetworkAccess != NetworkAccess.None;
+
+                if (AppVoIP.IsVoIPReachable)
+                    AppNetwork.UpdateIPAddress();
+                else
+                    Utilities.ToastMessage(AppStrings.NetworkNotConected);
+            }
+            catch (Exception exception)
+            {
+                Logger.Error(exception);
+            }
+        }
+
+        /// <summary>Adds Count device contacts with test numbers from PhoneNumTestBase on.</summary>
+        public async Task AddTestContacts(int Count)
+        {
+            for (int i = 0; i < Count; i++)
+                await oContactHelper.AddContact("Test", (i + 1).ToString(), "", (PhoneNumTestBase + i).ToString());
+        }
+
+        public async Task RemoveTestContacts()
+        {
+            foreach (var contact in DeviceContacts.oContactList.Where(x => x.Name?.StartsWith("Test ") == true).ToList())
+                await oContactHelper.DeleteContact(contact.Name);
+        }
+        #endregion
     }
 }

@@ -242,5 +242,23 @@ namespace CalbeVio.Helper
 
         public static string[] Weekdays = { "mon", "tue", "wed", "thu", "fri" };
 
+        //Configure menu pages (the keys of AppConstants.AppConfiguration)
+        public const string Settings = "Settings";
+        public const string Voicemail = "Voicemail";
+        public const string CallNotification = "Call\nNotification";
+        public const string FaxReceipt = "Fax\nReceipt";
+        public const string CallForwarding = "Call\nForwarding";
+        public const string TextMessaging = "Text\nMessaging";
+        public const string BlockedCallers = "Blocked\nCallers";
+        public const string ConfigureNumberTitle = "Configure";
+        public const string AMString = "AM";
+        public const string PMString = "PM";
+
+        public const string Alert = "Alert";
+        public const string UnknownError = "An unknown error occurred. Please try again.";
+        public const string CallListEmpty = "No calls to show";
+        public const string BlockedcallsEmpty = "No blocked calls";
+        public const string DownloadMessageServerError = "Unable to download the file from the server. Please try again later.";
+
     }
 }

@@ -6,7 +6,6 @@ using System.Text;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using CalbeVio.Views;
-using static CalbeVio.Helper.Enums;
 using Acr.UserDialogs;
 using System.Security.Cryptography;
 using System.Text.RegularExpressions;
@@ -544,6 +543,33 @@ namespace CalbeVio.Helper
         {
             Regex regex = new Regex(@"\A(?:[a-z0-9!#$%&'*+/=?^_`{|}~-]+(?:\.[a-z0-9!#$%&'*+/=?^_`{|}~-]+)*@(?:[a-z0-9](?:[a-z0-9-]*[a-z0-9])?\.)+[a-z0-9](?:[a-z0-9-]*[a-z0-9])?)\Z");
             return regex.Match(EmailAddress).Success;
+        }
+
+        /// <summary>
+        /// Reads an object of type T from its JSON text.
+        /// </summary>
+        public static T DeserializeFromString<T>(string JsonText)
+        {
+            return Newtonsoft.Json.JsonConvert.DeserializeObject<T>(JsonText);
+        }
+
+        /// <summary>
+        /// Escapes a value for a URL query string (e.g. "+15185550123" gives "%2B15185550123").
+        /// </summary>
+        public static string UrlEncode(string Value)
+        {
+            return WebUtility.UrlEncode(Value);
+        }
+
+        /// <summary>
+        /// Shows the message in an alert the user closes.
+        /// </summary>
+        public static void ShowMessage(string message)
+        {
+            if (!string.IsNullOrEmpty(message))
+            {
+                Acr.UserDialogs.UserDialogs.Instance.Alert(message);
+            }
         }
     }
 
