@@ -1,5 +1,5 @@
 // Stand-in for Xamarin.Essentials' Launcher.OpenAsync(OpenFileRequest), Share.RequestAsync(ShareFileRequest),
-// Clipboard.SetTextAsync and Vibration.Vibrate(): what the phone would open, share, copy or do is shown on the device
+// Clipboard.SetTextAsync/GetTextAsync and Vibration.Vibrate(): what the phone would open, share, copy or do is shown on the device
 // as a notice (DeviceHub.Phone.Notice); the clipboard keeps its text.
 using System;
 using System.IO;
@@ -61,6 +61,8 @@ namespace Xamarin.Essentials
             Phone.Notice("Clipboard", "copies \"" + (text ?? "") + "\"");
             return Task.CompletedTask;
         }
+
+        public static Task<string> GetTextAsync() => Task.FromResult(Text);
     }
 
     public static class Vibration

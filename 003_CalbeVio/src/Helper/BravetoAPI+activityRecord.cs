@@ -10,29 +10,30 @@ namespace CalbeVio.Helper
         public partial class activityRecord : INotifyPropertyChanged
         {
             static readonly Logger Logger = LogManager.GetCurrentClassLogger();
+            private string _displayNumber;
 
             public string DisplayNumber
             {
-                get { return fxu; }
+                get { return _displayNumber; }
                 set
                 {
-                    if (String.Equals(fxu, value))
+                    if (String.Equals(_displayNumber, value))
                         return;
 
-                    fxu = value;
+                    _displayNumber = value;
                     OnPropertyChanged("DisplayNumber");
                 }
             }
 
             public string transcription
             {
-                get { return fxv; }
+                get { return _transcription; }
                 set
                 {
-                    if (String.Equals(fxv, value))
+                    if (String.Equals(_transcription, value))
                         return;
 
-                    fxv = value;
+                    _transcription = value;
                     OnPropertyChanged("transcription");
 
                 }

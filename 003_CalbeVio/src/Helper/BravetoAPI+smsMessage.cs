@@ -196,6 +196,9 @@ namespace CalbeVio.Helper
                 }
             }
 
+            public string virtualnumber { get; set; }
+            public string virtualnumber_E164 { get; set; }
+
             private string multipleImageCount;
             public string MultipleImageCount
             {

@@ -22,7 +22,7 @@ namespace CalbeVio.Helper
 
         public const string BravetoAPIVersion = "1.2";
 
-        public const string URL_Auth = "https://auth.service.example/token";
+        public static string URL_Auth = "https://auth.service.example/token";
         public static string URL_API_Root = null;
         public static string URL_API_DEV_Root = "https://appapi-dev.service.example/api/v1.2/account/";
         public const string URL_API_Prod_Root = "https://appapi.service.example/api/v1.2/account/";
@@ -112,6 +112,8 @@ namespace CalbeVio.Helper
                 if (CalbeVio.ViewModels.Settings.TestSettingsPageViewModel.useBravetoApiLocalHost)
                 {
                     URL_API_Root = CalbeVio.ViewModels.Settings.TestSettingsPageViewModel.strLocalHostURL;
+                    URL_Auth = new Uri(new Uri(URL_API_Root), "/token").ToString();
+                    URL_API_File_Root = new Uri(new Uri(URL_API_Root), "/api/file/").ToString();
                 }
                 else if (!CalbeVio.ViewModels.Settings.TestSettingsPageViewModel.useBravetoApiLocalHost)
                 {
@@ -292,11 +294,11 @@ namespace CalbeVio.Helper
                 }
 
                 //Private number normalization for backend issue
-                foreach (var record in oRecentActivity.Activity)
+                foreach (var record in oRecentActivity.activityRecords)
                 {
-                    if (string.IsNullOrEmpty(record.virtualnumber_E164))
+                    if (string.IsNullOrEmpty(record.pN164))
                     {
-                        record.virtualnumber_E164 = record.virtualnumber;
+                        record.pN164 = record.publicNumber;
                     }
                 }
 

@@ -29,24 +29,6 @@ namespace CalbeVio.Views
         private Label lblForget;
         private Label lblNoAccount;
 
-        public LoginPage()
-		{
-			InitializeComponent();
-		}
-		void ShowPass(object sender, System.EventArgs e)
-        {            
-            if (password.IsPassword == true)
-            {
-                this.iconViewPassword.Source = ImageConstant.showPassword;
-                password.IsPassword = false;
-            }
-            else
-            {
-                this.iconViewPassword.Source = ImageConstant.showPasswordSelected;
-                password.IsPassword = true;
-            }
-        }
-
         private void InitializeComponent()
         {
             LabeledSwitchRoot = this;

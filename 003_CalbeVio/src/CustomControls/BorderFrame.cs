@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace CalbeVio.CustomControls
+{
+    /// <summary>
+    /// Frame around each dial pad key.
+    /// </summary>
+    public class BorderFrame : Frame
+    {
+    }
+}

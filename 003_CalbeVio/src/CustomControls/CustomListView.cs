@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace CalbeVio.CustomControls
+{
+    /// <summary>
+    /// ListView of the configuration and review pages.
+    /// </summary>
+    public class CustomListView : ListView
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace CalbeVio.CustomControls
+{
+    /// <summary>
+    /// Label whose text the platform justifies between the margins.
+    /// </summary>
+    public class JustifiedLabel : Label
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace CalbeVio.CustomControls
+{
+    /// <summary>
+    /// Page whose content the platform keeps clear of the soft keyboard.
+    /// </summary>
+    public class KeyBoardOverlapPage : ContentPage
+    {
+    }
+}
