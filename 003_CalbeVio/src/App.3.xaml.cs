@@ -13,7 +13,6 @@ using CalbeVio.ViewModels.Settings;
 using CalbeVio.Views;
 using CalbeVio.Views.Menu;
 using CalbeVio.Views.Settings;
-using CalbeVio.Views.Home.Calls;
 using CalbeVio.Views.TextMessage;
 using CalbeVio.Interfaces;
 using Plugin.PushNotification;

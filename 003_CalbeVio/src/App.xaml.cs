@@ -11,7 +11,6 @@ using CalbeVio.Interfaces;
 using CalbeVio.Views;
 using CalbeVio.Views.AddBraveto;
 using CalbeVio.Views.Configuration;
-using CalbeVio.Views.Home.Calls;
 using CalbeVio.Views.Menu;
 using CalbeVio.Views.Settings;
 using CalbeVio.Views.TextMessage;

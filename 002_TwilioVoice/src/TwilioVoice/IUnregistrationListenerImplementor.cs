@@ -1,7 +1,6 @@
 using System;
 using Android.Runtime;
 using Java.Interop;
-using Com.Twilio.Voice;
 
 namespace TwilioVoice
 {
@@ -10,7 +9,7 @@ namespace TwilioVoice
     /// Java peer to this type.
     /// </summary>
     [global::Android.Runtime.Register ("mono/com/twilio/voice/UnregistrationListenerImplementor")]
-    internal sealed class IUnregistrationListenerImplementor : global::Java.Lang.Object, global::Com.Twilio.Voice.IUnregistrationListener {
+    internal sealed class IUnregistrationListenerImplementor : global::Java.Lang.Object, global::TwilioVoice.IUnregistrationListener {
         private object sender;
         public IUnregistrationListenerImplementor (object sender) : base (
             JNIEnv.StartCreateInstance ("mono/com/twilio/voice/UnregistrationListenerImplementor", "()V", Array.Empty<JValue> ()),

@@ -10,7 +10,6 @@ using CalbeVio.Interfaces;
 using CalbeVio.Models;
 using CalbeVio.ViewModels;
 using Xamarin.Forms;
-using Xamarin.Forms.PlatformConfiguration.AppleSpecific;
 
 namespace CalbeVio.Views
 {

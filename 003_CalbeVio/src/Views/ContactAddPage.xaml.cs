@@ -1,6 +1,5 @@
 using System;
 using Xamarin.Forms;
-using static CalbeVio.Helper.Define;
 using CalbeVio.Helper;
 using CalbeVio.ViewModels;
 

@@ -11,7 +11,6 @@ namespace CalbeVio.Views
     using Xamarin.Forms;
     using Xamarin.Forms.Xaml;
 
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ContactsChoosePage : ContentPage, IView
     {
         private static readonly NLog.Logger Logger = NLog.LogManager.GetCurrentClassLogger();

@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace CalbeVio.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ContactsChoosePage : ContentPage, IView
     {
         public ContactsChoosePage()

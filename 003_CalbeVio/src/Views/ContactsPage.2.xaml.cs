@@ -9,7 +9,6 @@ using Xamarin.Forms.Xaml;
 
 namespace CalbeVio.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ContactsPage : ContentPage, IView
     {
         bool isLaunched;

@@ -13,7 +13,6 @@ using Acr.UserDialogs;
 
 namespace CalbeVio.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ContactsPage : ContentPage, IView
     {
         MapFromHIDToEntities objMapFromHIDToEntities;

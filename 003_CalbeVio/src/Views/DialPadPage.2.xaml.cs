@@ -17,7 +17,6 @@ namespace CalbeVio.Views
 {
     public partial class DialPadPage : ContentPage, IView
     {
-        private static readonly Logger Logger = LogManager.GetCurrentClassLogger();
 
         private void SetZeroButtonEffects()
         {
@@ -34,7 +33,7 @@ namespace CalbeVio.Views
                 Logger.Error(e);
             }
         }
-        private async Task ClearDestinationText()
+        public async Task Clear()
         {
             try
             {
@@ -65,7 +64,7 @@ namespace CalbeVio.Views
                 Logger.Error(ex);
             }
         }
-        private async void EntryBorder_OnTextChanged(object sender, TextChangedEventArgs e)
+        private async void txtDestination_OnTextChanged(object sender, TextChangedEventArgs e)
         {
             try
             {

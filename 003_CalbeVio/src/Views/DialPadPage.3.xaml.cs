@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace CalbeVio.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DialPadPage : ContentPage, IView
     {
         #region Data Template

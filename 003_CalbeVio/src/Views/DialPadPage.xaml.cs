@@ -115,6 +115,11 @@ namespace CalbeVio.Views
         //******************************************
         // TappedAdd
         //******************************************       
+        private async void TapAdd_Clicked(object sender, EventArgs e)
+        {
+            await TappedAdd();
+        }
+
         internal async Task TappedAdd()
         {
             try

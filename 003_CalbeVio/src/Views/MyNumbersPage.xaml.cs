@@ -4,6 +4,7 @@ using System.Linq;
 using CalbeVio.Helper;
 using static CalbeVio.Helper.BravetoAPI;
 using CalbeVio.ViewModels;
+using CalbeVio.ViewModels.Menu;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

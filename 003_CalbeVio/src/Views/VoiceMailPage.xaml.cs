@@ -42,11 +42,6 @@ namespace CalbeVio.Views
 
         }
 
-        protected async override void OnParentSet()
-        {
-            base.OnParentSet();
-            
-        }
 
         protected override void OnAppearing()
         {

@@ -17,8 +17,8 @@ namespace CalbeVio.ViewModels.Menu
     public class MyNumbersViewModel : ViewModelBase
     {
         private readonly static Logger Logger = LogManager.GetCurrentClassLogger();
-        private AddBraveto _addBraveto;
-        public AddBraveto oAddBravetoInfo { get { return _addBraveto; } set { if (Equals(_addBraveto, value)) { return; } _addBraveto = value; OnPropertyChanged("oAddBravetoInfo"); } }
+        private BravetoAPI.AddBraveto _addBraveto;
+        public BravetoAPI.AddBraveto oAddBravetoInfo { get { return _addBraveto; } set { if (Equals(_addBraveto, value)) { return; } _addBraveto = value; OnPropertyChanged("oAddBravetoInfo"); } }
         bool isListVisible = true;
         ObservableCollection<CalbeVio.Helper.BravetoAPI.VirtualNumberWithDetail> lstActiveNumbers = new ObservableCollection<VirtualNumberWithDetail>();
         private ConfigureDetails _configureDetails;

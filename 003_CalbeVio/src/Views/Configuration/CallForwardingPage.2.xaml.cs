@@ -7,16 +7,11 @@ using CalbeVio.Views.Configuration.ContentViews.CallForwardingView;
 
 namespace CalbeVio.Views.Configuration
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CallForwardingPage : ContentPage
     {
         private EnsureCall cvEnsureCall;
         private WhisperMessage cvWhisper;
 
-        public CallForwardingPage()
-        {
-            InitializeComponent();
-        }
 
         private void InitializeComponent()
         {

@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace CalbeVio.Views.Configuration
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CallNotificationPage : KeyBoardOverlapPage
     {
         private static readonly NLog.Logger Logger = NLog.LogManager.GetCurrentClassLogger();

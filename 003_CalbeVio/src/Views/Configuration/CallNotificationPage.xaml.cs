@@ -26,9 +26,6 @@ namespace CalbeVio.Views.Configuration
 
             }
         }
-        protected override async void OnParentSet()
-        {
-        }
 
         private void listEmails_ItemSelected(object sender, SelectedItemChangedEventArgs e)
         {

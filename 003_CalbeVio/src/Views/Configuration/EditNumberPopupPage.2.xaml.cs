@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace CalbeVio.Views.Configuration
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class EditNumberPopupPage : Rg.Plugins.Popup.Pages.PopupPage
     {
 

@@ -18,18 +18,6 @@ namespace CalbeVio.Views.Configuration
         #region Constructor
 
         /// Constructor
-        public FaxReceiptPage()
-        {
-            try
-            {
-                NavigationPage.SetHasBackButton(this, false);
-                InitializeComponent();
-            }
-            catch (Exception ex)
-            {
-                LogHandler.AddLog(ex);
-            }
-        }
         #endregion
 
         #region Layout
@@ -370,7 +358,7 @@ namespace CalbeVio.Views.Configuration
             Grid.SetColumn(listEmails, 1);
             listEmails.SetBinding(ListView.ItemsSourceProperty, "FaxLstEmails", BindingMode.TwoWay);
             listEmails.ItemSelected += listEmails_ItemSelected;
-            listEmails.ItemTemplate = new DataTemplate(LoadEmailItemTemplate);
+            listEmails.ItemTemplate = new DataTemplate(CreateFaxEmailCell);
             emailGrid.Children.Add(listEmails);
 
             var addEmailFrame = new Frame
@@ -551,11 +539,6 @@ namespace CalbeVio.Views.Configuration
         /// </summary>
         /// <param name="sender">Sender.</param>
         /// <param name="e">The selection event arguments.</param>
-        private void listEmails_ItemSelected(object sender, SelectedItemChangedEventArgs e)
-        {
-            if (((CustomListView) sender).SelectedItem != null)
-                ((CustomListView) sender).SelectedItem = null;
-        }
         #endregion
         #endregion
     }

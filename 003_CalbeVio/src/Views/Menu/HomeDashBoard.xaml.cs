@@ -12,7 +12,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using CalbeVio.Views.TextMessage;
 using System.Collections.Generic;
-using CalbeVio.Views.Home.Calls;
 
 namespace CalbeVio.Views.Menu
 {

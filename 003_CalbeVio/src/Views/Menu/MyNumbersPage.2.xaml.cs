@@ -7,7 +7,6 @@ using CalbeVio.CustomControls;
 
 namespace CalbeVio.Views.Menu
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MyNumbersPage : ContentPage
     {
         private static readonly Logger Logger = LogManager.GetCurrentClassLogger();

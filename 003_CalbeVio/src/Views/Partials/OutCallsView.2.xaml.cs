@@ -8,7 +8,6 @@ using CalbeVio.Models;
 
 namespace CalbeVio.Views.Partials
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class OutCallsView : ContentView, IView
     {
         private ViewCell CreateCallCell()

@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace CalbeVio.Views.Popup
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SignoutPopup : PopupPage
     {
         public SignoutPopup()

@@ -5,7 +5,6 @@ using Rg.Plugins.Popup.Pages;
 
 namespace CalbeVio.Views.Popup
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SignoutPopup : PopupPage
     {
 

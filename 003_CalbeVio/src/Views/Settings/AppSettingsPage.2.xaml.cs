@@ -5,10 +5,8 @@ using Xamarin.Forms.Xaml;
 
 namespace CalbeVio.Views.Settings
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AppSettingsPage : ContentPage, IView
     {
-        static readonly NLog.Logger Logger = NLog.LogManager.GetCurrentClassLogger();
         protected override async void OnAppearing()
         {
             try

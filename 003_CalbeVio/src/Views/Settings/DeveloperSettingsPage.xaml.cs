@@ -7,8 +7,6 @@ using Xamarin.Essentials;
 using CalbeVio.ViewModels.Settings;
 using CalbeVio.Interfaces;
 using CalbeVio.Helper;
-using ContactService.Plugin;
-using static CalbeVio.DataModels.ContactData;
 
 namespace CalbeVio.Views.Settings
 {

@@ -9,7 +9,6 @@ using Xamarin.Forms.Xaml;
 
 namespace CalbeVio.Views.TextMessage
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MessagePage : IView
     {
         private static readonly Logger Logger = LogManager.GetCurrentClassLogger();

@@ -14,10 +14,6 @@ namespace CalbeVio.Views.Configuration.ContentViews.CallForwardingView
     {
         #region Constructor
 
-        public ChallengeCallers()
-        {
-            InitializeComponent();
-        }
 
         #endregion
 

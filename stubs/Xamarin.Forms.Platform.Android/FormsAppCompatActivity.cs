@@ -1,0 +1,81 @@
+// Stand-in for Xamarin.Forms.Platform.Android.FormsAppCompatActivity: the activity that hosts a Forms Application.
+// LoadApplication makes the app the current Forms Application and starts it (its OnStart); the activity's lifecycle then
+// sends the app to sleep (OnPause/OnStop) and resumes it (OnResume); the back button goes to the app's page first.
+using System;
+using Android.Content;
+using Android.OS;
+using Android.Runtime;
+using AndroidX.AppCompat.App;
+
+namespace Xamarin.Forms.Platform.Android
+{
+    public class FormsAppCompatActivity : AppCompatActivity
+    {
+        Xamarin.Forms.Application application;
+        bool started;
+        bool sleeping;
+
+        protected FormsAppCompatActivity() { }
+        protected FormsAppCompatActivity(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+        public delegate bool BackButtonPressedEventHandler(object sender, EventArgs e);
+
+        public event BackButtonPressedEventHandler BackPressed;
+
+        protected void LoadApplication(Xamarin.Forms.Application application)
+        {
+            this.application = application ?? throw new ArgumentNullException(nameof(application));
+            if (Xamarin.Forms.Application.Current != application)
+                Xamarin.Forms.Application.Current = application;
+            if (!started)
+            {
+                started = true;
+                application.SendStart();
+            }
+        }
+
+        protected override void OnCreate(Bundle savedInstanceState) => base.OnCreate(savedInstanceState);
+
+        protected override void OnStart() => base.OnStart();
+
+        protected override void OnResume()
+        {
+            base.OnResume();
+            if (application != null && sleeping)
+            {
+                sleeping = false;
+                application.SendResume();
+            }
+        }
+
+        protected override void OnPause()
+        {
+            base.OnPause();
+            Sleep();
+        }
+
+        protected override void OnStop()
+        {
+            base.OnStop();
+            Sleep();
+        }
+
+        void Sleep()
+        {
+            if (application == null || !started || sleeping) return;
+            sleeping = true;
+            application.SendSleep();
+        }
+
+        protected override void OnDestroy() => base.OnDestroy();
+
+        protected override void OnNewIntent(Intent intent) => base.OnNewIntent(intent);
+
+        public override void OnBackPressed()
+        {
+            if (BackPressed != null && BackPressed(this, EventArgs.Empty)) return;
+            if (application?.MainPage != null && application.MainPage.SendBackButtonPressed()) return;
+            base.OnBackPressed();
+        }
+    }
+}
