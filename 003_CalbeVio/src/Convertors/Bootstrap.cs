@@ -1,5 +1,5 @@
 using GalaSoft.MvvmLight.Ioc;
-using CalbeVio.ViewModels;
+using CalbeVio.ViewModels.TextMessage;
 
 namespace CalbeVio.Convertors
 {

@@ -1,7 +1,6 @@
 using MvvmHelpers;
 using Plugin.DeviceInfo;
 using Plugin.Permissions.Abstractions;
-using PortSip;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -14,6 +13,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using CalbeVio.Helper;
+using static CalbeVio.Helper.AppAudio;
 using static CalbeVio.Helper.BravetoAPI;
 using CalbeVio.Interfaces;
 using CalbeVio.Models;
@@ -23,14 +23,14 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 
-namespace CalbeVio.ViewModels
+namespace CalbeVio.ViewModels.TextMessage
 {
     public class ChatPageViewModel : ViewModelBase
     {
         static readonly NLog.Logger Logger = NLog.LogManager.GetCurrentClassLogger();
         private SemaphoreSlim oSemaphoreSlimFileDownload = new SemaphoreSlim(1, 1);
         public volatile smsMessageThread smsMessageThread;
-        private smsMessage[] smsMessages;
+        public smsMessage[] smsMessages;
         private string publicNumber;
         private string destinationNumber;
         private string callerName;
@@ -40,7 +40,7 @@ namespace CalbeVio.ViewModels
         int bufferSize = 4095;
 
         ObservableCollection<smsMessage> _osmsMessageTempChat = new ObservableCollection<smsMessage>();
-        ObservableCollection<string> _PreviewItems = new ObservableCollection<string>();
+        ObservableCollection<PreviewItem> _PreviewItems = new ObservableCollection<PreviewItem>();
         ObservableCollection<string> _FileExistItems = new ObservableCollection<string>();
         ObservableCollection<smsMessage> _Items = new ObservableCollection<smsMessage>();
         ObservableCollection<smsMessage> _ItemOnDownload = new ObservableCollection<smsMessage>();
@@ -59,7 +59,7 @@ namespace CalbeVio.ViewModels
                 OnPropertyChanged(nameof(osmsMessageTempChat));
             }
         }
-        public ObservableCollection<string> PreviewItems
+        public ObservableCollection<PreviewItem> PreviewItems
         {
             get { return _PreviewItems; }
             private set
@@ -190,6 +190,10 @@ namespace CalbeVio.ViewModels
                 CmdClosePreview = new Command(this.ClosePreviewAsync);
                 CmdDownload = new Command<smsMessage>(async (smsMessage x) => await ImageDownloader(x));
                 RefreshDataCommand = new Command<int>(async (int x) => await RefreshData(true));
+                CmdCallerNameEdit = new Command(CallerNameEditTapped);
+                CmdCallerNameSave = new Command(CallerNameSaveTapped);
+                CmdCallerNameCancel = new Command(CallerNameCancelTapped);
+                CmdSend = new Command(SendTapped);
                 Init();
             }
             catch (Exception exception)
@@ -346,7 +350,7 @@ namespace CalbeVio.ViewModels
         {
             get
             {
-                callerName = smsMessageThread?.callerName ?? "";
+                callerName = smsMessageThread?.callerIdName ?? "";
                 return this.callerName;
             }
             set
@@ -405,6 +409,7 @@ namespace CalbeVio.ViewModels
                 Logger.Trace("");
 
                 View.Clear();
+                Items.Clear();
 
                 this.publicNumber = null;
                 this.destinationNumber = null;
@@ -490,7 +495,7 @@ namespace CalbeVio.ViewModels
                                 if (currentSmsFileExtension == ".png" || currentSmsFileExtension == ".jpg" || currentSmsFileExtension == ".svg" || currentSmsFileExtension == ".gif" || currentSmsFileExtension == ".jpeg")
                                 {
                                     string[] gett = Directory.GetFiles(directory);
-                                    PreviewItems = new ObservableCollection<string>();
+                                    PreviewItems = new ObservableCollection<PreviewItem>();
 
                                     List<string> ListOfFilesLast = (gett).Where(i => i.EndsWith(".png") || i.EndsWith(".jpg") || i.EndsWith(".svg") || i.EndsWith(".gif") || i.EndsWith(".jpeg")).ToList();
                                     for (var i = 0; i < ListOfFilesLast.Count(); i++)
@@ -502,7 +507,7 @@ namespace CalbeVio.ViewModels
                                             {
                                                 App.Instance.oChatPage.oChatPageViewModel.CarouselPosition = i;
                                             }
-                                            PreviewItems.Add(ListOfFilesLast[i]);
+                                            PreviewItems.Add(new PreviewItem { FilePath = ListOfFilesLast[i], IsSVGorGIF = pp == ".svg" || pp == ".gif" });
                                         }
                                     }
                                     await Navigation.PushModalAsync(new FilePreview());
@@ -587,7 +592,7 @@ namespace CalbeVio.ViewModels
                                 if (currentSmsFileExtension == ".png" || currentSmsFileExtension == ".jpg" || currentSmsFileExtension == ".svg" || currentSmsFileExtension == ".gif" || currentSmsFileExtension == ".jpeg")
                                 {
                                     string[] lfiles = Directory.GetFiles(directory);
-                                    PreviewItems = new ObservableCollection<string>();
+                                    PreviewItems = new ObservableCollection<PreviewItem>();
                                     List<string> ListOfFilesLast = (lfiles).Where(i => i.EndsWith(".png") || i.EndsWith(".jpg") || i.EndsWith(".svg") || i.EndsWith(".gif") || i.EndsWith(".jpeg")).ToList();
 
                                     for (var i = 0; i < ListOfFilesLast.Count(); i++)
@@ -599,7 +604,7 @@ namespace CalbeVio.ViewModels
                                             {
                                                 App.Instance.oChatPage.oChatPageViewModel.CarouselPosition = i;
                                             }
-                                            PreviewItems.Add(ListOfFilesLast[i]);
+                                            PreviewItems.Add(new PreviewItem { FilePath = ListOfFilesLast[i], IsSVGorGIF = pp == ".svg" || pp == ".gif" });
                                         }
                                     }
                                     await Navigation.PushModalAsync(new FilePreview());
@@ -631,7 +636,6 @@ namespace CalbeVio.ViewModels
         public async Task DownloadFileAsync(string url, IProgress<double> progress, CancellationToken token, smsMessage item, ObservableCollection<string> FileExistItems)
         {
 
-            item.URLSMSLost.Clear();
             try
             {
                 List<DownloadResponse> _list = new List<DownloadResponse>();
@@ -722,7 +726,6 @@ namespace CalbeVio.ViewModels
                                 if (read == 0)
                                 {
 
-                                    item.URLSMSLost.Clear();
                                     item.ProgressBusy = false;
                                     item.ProgressVisiblity = false;
                                     isMoreToRead = false;
@@ -764,7 +767,6 @@ namespace CalbeVio.ViewModels
             }
             finally
             {
-                item.URLSMSLost.Clear();
                 item.ProgressBusy = false;
                 item.ProgressVisiblity = false;
             }
@@ -844,25 +846,27 @@ namespace CalbeVio.ViewModels
             try
             {
                 Logger.Trace("CallerName:" + CallerName);
+                if (insmsMessageThread != null)
+                    smsMessageThread = insmsMessageThread;
 
                 if (smsMessages == null || smsMessages.Length == 0)
                 {
 
-                    var foo = await Task.WhenAll(App.Instance.BravetoAPI.smsMessageThread(LastMessageId, CallerName));
+                    var foo = await Task.WhenAll(App.Instance.BravetoAPI.GetThread(LastMessageId, smsMessageThread?.lookupKey));
 
 
 
                     smsMessages = foo[0].ToArray();
 
                     if (LastMessageId != 0)
-                        Items.Insert(0, new smsMessage() { threadId = Items[0].threadId, eventDateTimeFriendly = "Loading...", type = "LoadingPlaceholder", status = "", message = "", node = "", messageId = int.MaxValue - 1 });
+                        Items.Insert(0, new smsMessage() { threadId = Items[0].threadId, messageDate = "Loading...", messageId = int.MaxValue - 1 });
 
                     if (smsMessages == null || smsMessages.Length == 0)
                         ShowIsBusy = false;
                 }
 
                 if (ShowIsBusy == true)
-                    View.ToggleBusy(true);
+                    IsBusy = true;
 
 
                 var itemsReverse = Items.Reverse();
@@ -879,25 +883,25 @@ namespace CalbeVio.ViewModels
                     {
                         await CheckIfExistAsync(osmsMessage);
                         var IsExist = LstAllChat.Any(i => i.messageId.Equals(osmsMessage.messageId));
-                        await Task.WhenAll(App.Instance.AppDatabase.SaveChatItemAsync(osmsMessage, IsExist)).CF();
+                        await Task.WhenAll(App.Instance.AppDatabase.SaveChatItemAsync(osmsMessage, IsExist));
                     }
                 }
 
                 threadId = itemsReverse.FirstOrDefault()?.threadId ?? (insmsMessageThread?.threadId ?? 0);
                 publicNumber = smsMessageThread?.publicNumber;
                 destinationNumber = CalbeVio.Helper.DeviceContacts.GetContactFromPhoneNumber(smsMessageThread?.destinationNumber)?.Name ?? smsMessageThread?.destinationNumber;
-                callerName = smsMessageThread?.callerName;
-                LastMessageId = chatsToRemove.LastOrDefault()?.messageId.ToInt(LastMessageId) ?? LastMessageId;
+                callerName = smsMessageThread?.callerIdName;
+                LastMessageId = chatsToRemove.LastOrDefault()?.messageId ?? LastMessageId;
 
 
 
                 for (var i = 0; i < chatsToRemove.Count; i++)
                 {
-                    if (chatsToRemove[i].eventDateTime == null)
+                    if (chatsToRemove[i].messageDate == null)
                         _ = Items.Remove(chatsToRemove[i]);
                     else if (!Items.Any(a => a.messageId == chatsToRemove[i].messageId))
                     {
-                        if (chatsToRemove[i].eventDateTime != null)
+                        if (chatsToRemove[i].messageDate != null)
                         {
                             if (chatsToRemove[i].DownloadPlaceholder == false)
                             {
@@ -908,8 +912,7 @@ namespace CalbeVio.ViewModels
                                 chatsToRemove[i].ProgressBusy = true;
                             }
                         }
-                        if (chatsToRemove[i].status == "DELIVRD")
-                            Items.Insert(0, chatsToRemove[i]);
+                        Items.Insert(0, chatsToRemove[i]);
                     }
                 }
 
@@ -921,7 +924,7 @@ namespace CalbeVio.ViewModels
                 {
                     var urlextfile = Path.GetExtension(urlsource);
 
-                    if (urlextfile != ".png" && urlextfile != ".jpg" && urlextfile != ".gif" && urlextfile != ".svg" && urlextfile != ".jpeg" && urlextfile != ".mp4" && urlextfile != ".mp3")
+                    if (message.mmsLinks != null && urlextfile != ".png" && urlextfile != ".jpg" && urlextfile != ".gif" && urlextfile != ".svg" && urlextfile != ".jpeg" && urlextfile != ".mp4" && urlextfile != ".mp3")
                     {
                         foreach (var murl in message.mmsLinks.Split(',').ToList())
                         {
@@ -947,12 +950,6 @@ namespace CalbeVio.ViewModels
                         }
                     }
 
-                    switch (message.status)
-                    {
-                        case "DELIVRD":
-                            break;
-                    }
-
                     switch (string.Join(", ", itemsReverse.Select(a => a.messageId.ToString())))
                     {
                         case var name1 when string.Join(", ", smsMessages.Select(a => a.messageId.ToString())).Contains(name1):
@@ -973,7 +970,7 @@ namespace CalbeVio.ViewModels
                         ItemStored.RemoveAt(i - 1);
 
                 if (ShowIsBusy == true)
-                    View.ToggleBusy(false);
+                    IsBusy = false;
             }
             catch (Exception exception)
             {
@@ -1047,6 +1044,7 @@ namespace CalbeVio.ViewModels
             try
             {
                 Logger.Trace("");
+                smsMessageThread = osmsMessageThread;
 
                 var chats = await App.Instance.AppDatabase.GetChatItemsAsync();
                 LstAllChat = new ObservableCollection<smsMessage>(chats);
@@ -1120,7 +1118,7 @@ namespace CalbeVio.ViewModels
                 {
                     LastMessageId = ItemStored[(ItemStored.Count - 1)].messageId;
                     RefreshData().ConfigureAwait(continueOnCapturedContext: true);
-                    View.ToggleBusy(false);
+                    IsBusy = false;
                 }
             }
             catch (Exception exception)
@@ -1257,6 +1255,356 @@ namespace CalbeVio.ViewModels
             {
                 osmsMessage.DownloadPlaceholder = false;
                 osmsMessage.ImageVisible = true;
+            }
+        }
+        #endregion
+
+        #region ContactParser
+        /// <summary>
+        /// A contact card received in a thread, as IContactHelper hands it to the device's contacts.
+        /// The keys of PhoneNumber, TotalEmails and LstUrls are the platform's type codes.
+        /// </summary>
+        public class ContactParser
+        {
+            public string ContactName { get; set; }
+            public List<KeyValuePair<int, string>> PhoneNumber { get; set; } = new List<KeyValuePair<int, string>>();
+            public List<KeyValuePair<int, string>> TotalEmails { get; set; } = new List<KeyValuePair<int, string>>();
+            public byte[] PhototoBytes { get; set; }
+            public List<ContactAddress> LstAddresses { get; set; } = new List<ContactAddress>();
+            public string Org { get; set; }
+            public string Title { get; set; }
+            public string Birthday { get; set; }
+            public string Note { get; set; }
+            public List<KeyValuePair<int, string>> LstUrls { get; set; } = new List<KeyValuePair<int, string>>();
+        }
+
+        public class ContactAddress
+        {
+            public string po { get; set; }
+            public string ext { get; set; }
+            public string street { get; set; }
+            public string locality { get; set; }
+            public string region { get; set; }
+            public string postcode { get; set; }
+            public string country { get; set; }
+        }
+        #endregion
+
+        #region PreviewItem
+        /// <summary>
+        /// A downloaded picture shown in FilePreview's carousel.
+        /// </summary>
+        public class PreviewItem : BindableObject
+        {
+            private bool isSVGorGIF;
+
+            public string FilePath { get; set; }
+
+            public bool IsSVGorGIF
+            {
+                get { return isSVGorGIF; }
+                set
+                {
+                    if (isSVGorGIF == value)
+                        return;
+                    isSVGorGIF = value;
+                    OnPropertyChanged(nameof(IsSVGorGIF));
+                }
+            }
+
+            public bool IsPlayable
+            {
+                get { return Path.GetExtension(FilePath) == ".mp4" || Path.GetExtension(FilePath) == ".mp3"; }
+            }
+        }
+        #endregion
+
+        #region Vars
+        private string callerIDName;
+        public string TempCallerID;
+        private bool isCallerNameEditable;
+        private string textMessage;
+        private string textCounter = "0 of 300";
+        private bool isSendEnabled;
+        #endregion
+
+        #region Properties
+        public string CallerIDName
+        {
+            get { return callerIDName; }
+            set
+            {
+                if (callerIDName == value)
+                    return;
+                callerIDName = value;
+                OnPropertyChanged(nameof(CallerIDName));
+            }
+        }
+
+        public bool IsCallerNameEditable
+        {
+            get { return isCallerNameEditable; }
+            set
+            {
+                if (isCallerNameEditable == value)
+                    return;
+                isCallerNameEditable = value;
+                OnPropertyChanged(nameof(IsCallerNameEditable));
+            }
+        }
+
+        /// <summary>
+        /// Row of the caller-name editor in the title view: the middle one of the iOS grid's three rows.
+        /// </summary>
+        public int CallerIDEditorRowValue
+        {
+            get { return Device.RuntimePlatform == Device.iOS ? 1 : 0; }
+        }
+
+        public string TextMessage
+        {
+            get { return textMessage; }
+            set
+            {
+                if (textMessage == value)
+                    return;
+                IsSendEnabled = !string.IsNullOrEmpty(value);
+                textMessage = value;
+                OnPropertyChanged(nameof(TextMessage));
+                EditorTextChanged();
+            }
+        }
+
+        public string TextCounter
+        {
+            get { return textCounter; }
+            set
+            {
+                if (textCounter == value)
+                    return;
+                textCounter = value;
+                OnPropertyChanged(nameof(TextCounter));
+            }
+        }
+
+        public bool IsSendEnabled
+        {
+            get { return isSendEnabled; }
+            set
+            {
+                if (isSendEnabled == value)
+                    return;
+                isSendEnabled = value;
+                OnPropertyChanged(nameof(IsSendEnabled));
+            }
+        }
+
+        public ICommand CmdCallerNameEdit { get; private set; }
+        public ICommand CmdCallerNameSave { get; private set; }
+        public ICommand CmdCallerNameCancel { get; private set; }
+        public ICommand CmdSend { get; private set; }
+        #endregion
+
+        #region Caller Name
+        private void CallerNameEditTapped(object obj)
+        {
+            try
+            {
+                TempCallerID = CallerIDName;
+                IsCallerNameEditable = true;
+            }
+            catch (Exception exception)
+            {
+                Logger.Error(exception);
+            }
+        }
+
+        private async void CallerNameSaveTapped(object obj)
+        {
+            string CallerID;
+            try
+            {
+                if (TempCallerID != CallerIDName)
+                {
+                    if (!Utilities.NetworkConnected())
+                    {
+                        Utilities.ToastMessage(AppStrings.NetworkNotConected);
+                        return;
+                    }
+
+                    CallerID = CallerIDName.Trim();
+                    Utilities.ShowUserDialog("Updating...");
+                    if (await App.Instance.BravetoAPI.CallerIDUpdate(smsMessageThread.destinationNumber, CallerID))
+                    {
+                        CallerIDName = TempCallerID = CallerID;
+                        IsCallerNameEditable = false;
+                        await App.Instance.oCallsPage.oCallsPageViewModel.ActivityStatusChanged(smsMessageThread.destinationNumber, CallerID);
+                        await App.Instance.oMessagePage.oMessagePageViewModel.ActivityStatusChanged(smsMessageThread.destinationNumber, CallerID);
+                    }
+                    else
+                    {
+                        Utilities.ToastMessage("Something went wrong. Please try again...");
+                    }
+                }
+                else
+                {
+                    IsCallerNameEditable = false;
+                }
+            }
+            catch (Exception exception)
+            {
+                Logger.Error(exception);
+            }
+            finally
+            {
+                Utilities.HideUserDialog();
+            }
+        }
+
+        private void CallerNameCancelTapped(object obj)
+        {
+            try
+            {
+                CallerIDName = TempCallerID;
+                IsCallerNameEditable = false;
+            }
+            catch (Exception exception)
+            {
+                Logger.Error(exception);
+            }
+        }
+        #endregion
+
+        #region AddTemp
+        /// <summary>
+        /// Shows a text being sent at the newest end of the list until the thread is loaded again
+        /// (RemoveTemp takes it out when sending fails).
+        /// </summary>
+        public void AddTemp(smsMessage osmsMessage)
+        {
+            try
+            {
+                Logger.Trace("");
+                Items.Insert(0, osmsMessage);
+            }
+            catch (Exception exception)
+            {
+                Logger.Error(exception);
+            }
+        }
+        #endregion
+
+        #region Send
+        private async void SendTapped(object obj)
+        {
+            bool OldBravetoThread = false;
+
+            SMS oSMS = new SMS(Direction.Outbound);
+
+            try
+            {
+                App.Instance.tmrRefreshSMS.Change(-1, -1);
+
+                if (string.IsNullOrEmpty(TextMessage))
+                {
+                    return;
+                }
+
+                if (!App.Instance.IsConnected())
+                {
+                    await App.Instance.MainPage.DisplayAlert("Error", "Not connected to Internet.", "OK");
+                    return;
+                }
+
+                oSMS.PublicNumber = Utilities.StripNonNumeric(smsMessageThread.publicNumber, false);
+                oSMS.OtherPartyNumber = Utilities.StripNonNumeric(smsMessageThread.destinationNumber, true);
+                oSMS.MessageText = TextMessage.Trim();
+
+                if (!App.Instance.BravetoAPI.oVirtualNumbers.Any(x => x.number == oSMS.PublicNumber))
+                {
+                    OldBravetoThread = true;
+                    var DialogReturn = await App.Instance.oHomeDashBoard.ChoosePublicNumber(false);
+                    if (!string.IsNullOrWhiteSpace(DialogReturn))
+                    {
+                        oSMS.PublicNumber_Friendly = DialogReturn;
+                        oSMS.PublicNumber_NickName = DialogReturn;
+                        oSMS.PublicNumber = App.Instance.BravetoAPI.GetPublicNumber(DialogReturn);
+                    }
+                    else
+                    {
+                        return;
+                    }
+                }
+
+                TextMessage = "";
+
+                App.Instance.AppAudio.Play(AppSettings.OutTexttone, SoundType.TextTone);
+
+                smsMessage osmsMessageTemp = new smsMessage
+                {
+                    messageId = Int32.MaxValue,
+                    messageDirection = "Outbound",
+                    messageDate = "Today - " + DateTime.Now.ToShortTimeString(),
+                    messageText = oSMS.MessageText
+                };
+
+                AddTemp(osmsMessageTemp);
+                osmsMessageTempChat.Add(osmsMessageTemp);
+
+                if (!await App.Instance.BravetoAPI.SendSMS(oSMS.PublicNumber, oSMS.OtherPartyNumber, oSMS.MessageText))
+                {
+                    TextMessage = oSMS.MessageText;
+
+                    if (App.Instance.AppAudio.oURLPlayer != null && !App.Instance.AppAudio.oURLPlayer.IsPlaying &&
+                        App.Instance.AppAudio.oAudioPlayer != null && !App.Instance.AppAudio.oAudioPlayer.IsPlaying)
+                    {
+                        App.Instance.AppAudio.Play(AppSettings.Errortone, SoundType.Default);
+                    }
+
+                    RemoveTemp(osmsMessageTemp);
+                    await App.Instance.MainPage.DisplayAlert("Error", "Send failed, please try again.", "OK");
+                    return;
+                }
+
+                if (OldBravetoThread)
+                {
+                    App.Instance.oMasterDetailedPage.SendBackButtonPressed();
+                }
+
+                MessagingCenter.Send<AppStates>(App.Instance.AppStates, AppStates.Commands.RefreshRecentMessageActivity.ToString());
+            }
+            catch (Exception exception)
+            {
+                Logger.Error(exception);
+            }
+            finally
+            {
+                if (AppSettings.SMSEnabled && !App.Instance.AppStates.Sleeping)
+                {
+                    App.Instance.tmrRefreshSMS.Change(8000, 8000);
+                }
+            }
+        }
+
+        private void EditorTextChanged()
+        {
+            try
+            {
+                if (TextMessage.Length > 300 + 1)
+                {
+                    App.Instance.MainPage.DisplayAlert("", "Message trimmed, max characters is  " + 300.ToString(), "OK");
+                    TextMessage = TextMessage.Substring(0, 300);
+                }
+                else if (TextMessage.Length == 300 + 1)
+                {
+                    TextMessage = TextMessage.Substring(0, 300);
+                }
+
+                TextCounter = TextMessage.Length.ToString() + " of " + 300.ToString();
+            }
+            catch (Exception exception)
+            {
+                Logger.Error(exception);
             }
         }
         #endregion

@@ -17,11 +17,6 @@ namespace CalbeVio.Views
         private Grid isRecordsVisible;
         private ListView lvContacts;
 
-        public ContactsChoosePage()
-        {
-            InitializeComponent();
-        }
-
         private static ImageSource SvgResource(string path)
         {
             return (ImageSource)new FFImageLoading.Forms.ImageSourceConverter().ConvertFromInvariantString(path);
@@ -267,8 +262,7 @@ namespace CalbeVio.Views
                 SeparatorVisibility = SeparatorVisibility.None,
                 VerticalOptions = LayoutOptions.FillAndExpand,
                 BackgroundColor = Color.Transparent,
-                GroupHeaderTemplate = new DataTemplate(LoadGroupHeaderTemplate),
-                ItemTemplate = new DataTemplate(LoadContactTemplate)
+                GroupHeaderTemplate = GetGroupHeaderTemplate()
             };
             Grid.SetRow(lvContacts, 5);
             Grid.SetColumn(lvContacts, 1);
@@ -279,50 +273,9 @@ namespace CalbeVio.Views
             lvContacts.SetBinding(ListView.IsRefreshingProperty, "IsBusy");
             lvContacts.SetBinding(ListView.RefreshCommandProperty, "RefreshDataCommand");
             mainGrid.Children.Add(lvContacts);
+            LoadContactTemplate();
 
             Content = mainGrid;
-        }
-
-        private void SearchBar_OnTextChanged(object sender, TextChangedEventArgs e)
-        {
-            lvContacts.SelectedItem = null;
-            if (((ContactScreensViewModel)BindingContext).ContactModel == null)
-                return;
-            ((ContactScreensViewModel) BindingContext).ContactModel.StrSearch = ((Entry)sender).Text;
-        }
-
-        protected override void OnAppearing()
-        {
-            base.OnAppearing();
-            ((IScreenService)DependencyService.Get<IScreenServiceFactory>(DependencyFetchTarget.GlobalInstance).GetScreenService("ContactScreensViewModel")).AlterWhenShowedUpAsync();
-        }
-
-        void tbiCancel_Clicked(System.Object sender, System.EventArgs e)
-        {
-            ((ContactScreensViewModel)BindingContext).BackButtonCommand.Execute(null);
-        }
-
-        void TbiReloadContacts_Clicked(System.Object sender, System.EventArgs e)
-        {
-            ImageEntry searchBar = sbSearchContacts;
-            searchBar.Text = string.Empty;
-            searchBar.Unfocus();
-            ((ContactScreensViewModel)BindingContext).ReloadData();
-        }
-
-        void lvContacts_ItemTapped(System.Object sender, Xamarin.Forms.ItemTappedEventArgs e)
-        {
-            sbSearchContacts.Unfocus();
-        }
-
-        void lvContacts_ItemSelected(System.Object sender, Xamarin.Forms.SelectedItemChangedEventArgs e)
-        {
-            var item = e.SelectedItem as ContactModel;
-            if (item == null)
-                return;
-            ((ContactScreensViewModel)BindingContext).ContactSelectCommand.Execute(item);
-            if (lvContacts != null && ((ListView)sender).SelectedItem != null)
-                ((ListView)sender).SelectedItem = null;
         }
     }
 }

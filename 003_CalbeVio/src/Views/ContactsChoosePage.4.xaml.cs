@@ -1,5 +1,4 @@
 using FFImageLoading.Svg.Forms;
-using Plugin.Contact.Models;
 using CalbeVio.Interfaces;
 using CalbeVio.ViewModels;
 using Xamarin.Forms;
@@ -9,10 +8,8 @@ namespace CalbeVio.Views
 {
     public partial class ContactsChoosePage : ContentPage, IView
     {
-        public ContactsChoosePage()
+        private void LoadContactTemplate()
         {
-            InitializeComponent();
-
             var lvContactsTemplate = new DataTemplate(() =>
             {
                 var pNumberText = new Label

@@ -14,7 +14,7 @@ namespace CalbeVio.Views
         bool isLaunched;
         string _selectedCountryCode, search;
 
-        ImageEntry sbSearchContacts;
+        public ImageEntry sbSearchContacts;
         Grid isRecordsVisible;
         ListScrollEvent lvContacts;
 
@@ -28,12 +28,6 @@ namespace CalbeVio.Views
                     _selectedCountryCode = value;
                 }
             }
-        }
-
-        public ContactsPage()
-        {
-            InitializeComponent();
-            search = "";
         }
 
         static object GetStaticResource(string key)
@@ -212,40 +206,11 @@ namespace CalbeVio.Views
             lvContacts.SetBinding(ListView.IsRefreshingProperty, "IsBusy");
             lvContacts.BackgroundColor = Color.Transparent;
             lvContacts.SetBinding(ListView.RefreshCommandProperty, "RefreshDataCommand");
-            lvContacts.GroupHeaderTemplate = new DataTemplate(LoadGroupHeaderTemplate);
-            lvContacts.ItemTemplate = new DataTemplate(LoadContactTemplate);
+            lvContacts.GroupHeaderTemplate = ContactsGroupHeaderTemplate;
+            lvContacts.ItemTemplate = new DataTemplate(CreateContactCell);
             mainGrid.Children.Add(lvContacts);
 
             Content = mainGrid;
-        }
-
-        protected override void OnAppearing()
-        {
-            ContactsProviderService.BuildContactsList();
-            base.OnAppearing();
-            if (!isLaunched)
-            {
-                ((ContactsPageModel)BindingContext).LoadContacts();
-                isLaunched = true;
-            }
-        }
-
-        void lvContacts_ItemSelected(System.Object sender, Xamarin.Forms.SelectedItemChangedEventArgs e)
-        {
-            lvContacts.SelectedItem = null;
-        }
-
-        void SearchBar_OnTextChanged(object sender, EventArgs e)
-        {
-            if (sbSearchContacts.Text != search)
-            {
-                search = sbSearchContacts.Text;
-            }
-        }
-
-        void TbiReloadContacts_Clicked(object sender, EventArgs e)
-        {
-            ((ContactsPageModel)BindingContext).LoadContacts();
         }
     }
 }

@@ -7,8 +7,6 @@ namespace CalbeVio.Views
 {
     public partial class ContactsPage
     {
-        private static readonly NLog.Logger Logger = NLog.LogManager.GetCurrentClassLogger();
-
         DataTemplate ContactsGroupHeaderTemplate => new DataTemplate(() =>
         {
             var headerLabel = new Label

@@ -3,7 +3,6 @@ using FFImageLoading.Svg.Forms;
 using System.Collections.Generic;
 using CalbeVio.Interfaces;
 using CalbeVio.Models;
-using Braveto.RestClient;
 
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -15,35 +14,12 @@ namespace CalbeVio.Views
 {
     public partial class ContactsPage : ContentPage, IView
     {
-        MapFromHIDToEntities objMapFromHIDToEntities;
-        CallService objCallService = new CallService();
         List<string> contactNumbers = new List<string>();
-        List<Contact> contacts;
 
         // flag variable for Step seekBar
         bool IsStepPoint = false;
         // Step seekbar variable
         int lastProgress = 1;
-        public ContactsPage()
-        {
-            InitializeComponent();
-            lvContacts.ItemTemplate = new DataTemplate(CreateContactCell);
-            objMapFromHIDToEntities = new MapFromHIDToEntities();
-        }
-        public void Contacts_SwipeView_SwipeStarted(object sender, Xamarin.Forms.SwipeStartedEventArgs e)
-        {
-            ((SwipeView)sender).IsSwipeEnabled = false;
-            Device.InvokeOnMainThreadAsync(() =>
-            {
-                lvContacts.IsRefreshing = false;
-            });
-        }
-
-        private void Contacts_SwipeView_SwipeEnded(object sender, Xamarin.Forms.SwipeEndedEventArgs e)
-        {
-            ((SwipeView)sender).IsSwipeEnabled = true;
-        }
-
         // Row of the contacts list: swipeable contact entry with a separator below it
         private ViewCell CreateContactCell()
         {

@@ -10,6 +10,7 @@ using Xamarin.Twilio.AudioSwitch;
 using AudioDevice = Xamarin.Twilio.AudioSwitch.AudioDevice;
 using System.Collections.Generic;
 using TwilioVoice;
+using Call = TwilioVoice.Call;
 using System.Threading.Tasks;
 using System;
 using Android.OS;

@@ -5,6 +5,7 @@ using System.Net;
 using System.Net.NetworkInformation;
 
 using Android.App;
+using Android.Annotation;
 using Android.Content;
 using Android.Util;
 using Android.Graphics;
@@ -36,7 +37,7 @@ namespace CalbeVio.Droid.Twilio
 {
     [Service(Exported = false)]
      [IntentFilter(new[] { "CalbeVio.Droid.Classes."+nameof(IncomingCallNotificationService) })]
-    public class IncomingCallNotificationService : Service
+    public class IncomingCallNotificationService : Android.App.Service
     {
         private static readonly NLog.Logger Logger = NLog.LogManager.GetCurrentClassLogger();
         private static readonly string TAG = "Incoming_Service";
@@ -173,7 +174,7 @@ namespace CalbeVio.Droid.Twilio
                         string LogUrl = "https://logreceiver.braveto.example/LogReceiverService.svc/ReceiveLogEntry2";
                         NLog.Targets.WebServiceTarget oWebServiceTarget = new NLog.Targets.WebServiceTarget();
                         AsyncTargetWrapper oAsyncTargetWrapper = new AsyncTargetWrapper();
-                        oWebServiceTarget.Url = new Uri(LogUrl);
+                        oWebServiceTarget.Url = new System.Uri(LogUrl);
                         oWebServiceTarget.MethodName = "ReceiveLogEntry2";
                         oWebServiceTarget.Namespace = NamespaceDef;
                         oWebServiceTarget.Protocol = NLog.Targets.WebServiceProtocol.HttpGet;

@@ -7,10 +7,8 @@ namespace CalbeVio.Views.AddBraveto
 {
     public partial class SearchNumberPage : ContentPage
     {
-        public SearchNumberPage()
+        private void CreateFlowColumnTemplate()
         {
-            InitializeComponent();
-
             flowlstview.FlowColumnTemplate = new DataTemplate(() =>
             {
                 var roundedlabel = new RoundedCornerButton()

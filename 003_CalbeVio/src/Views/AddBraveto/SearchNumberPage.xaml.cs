@@ -18,6 +18,7 @@ namespace CalbeVio.Views.AddBraveto
             try
             {
                 InitializeComponent();
+                CreateFlowColumnTemplate();
                 lblNoStock.Text = AppStrings.OutOfStock;
                 lblSearchInfo.Text = AppStrings.SearchAreacode;
                 BindingContext = oSearchNumberPageViewModel = new SearchNumberPageViewModel(Navigation);

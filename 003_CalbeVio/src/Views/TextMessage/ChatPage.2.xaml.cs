@@ -11,7 +11,6 @@ using StackLayout = Xamarin.Forms.StackLayout;
 
 namespace CalbeVio.Views.TextMessage
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ChatPage : ContentPage, IView
     {
         #region Fields
@@ -28,7 +27,8 @@ namespace CalbeVio.Views.TextMessage
         {
 
             InitializeComponent();
-
+            oChatPageViewModel = new ViewModels.TextMessage.ChatPageViewModel(this, Navigation);
+            BindingContext = oChatPageViewModel;
         }
 
         #endregion
@@ -313,8 +313,10 @@ namespace CalbeVio.Views.TextMessage
             };
             Grid.SetRow(lvSMSMessages, 2);
             Grid.SetColumnSpan(lvSMSMessages, 3);
-            lvSMSMessages.ItemTapped += lvSMSMessages_ItemTapped;
-            lvSMSMessages.ItemSelected += lvSMSMessages_ItemSelected;
+            lvSMSMessages.ItemTapped += OnListSMSItemTapped;
+            lvSMSMessages.ItemSelected += OnListSMSItemSelected;
+            lvSMSMessages.ItemAppearing += SMSList_ItemAppearing;
+            lvSMSMessages.ItemDisappearing += SMSList_ItemDisappearing;
             lvSMSMessages.SetBinding(ListView.ItemsSourceProperty, "Items", BindingMode.OneWay);
             lvSMSMessages.SetValue(Xamarin.Forms.PlatformConfiguration.iOSSpecific.ListView.RowAnimationsEnabledProperty, false);
             lvSMSMessages.SetBinding(ListView.IsRefreshingProperty, "IsBusy", BindingMode.OneWay);
@@ -331,6 +333,75 @@ namespace CalbeVio.Views.TextMessage
             Content = mainGrid;
 
             #endregion
+        }
+
+        private object LoadDataTemplate()
+        {
+            var viewCell = new ViewCell();
+
+            var bubble = new Frame
+            {
+                Padding = new Thickness(10, 6),
+                CornerRadius = 10,
+                HasShadow = false,
+                HorizontalOptions = LayoutOptions.Start,
+                BackgroundColor = Color.FromHex("#EFEFEF")
+            };
+            bubble.Triggers.Add(new DataTrigger(typeof(Frame))
+            {
+                Binding = new Binding("messageDirection"),
+                Value = "Outbound",
+                Setters =
+                {
+                    new Setter { Property = View.HorizontalOptionsProperty, Value = LayoutOptions.End },
+                    new Setter { Property = VisualElement.BackgroundColorProperty, Value = Color.FromHex("#D6E9F8") }
+                }
+            });
+
+            var bubbleStack = new StackLayout { Spacing = 2 };
+
+            var mediaGrid = new Grid();
+            mediaGrid.SetBinding(VisualElement.IsVisibleProperty, "ImageVisible");
+
+            var mediaImage = new Image { Aspect = Aspect.AspectFit };
+            mediaImage.SetDynamicResource(VisualElement.HeightRequestProperty, "PercentageWithScreenWidth40");
+            mediaImage.SetBinding(Image.SourceProperty, "ImageURL");
+            mediaImage.SetBinding(VisualElement.IsVisibleProperty, new Binding("DownloadPlaceholder", converter: (IValueConverter)GetStaticResource("InverseBoolConverter")));
+            var mediaTap = new TapGestureRecognizer();
+            mediaTap.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("BindingContext.CmdDownload", source: this));
+            mediaTap.SetBinding(TapGestureRecognizer.CommandParameterProperty, ".");
+            mediaImage.GestureRecognizers.Add(mediaTap);
+            mediaGrid.Children.Add(mediaImage);
+
+            var downloadButton = new Button { Text = "Download" };
+            downloadButton.SetBinding(VisualElement.IsVisibleProperty, "DownloadPlaceholder");
+            downloadButton.SetBinding(Button.CommandProperty, new Binding("BindingContext.CmdDownload", source: this));
+            downloadButton.SetBinding(Button.CommandParameterProperty, ".");
+            mediaGrid.Children.Add(downloadButton);
+
+            var downloadProgress = new ActivityIndicator();
+            downloadProgress.SetBinding(ActivityIndicator.IsRunningProperty, "ProgressBusy");
+            downloadProgress.SetBinding(VisualElement.IsVisibleProperty, "ProgressBusy");
+            mediaGrid.Children.Add(downloadProgress);
+            bubbleStack.Children.Add(mediaGrid);
+
+            var messageLabel = new Label { TextColor = (Color)GetStaticResource("Black") };
+            messageLabel.SetDynamicResource(Label.FontSizeProperty, "MediumFontSize");
+            messageLabel.SetBinding(Label.TextProperty, "messageText");
+            var messageTap = new TapGestureRecognizer();
+            messageTap.Tapped += async (sender, e) => await URLTapped(((BindableObject)sender).BindingContext as Helper.BravetoAPI.smsMessage);
+            messageLabel.GestureRecognizers.Add(messageTap);
+            bubbleStack.Children.Add(messageLabel);
+
+            var dateLabel = new Label { TextColor = Color.FromHex("#949A9C") };
+            dateLabel.SetDynamicResource(Label.FontSizeProperty, "SmallFontSize");
+            dateLabel.SetBinding(Label.TextProperty, "messageDate");
+            bubbleStack.Children.Add(dateLabel);
+
+            bubble.Content = bubbleStack;
+            viewCell.View = new StackLayout { Padding = new Thickness(10, 4), Children = { bubble } };
+
+            return viewCell;
         }
 
         private object GetStaticResource(string key)
