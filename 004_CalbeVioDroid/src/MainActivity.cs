@@ -72,8 +72,8 @@ namespace CalbeVio.Droid
 
             // App sizes its fonts from the screen in dp (App.PercentageWithScreen).
             var metrics = Resources.DisplayMetrics;
-            App.ScreenWidth = metrics.WidthPixels / metrics.Density;
-            App.ScreenHeight = metrics.HeightPixels / metrics.Density;
+            App.ScreenWidth = metrics.WidthPixels / (double)metrics.Density;
+            App.ScreenHeight = metrics.HeightPixels / (double)metrics.Density;
 
             LoadApplication(new App());
 

@@ -18,7 +18,7 @@ namespace Plugin.ContactService.Shared
         /// <summary>The first phone number.</summary>
         public string Number { get; set; }
         /// <summary>All of the contact's phone numbers.</summary>
-        public IList<string> Numbers { get; set; } = new List<string>();
+        public List<string> Numbers { get; set; } = new List<string>();
     }
 }
 

@@ -149,6 +149,16 @@ namespace CalbeVio.Helper
             return Database.Table<MessageOfflineThreadItem>().ToListAsync();
         }
 
+        public Task<int> SaveMessageOfflineItemAsync(MessageOfflineThreadItem item)
+        {
+            return Database.InsertOrReplaceAsync(item);
+        }
+
+        public Task<int> DeleteMessageOfflineItemAsync(int threadId)
+        {
+            return Database.DeleteAsync<MessageOfflineThreadItem>(threadId);
+        }
+
         #endregion
 
         /// <summary>

@@ -416,6 +416,34 @@ namespace CalbeVio.Helper
                 }
             }
 
+            public string MultiImagePath
+            {
+                get { return multiImagePath; }
+                set
+                {
+                    if (String.Equals(multiImagePath, value))
+                        return;
+                    multiImagePath = value;
+                    OnPropertyChanged("MultiImagePath");
+                }
+            }
+
+            private bool _showDateHolder;
+            public bool showDateHolder
+            {
+                get { return _showDateHolder; }
+                set
+                {
+                    if (_showDateHolder == value)
+                        return;
+                    _showDateHolder = value;
+                    OnPropertyChanged("showDateHolder");
+                }
+            }
+
+            [Ignore]
+            public DateTime mSortDate => ConvertAPIDateTimeToDateTime(messageDate);
+
             double _tempprogressValue;
             public double tempprogressValue
             {

@@ -7,6 +7,9 @@ namespace CalbeVio.Views
 {
     public partial class MyNumbersPage : Xamarin.Forms.ContentPage
     {
+        private MyNumbersPage myNumberPage;
+        private ListScrollEvent myNumbersList;
+
         private void InitializeComponent() {
             var resources = Application.Current.Resources;
             var imageSourceConverter = new FFImageLoading.Forms.ImageSourceConverter();
@@ -218,10 +221,7 @@ namespace CalbeVio.Views
             this.myNumbersList.SetBinding(ListView.IsRefreshingProperty, new Binding("IsRefreshing"));
             this.myNumbersList.SetBinding(ListView.RefreshCommandProperty, new Binding("CmdRefreshData"));
 
-            var templateLoader = new NumberItemTemplate();
-            var numberTemplate = new DataTemplate(templateLoader.LoadDataTemplate);
-            templateLoader.parentValues = new object[] { numberTemplate, this.myNumbersList, contentGrid, mainGrid, this };
-            templateLoader.root = this;
+            var numberTemplate = CreateNumberItemTemplate();
             this.myNumbersList.ItemTemplate = numberTemplate;
 
             contentGrid.Children.Add(this.myNumbersList);

@@ -3,23 +3,21 @@ using FFImageLoading.Forms;
 using FFImageLoading.Svg.Forms;
 using FFImageLoading.Transformations;
 using PhoneNumbers;
-using PortSip;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Services;
 using CalbeVio.Controls;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using static CalbeVio.Helpers;
 
 
 namespace CalbeVio.Views
 {
     public partial class MyNumbersPage : ContentPage
     {
-        public MyNumbersPage()
+        private DataTemplate CreateNumberItemTemplate()
         {
-            InitializeComponent();
+            return new DataTemplate(CreateMyNumberCell);
         }
 
         private ViewCell CreateMyNumberCell()

@@ -12,7 +12,6 @@ using Android.Database;
 using Android.Provider;
 using Rg.Plugins.Popup.Extensions;
 using CalbeVio.Views;
-using CalbeVio.Common;
 using NLog;
 using Android.Graphics;
 using System.Threading.Tasks;

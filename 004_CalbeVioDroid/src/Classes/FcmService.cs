@@ -61,7 +61,7 @@ namespace CalbeVio.Droid.Classes
             try
             {
                 var prefs = PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context);
-                var userName = prefs.GetString("UserName", "").Decrypt(DroidConstants.StoragePassPhrase);
+                var userName = StringCipher.Decrypt(prefs.GetString("UserName", ""), DroidConstants.StoragePassPhrase);
                 Logger.Trace("");
                 LogService.DebugLog(TAG, "OnMessageReceived");
                 if(!string.IsNullOrEmpty(userName))
@@ -108,7 +108,7 @@ namespace CalbeVio.Droid.Classes
                     else
                     {
                         if (App.Instance.AppStates.Authenticated && !App.Instance.AppStates.Sleeping)
-                            MessagingCenter.Send(App.Instance.AppStates, AppStates.Commands.ContactSync.ToString());
+                            MessagingCenter.Send(App.Instance.AppStates, AppStates.Commands.RefreshContacts.ToString());
                     }
                 }
             }

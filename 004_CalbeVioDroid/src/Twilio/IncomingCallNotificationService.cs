@@ -31,7 +31,6 @@ using Android.Runtime;
 using Android.Views;
 using TwilioVoice;
 using CalbeVio.Droid.Twilio;
-using CalbeVio.Views.InProgressCall;
 
 namespace CalbeVio.Droid.Twilio
 {

@@ -244,5 +244,119 @@ namespace CalbeVio.Views.AddBraveto
         {
             return (ImageSource)new FFImageLoading.Forms.ImageSourceConverter().ConvertFromInvariantString(source);
         }
+
+        /// <summary>
+        /// The review list's item template (the DataTemplate of ReviewVumbersPage.xaml): a number's card with its
+        /// monthly price and the forwarding number, which opens the forwarding number popup when tapped.
+        /// </summary>
+        private sealed class ig
+        {
+            internal object[] parentValues;
+            internal ReviewVumbersPage root;
+
+            internal object LoadDataTemplate()
+            {
+                var list = (ListView)parentValues[1];
+                var grey = Color.FromHex("#747474");
+
+                Label CardLabel(int row, int column, string text, string binding, Color color, string font, TextAlignment vertical)
+                {
+                    var label = new Label
+                    {
+                        VerticalTextAlignment = vertical,
+                        HorizontalTextAlignment = TextAlignment.Start,
+                        TextColor = color,
+                        FontFamily = (string)root.FindResource(font)
+                    };
+                    label.SetDynamicResource(Label.FontSizeProperty, "FontSizeMedium");
+                    if (binding != null)
+                        label.SetBinding(Label.TextProperty, binding);
+                    else
+                        label.Text = text;
+                    Grid.SetRow(label, row);
+                    Grid.SetColumn(label, column);
+                    return label;
+                }
+
+                var cardGrid = new Grid { Padding = new Thickness(1) };
+                cardGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
+                cardGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
+                cardGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(25, GridUnitType.Star) });
+                cardGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(25, GridUnitType.Star) });
+                cardGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(25, GridUnitType.Star) });
+                cardGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+                cardGrid.Children.Add(CardLabel(0, 0, "Number", null, grey, "RegularFont", TextAlignment.Start));
+                cardGrid.Children.Add(CardLabel(0, 1, "Monthly Price", null, grey, "RegularFont", TextAlignment.Start));
+                cardGrid.Children.Add(CardLabel(1, 0, null, "formattedNumber", Color.Black, "MediumFont", TextAlignment.Start));
+                cardGrid.Children.Add(CardLabel(1, 1, null, "monthlyPrice", Color.Black, "MediumFont", TextAlignment.Start));
+                cardGrid.Children.Add(CardLabel(2, 0, "Forwarded To", null, grey, "RegularFont", TextAlignment.End));
+
+                var forwardTap = new TapGestureRecognizer();
+                forwardTap.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("BindingContext.CmdForwardNumberPopupTap", source: list));
+                forwardTap.SetBinding(TapGestureRecognizer.CommandParameterProperty, ".");
+
+                var forwardLabel = new Label
+                {
+                    FontFamily = (string)root.FindResource("MediumFont"),
+                    TextColor = Color.Black,
+                    HorizontalTextAlignment = TextAlignment.Start,
+                    VerticalTextAlignment = TextAlignment.Center
+                };
+                forwardLabel.SetDynamicResource(View.MarginProperty, "Thickness2000");
+                forwardLabel.SetDynamicResource(Label.FontSizeProperty, "FontSizeMedium");
+                forwardLabel.SetBinding(Label.TextProperty, new Binding("privateNumber", converter: (IValueConverter)root.FindResource("ValueConverterGroup")));
+
+                var dropDown = new SvgCachedImage
+                {
+                    VerticalOptions = LayoutOptions.CenterAndExpand,
+                    HorizontalOptions = LayoutOptions.EndAndExpand,
+                    IsOpaque = true,
+                    Source = SvgSource("resource://CalbeVio.Resource.ic_arrow_drop_down.svg"),
+                    Aspect = Aspect.AspectFit
+                };
+                Grid.SetColumn(dropDown, 1);
+                dropDown.SetDynamicResource(View.MarginProperty, "DropdownMargin");
+                dropDown.SetDynamicResource(VisualElement.HeightRequestProperty, "PercentageWithScreenWidth3andHalf");
+                dropDown.SetDynamicResource(VisualElement.WidthRequestProperty, "PercentageWithScreenWidth3andHalf");
+
+                var forwardGrid = new Grid();
+                forwardGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
+                forwardGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
+                forwardGrid.Children.Add(forwardLabel);
+                forwardGrid.Children.Add(dropDown);
+
+                var forwardFrame = new Frame
+                {
+                    Padding = new Thickness(0),
+                    CornerRadius = 10,
+                    HasShadow = false,
+                    VerticalOptions = LayoutOptions.CenterAndExpand,
+                    BorderColor = Color.FromHex("#C4C4C4"),
+                    Content = forwardGrid
+                };
+                Grid.SetRow(forwardFrame, 3);
+                Grid.SetColumnSpan(forwardFrame, 2);
+                forwardFrame.SetDynamicResource(VisualElement.HeightRequestProperty, "PercentageWithScreenWidth10");
+                forwardFrame.GestureRecognizers.Add(forwardTap);
+                cardGrid.Children.Add(forwardFrame);
+
+                var card = new Frame
+                {
+                    HasShadow = false,
+                    BorderColor = Color.FromHex("#E9E9E9"),
+                    VerticalOptions = LayoutOptions.StartAndExpand,
+                    BackgroundColor = Color.FromHex("#F6F6F6"),
+                    CornerRadius = 10,
+                    Content = cardGrid
+                };
+                card.SetDynamicResource(View.MarginProperty, "Thickness33Width30");
+                card.SetDynamicResource(VisualElement.HeightRequestProperty, "PercentageWithScreenWidth38");
+
+                var stack = new StackLayout { BackgroundColor = Color.White };
+                stack.Children.Add(card);
+
+                return new ExtendedViewCell { IsSelectionEnabled = false, View = stack };
+            }
+        }
     }
 }
