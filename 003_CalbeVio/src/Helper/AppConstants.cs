@@ -75,6 +75,7 @@ namespace CalbeVio.Helper
         /// How many available numbers one search asks for.
         /// </summary>
         public const int BravetoQuantity = 10;
+        public const int MaxGreetingCharacterCount128 = 128;
         #endregion
 
         #region Pages

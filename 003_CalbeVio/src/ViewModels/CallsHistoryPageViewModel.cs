@@ -17,6 +17,8 @@ using CalbeVio.Models;
 using CalbeVio.ViewModels.Base;
 using CalbeVio.ViewModels.Settings;
 using CalbeVio.Views;
+using CalbeVio.Views.Popup;
+using CalbeVio.Views.TextMessage;
 using Xamarin.Forms;
 using static CalbeVio.Helper.AppStates;
 
@@ -342,6 +344,20 @@ namespace CalbeVio.ViewModels
                     return;
                 colorCallerID = value;
                 OnPropertyChanged("ColorCallerID");
+            }
+        }
+
+        private string callerIdName;
+
+        public string CallerIdName
+        {
+            get => callerIdName;
+            set
+            {
+                if (string.Equals(callerIdName, value, StringComparison.Ordinal))
+                    return;
+                callerIdName = value;
+                OnPropertyChanged(nameof(CallerIdName));
             }
         }
 
@@ -877,7 +893,7 @@ namespace CalbeVio.ViewModels
             {
                 if (App.Instance.AppStates.ActivePublicNumber == "All Vumbers")
                 {
-                    var result = await App.Instance.oHomeDashBoard.ChoosePublicNumber(false, null);
+                    var result = await App.Instance.oHomeDashBoard.ChoosePublicNumber(false);
 
                     if (!string.IsNullOrWhiteSpace(result))
                     {

@@ -13,6 +13,7 @@ using CalbeVio.Models;
 using CalbeVio.ViewModels.Base;
 using CalbeVio.ViewModels.Settings;
 using CalbeVio.Views;
+using CalbeVio.Views.TextMessage;
 using Command = Xamarin.Forms.Command;
 using ContentPage = Xamarin.Forms.ContentPage;
 using GridLength = Xamarin.Forms.GridLength;
@@ -922,6 +923,55 @@ namespace CalbeVio.ViewModels
                             await App.Instance.AppDatabase.DeleteOfflineItemAsync(tempDelete.masterId);
                         }
                     }
+                }
+            }
+            catch (Exception ex)
+            {
+                Logger.Error(ex);
+            }
+        }
+
+        /// <summary>
+        /// Updates the caller ID name shown on the calls with this number.
+        /// </summary>
+        public async Task ActivityStatusChanged(string number, string callerIdName)
+        {
+            try
+            {
+                foreach (var list in new[] { LstAllCalls, LstCalls, LstInCalls, LstOutCalls, LstMissedCalls, LstVoiceCalls, LstBlockedCalls })
+                {
+                    foreach (var record in list.Where(r => Utilities.StripNonNumeric(r.dir?.ToLower() == "outbound" ? r.destNumber : r.ani, true) == Utilities.StripNonNumeric(number, true)))
+                    {
+                        record.callerIdName = callerIdName;
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                Logger.Error(ex);
+            }
+            await Task.Yield();
+        }
+
+        public async Task DeviceNumberPage(string devicePhoneNumber)
+        {
+            try
+            {
+                if (!string.IsNullOrEmpty(devicePhoneNumber))
+                {
+                    if (App.Instance.oLinkYourMobilePage == null)
+                    {
+                        App.Instance.oLinkYourMobilePage = new LinkYourMobilePage(devicePhoneNumber);
+                    }
+                    await Navigation.PushAsync(App.Instance.oLinkYourMobilePage);
+                }
+                else
+                {
+                    if (App.Instance.oLinkYourMobilePage == null)
+                    {
+                        App.Instance.oLinkYourMobilePage = new LinkYourMobilePage();
+                    }
+                    await Navigation.PushAsync(App.Instance.oLinkYourMobilePage);
                 }
             }
             catch (Exception ex)
@@ -1855,7 +1905,7 @@ namespace CalbeVio.ViewModels
                     oCall.OtherPartyNumber = new string(oCall.OtherPartyNumber_Raw.Where(c => (char.IsDigit(c) || c == '+' || c == '#' || c == ',')).ToArray());
 
                     MessagingCenter.Send(App.Instance.AppStates, AppStates.Commands.RefreshRecentMessageActivity.ToString());
-                    CalbeVio.Helper.BravetoAPI.smsMessageThread oThread = (App.Instance.oMessageNavPage.RootPage as CalbeVio.Views.MessagePage).GetSMSMessageThread(oCall.PublicNumber, oCall.OtherPartyNumber);
+                    CalbeVio.Helper.BravetoAPI.smsMessageThread oThread = (App.Instance.oMessageNavPage.RootPage as CalbeVio.Views.TextMessage.MessagePage).GetSMSMessageThread(oCall.PublicNumber, oCall.OtherPartyNumber);
                     if (oThread != null)
                     {
                         Utilities.ShowUserDialog("Loading...");

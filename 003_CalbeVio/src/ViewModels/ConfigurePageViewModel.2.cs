@@ -75,6 +75,7 @@ namespace CalbeVio.ViewModels
 						}
 				}
 
+				double brd;
 				public double height
 				{
 						get => brd;
@@ -114,6 +115,7 @@ namespace CalbeVio.ViewModels
 						}
 				}
 
+				Command brg;
 				public Command CmdEmailDeleteTapped
 				{
 						get => brg;
@@ -127,6 +129,7 @@ namespace CalbeVio.ViewModels
 						}
 				}
 
+				Command brh;
 				public Command CmdCancelTapped
 				{
 						get => brh;
@@ -140,6 +143,7 @@ namespace CalbeVio.ViewModels
 						}
 				}
 
+				Command bri;
 				public Command CmdEditTapped
 				{
 						get => bri;
@@ -153,6 +157,7 @@ namespace CalbeVio.ViewModels
 						}
 				}
 
+				Command brj;
 				public Command CmdAddEmailTapped
 				{
 						get => brj;
@@ -166,6 +171,7 @@ namespace CalbeVio.ViewModels
 						}
 				}
 
+				Command brk;
 				public Command CmdSaveTapped
 				{
 						get => brk;
@@ -179,6 +185,7 @@ namespace CalbeVio.ViewModels
 						}
 				}
 
+				Command brl;
 				public Command CmdSendEmailNotificaition
 				{
 						get => brl;
@@ -287,6 +294,7 @@ namespace CalbeVio.ViewModels
 						}
 				}
 
+				Command brm;
 				public Command CmdCallRecordingCheckboxTapped
 				{
 						get => brm;
@@ -300,6 +308,7 @@ namespace CalbeVio.ViewModels
 						}
 				}
 
+				Command brn;
 				public Command CmdAcceptTapped
 				{
 						get => brn;
@@ -313,6 +322,7 @@ namespace CalbeVio.ViewModels
 						}
 				}
 
+				Command bro;
 				public Command CmdDeclineTapped
 				{
 						get => bro;
@@ -392,6 +402,7 @@ namespace CalbeVio.ViewModels
 						}
 				}
 
+				double brp;
 				public double faxHeight
 				{
 						get => brp;
@@ -485,6 +496,7 @@ namespace CalbeVio.ViewModels
 						}
 				}
 
+				Command brs;
 				public Command CmdSendFaxInEmail
 				{
 						get => brs;
@@ -498,6 +510,7 @@ namespace CalbeVio.ViewModels
 						}
 				}
 
+				Command brt;
 				public Command CmdFaxCheckboxTapped
 				{
 						get => brt;
@@ -511,6 +524,7 @@ namespace CalbeVio.ViewModels
 						}
 				}
 
+				Command bru;
 				public Command CmdFaxAddEmailTapped
 				{
 						get => bru;
@@ -524,6 +538,7 @@ namespace CalbeVio.ViewModels
 						}
 				}
 
+				Command brv;
 				public Command CmdFaxDeleteTapped
 				{
 						get => brv;
@@ -537,6 +552,7 @@ namespace CalbeVio.ViewModels
 						}
 				}
 
+				Command brw;
 				public Command CmdFaxCancelTapped
 				{
 						get => brw;
@@ -550,6 +566,7 @@ namespace CalbeVio.ViewModels
 						}
 				}
 
+				Command brx;
 				public Command CmdFaxEditTapped
 				{
 						get => brx;
@@ -563,6 +580,7 @@ namespace CalbeVio.ViewModels
 						}
 				}
 
+				Command bry;
 				public Command CmdFaxSaveTapped
 				{
 						get => bry;
@@ -842,6 +860,7 @@ namespace CalbeVio.ViewModels
             }
         }
 
+				Command brz;
 				public Command DaysCommand
 				{
 						get => brz;
@@ -855,6 +874,7 @@ namespace CalbeVio.ViewModels
 						}
 				}
 
+        Command bsa;
         public Command CmdAllDaysTapped
         {
             get => bsa;
@@ -868,6 +888,7 @@ namespace CalbeVio.ViewModels
             }
         }
 
+        Command bsb;
         public Command CmdWeekDaysTapped
         {
             get => bsb;
@@ -881,6 +902,7 @@ namespace CalbeVio.ViewModels
             }
         }
 
+        Command bsc;
         public Command CmdWeekEndTapped
         {
             get => bsc;
@@ -894,6 +916,7 @@ namespace CalbeVio.ViewModels
             }
         }
 
+        Command bsd;
         public Command CmdSessionChangeTapped
         {
             get => bsd;
@@ -907,6 +930,7 @@ namespace CalbeVio.ViewModels
             }
         }
 
+        Command bse;
         public Command CmdCheckboxTapped
         {
             get => bse;
@@ -920,6 +944,7 @@ namespace CalbeVio.ViewModels
             }
         }
 
+        List<Treatment> bsf;
         public List<Treatment> oTreatment
         {
             get => bsf;
@@ -933,6 +958,7 @@ namespace CalbeVio.ViewModels
             }
         }
 
+        Command bsg;
         public Command CmdChallengeCallerORNot
         {
             get => bsg;
@@ -946,6 +972,7 @@ namespace CalbeVio.ViewModels
             }
         }
 
+        Command bsh;
         public Command CmdCallStraightORNot
         {
             get => bsh;
@@ -959,6 +986,7 @@ namespace CalbeVio.ViewModels
             }
         }
 
+        Command bsi;
         public Command CmdCallerORBravetoChecked
         {
             get => bsi;
@@ -1150,6 +1178,7 @@ namespace CalbeVio.ViewModels
 
         public double AnnouncementDuration
         {
+            get => Math.Max(announcementduration, 1);
             set
             {
                 if (announcementduration == value)
@@ -1207,6 +1236,7 @@ namespace CalbeVio.ViewModels
 
         public System.Windows.Input.ICommand AnnouncementDragStartedCommand { get; }
 
+        Command bsj;
         public Command AnnouncementCmdUploadTapped
         {
             get => bsj;
@@ -1220,6 +1250,7 @@ namespace CalbeVio.ViewModels
             }
         }
 
+        Command bsk;
         public Command AnnouncementCmdKeyboardTapped
         {
             get => bsk;
@@ -1233,6 +1264,7 @@ namespace CalbeVio.ViewModels
             }
         }
 
+        Command bsl;
         public Command AnnouncementCmdDeleteTapped
         {
             get => bsl;
@@ -1290,6 +1322,7 @@ namespace CalbeVio.ViewModels
 
         public double WhisperDuration
         {
+            get => Math.Max(whisperduration, 1);
             set
             {
                 if (whisperduration == value)

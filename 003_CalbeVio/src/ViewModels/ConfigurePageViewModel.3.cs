@@ -63,6 +63,7 @@ namespace CalbeVio.ViewModels
 
         public ICommand WhisperDragStartedCommand { get; }
 
+        Command bsm;
         public Command WhisperCmdUploadTapped
         {
             get => bsm;
@@ -77,6 +78,7 @@ namespace CalbeVio.ViewModels
             }
         }
 
+        Command bsn;
         public Command WhisperCmdKeyboardTapped
         {
             get => bsn;
@@ -91,6 +93,7 @@ namespace CalbeVio.ViewModels
             }
         }
 
+        Command bso;
         public Command WhisperCmdDeleteTapped
         {
             get => bso;
@@ -147,6 +150,7 @@ namespace CalbeVio.ViewModels
         public double CallerDuration
         {
             
+            get => Math.Max(callerduration, 1);
             set
             {
                 if (callerduration == value)
@@ -204,6 +208,7 @@ namespace CalbeVio.ViewModels
 
         public ICommand CallerDragStartedCommand { get; }
 
+        Command bsp;
         public Command CallerCmdUploadTapped
         {
             get => bsp;
@@ -218,6 +223,7 @@ namespace CalbeVio.ViewModels
             }
         }
 
+        Command bsq;
         public Command CallerCmdKeyboardTapped
         {
             get => bsq;
@@ -232,6 +238,7 @@ namespace CalbeVio.ViewModels
             }
         }
 
+        Command bsr;
         public Command CallerCmdDeleteTapped
         {
             get => bsr;
@@ -608,6 +615,7 @@ namespace CalbeVio.ViewModels
             }
         }
 
+        ICommand bsu;
         public ICommand OnDragEnded
         {
             get => bsu;
@@ -623,6 +631,7 @@ namespace CalbeVio.ViewModels
             }
         }
 
+        Command bsv;
         public Command CmdDragListDeleteTapped
         {
             get => bsv;
@@ -638,6 +647,7 @@ namespace CalbeVio.ViewModels
             }
         }
 
+        Command bsw;
         public Command CmdForwardingNumberEditTapped
         {
             get => bsw;
@@ -653,6 +663,7 @@ namespace CalbeVio.ViewModels
             }
         }
 
+        Command bsx;
         public Command CmdCallForwardPopup
         {
             get => bsx;
@@ -668,6 +679,7 @@ namespace CalbeVio.ViewModels
             }
         }
 
+        Command bsy;
         public Command CmdForwardCallTo
         {
             get => bsy;
@@ -683,6 +695,7 @@ namespace CalbeVio.ViewModels
             }
         }
 
+        Command bsz;
         public Command CmdPublicNumberDropDown
         {
             get => bsz;
@@ -776,6 +789,7 @@ namespace CalbeVio.ViewModels
             }
         }
 
+        Command bta;
         public Command CmdWhenIReceive
         {
             get => bta;
@@ -790,6 +804,7 @@ namespace CalbeVio.ViewModels
             }
         }
 
+        Command btb;
         public Command CmdSaveTxtBlockAllTxt
         {
             get => btb;
@@ -804,6 +819,7 @@ namespace CalbeVio.ViewModels
             }
         }
 
+        Command btc;
         public Command CmdDeleteBlocked
         {
             get => btc;
@@ -818,6 +834,7 @@ namespace CalbeVio.ViewModels
             }
         }
 
+        Command btd;
         public Command AddBlock
         {
             get => btd;
@@ -831,6 +848,7 @@ namespace CalbeVio.ViewModels
             }
         }
 
+        Command bte;
         public Command CmdEditBlocked
         {
             get => bte;
@@ -919,6 +937,7 @@ namespace CalbeVio.ViewModels
             }
         }
 
+        ConfigureDetails btf;
         public ConfigureDetails oAllConfigureDetails
         {
             get => btf;

@@ -19,6 +19,7 @@ using CalbeVio.Helper;
 using Xamarin.Forms.Xaml;
 using Plugin.AudioRecorder;
 using NLog;
+using MyTrace = System.Diagnostics.Trace;
 using Acr.UserDialogs;
 using Plugin.PushNotification;
 using Plugin.Permissions;
@@ -280,7 +281,7 @@ namespace CalbeVio.ViewModels
                     CmdFaxAddEmailTapped = new Command(FaxAddEmailTapped);
                     CmdFaxCancelTapped = new Command(FaxCancelEmailTapped);
                     CmdFaxDeleteTapped = new Command(FaxDeleteEmailTapped);
-                    CmdFaxEditTapped = new Command(FaxEditEmailTapped);
+                    CmdFaxEditTapped = new Command(OnAddFaxBtnTapped);
                     CmdFaxSaveTapped = new Command(FaxSaveEmailTapped);
                 }
                 #endregion

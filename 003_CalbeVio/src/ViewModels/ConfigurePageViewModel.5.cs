@@ -171,7 +171,7 @@ namespace CalbeVio.ViewModels
                 {
                     CallNotificationStatusUpdate(configureDetails);
                 }
-                if (AppConstants.AppConfiguration.ContainsKey(AppStrings.CallRecording))
+                if (AppConstants.AppConfiguration.ContainsKey("Call\nRecording"))
                 {
                     if (configureDetails.callRecordingStatus == 1)
                     {
@@ -196,7 +196,7 @@ namespace CalbeVio.ViewModels
                     CheckSendEmail = configureDetails.emailCallRecording;
                     CheckPlayerSystem = configureDetails.suppressCallRecordingWarning;
                 }
-                if (AppConstants.AppConfiguration.ContainsKey(AppStrings.BusinessHours))
+                if (AppConstants.AppConfiguration.ContainsKey("Business\nHours"))
                 {
                     if (!BusinessHoursSettingChanged)
                     {
@@ -764,7 +764,7 @@ namespace CalbeVio.ViewModels
                     {
                         await Navigation.PushAsync(App.Instance.oConfigureSettingsPage);
                     }
-                    else if (oPage.PageName == AppStrings.BusinessHours)
+                    else if (oPage.PageName == "Business\nHours")
                     {
                         await Navigation.PushAsync(App.Instance.oBusinessHoursPage);
                     }
@@ -776,7 +776,7 @@ namespace CalbeVio.ViewModels
                     {
                         await Navigation.PushAsync(App.Instance.oTextMessagingPage);
                     }
-                    else if (oPage.PageName == AppStrings.CallRecording)
+                    else if (oPage.PageName == "Call\nRecording")
                     {
                         await Navigation.PushAsync(App.Instance.oCallRecordingPage);
                     }

@@ -20,6 +20,13 @@ namespace CalbeVio.ViewModels
         #region Varibles
 
         INavigation Navigation;
+        static readonly NLog.Logger Logger = NLog.LogManager.GetCurrentClassLogger();
+        /// <summary>
+        /// Its own client for the greeting files; the shared BravetoAPI.oHttpClient carries the API's base address and headers.
+        /// </summary>
+        System.Net.Http.HttpClient oHttpClient;
+        string MyPublicNumber;
+        ConfigureDetails oConfigureDetailsResponse;
         /// <summary>
         /// Plain public field rather than a bindable property, so changing it raises no
         /// PropertyChanged and the view is not told.
@@ -267,6 +274,20 @@ namespace CalbeVio.ViewModels
                     return;
                 newNickName = value;
                 OnPropertyChanged("NewNickName");
+            }
+        }
+
+        bool isIndicatorActive;
+
+        public bool IsIndicatorActive
+        {
+            get { return isIndicatorActive; }
+            set
+            {
+                if (isIndicatorActive == value)
+                    return;
+                isIndicatorActive = value;
+                OnPropertyChanged("IsIndicatorActive");
             }
         }
 
@@ -568,11 +589,12 @@ namespace CalbeVio.ViewModels
 
         double duration;
         /// <summary>
-        /// This property has no getter. It can be assigned and raises PropertyChanged, but its
-        /// value cannot be read back through the property.
+        /// Length of the loaded greeting in seconds; the player's slider reads it as its Maximum, which must stay
+        /// above its Minimum (0), so it reads 1 while no greeting is loaded.
         /// </summary>
         public double Duration
         {
+            get => Math.Max(duration, 1);
             set
             {
                 if (duration == value)

@@ -193,7 +193,7 @@ namespace CalbeVio.ViewModels
                             var ConfigureDetailsCleaner = App.Instance.oConfigurePage.oConfigurePageViewModel;
                             ConfigureDetailsCleaner.oAllConfigureDetails = await App.Instance.BravetoAPI.GetConfigureDetails(item.number);
                             ConfigureDetailsCleaner = null;
-                            await App.Instance.oConfigurePage.oConfigurePageViewModel.ConfigureDetails();
+                            await App.Instance.oConfigurePage.oConfigurePageViewModel.StatusUpdate(App.Instance.oConfigurePage.oConfigurePageViewModel.oAllConfigureDetails);
                         }
                         if (PopupNavigation.Instance.PopupStack.Any())
                         {

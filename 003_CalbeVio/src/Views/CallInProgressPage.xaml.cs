@@ -221,7 +221,7 @@ namespace CalbeVio.Views
             try
             {                
                 Logger.Trace("e.NewTextValue: " + e.NewTextValue);
-                ((Entry)sender).Text = "";
+                ((Xamarin.Forms.Entry)sender).Text = "";
 
                 switch (e.NewTextValue)
                 {

@@ -103,10 +103,10 @@ namespace CalbeVio.Views
         }
         public async Task Clear()
         {
-            if (callsHistoryPageViewModel.HasPlay)
+            if (callsHistoryPageViewModel.AudioInProgress)
             {
-                await callsHistoryPageViewModel.RecentCallPlayVM.Pause();
-                callsHistoryPageViewModel.RecentCallPlayVM.Initial();
+                await callsHistoryPageViewModel.PauseVM();
+                await callsHistoryPageViewModel.ClearPlayer();
             }
         }
 

@@ -138,6 +138,58 @@ namespace CalbeVio.Views
             }
         }
 
+        void OnPinchUpdated(object sender, PinchGestureUpdatedEventArgs e)
+        {
+            try
+            {
+                var content = Content;
+                switch (e.Status)
+                {
+                    case GestureStatus.Started:
+                        App.Instance.oChatPage.oChatPageViewModel.CarouselViewSwipe = false;
+                        _startPinchScale = content.Scale;
+                        content.AnchorX = content.AnchorY = 0;
+                        break;
+
+                    case GestureStatus.Running:
+                        _currentScale += (e.Scale - 1) * _startPinchScale;
+                        _currentScale = Math.Min(MAX_SCALE, Math.Max(MIN_SCALE, _currentScale));
+
+                        double renderedX = content.X + _lastTransX;
+                        double deltaX = renderedX / Width;
+                        double deltaWidth = Width / (content.Width * _startPinchScale);
+                        double originX = (e.ScaleOrigin.X - deltaX) * deltaWidth;
+
+                        double renderedY = content.Y + _lastTransY;
+                        double deltaY = renderedY / Height;
+                        double deltaHeight = Height / (content.Height * _startPinchScale);
+                        double originY = (e.ScaleOrigin.Y - deltaY) * deltaHeight;
+
+                        double targetTransX = _lastTransX - originX * content.Width * (_currentScale - _startPinchScale);
+                        double targetTransY = _lastTransY - originY * content.Height * (_currentScale - _startPinchScale);
+
+                        content.TranslationX = targetTransX.Clamp(-content.Width * (_currentScale - 1), 0);
+                        content.TranslationY = targetTransY.Clamp(-content.Height * (_currentScale - 1), 0);
+
+                        content.Scale = _currentScale;
+                        break;
+
+                    case GestureStatus.Completed:
+                        _lastTransX = content.TranslationX;
+                        _lastTransY = content.TranslationY;
+                        if (_currentScale <= MIN_SCALE)
+                        {
+                            ResetView2();
+                        }
+                        break;
+                }
+            }
+            catch (Exception ex)
+            {
+                Logger.Error(ex);
+            }
+        }
+
         void OnPanUpdated(object sender, PanUpdatedEventArgs e)
         {
             try

@@ -1,9 +1,14 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using NLog;
+using Rg.Plugins.Popup.Services;
+using CalbeVio.Helper;
 using static CalbeVio.Helper.AppStates;
 using static CalbeVio.Helper.BravetoAPI;
 using CalbeVio.ViewModels.Base;
+using Xamarin.Forms;
 
 namespace CalbeVio.ViewModels.Configuration
 {
@@ -58,6 +63,61 @@ namespace CalbeVio.ViewModels.Configuration
             }
         }
 
+        private string alias;
+
+        public string Alias
+        {
+            get => alias;
+            set
+            {
+                if (string.Equals(alias, value, StringComparison.Ordinal))
+                    return;
+
+                alias = value;
+                OnPropertyChanged(nameof(Alias));
+            }
+        }
+
+        /// <summary>
+        /// How long the forwarding number rings, in seconds.
+        /// </summary>
+        public List<int> SecondsList { get; } = Enumerable.Range(1, 12).Select(i => i * 5).ToList();
+
+        private int selectedSeconds = 20;
+
+        public int SelectedSeconds
+        {
+            get => selectedSeconds;
+            set
+            {
+                if (selectedSeconds == value)
+                    return;
+
+                selectedSeconds = value;
+                OnPropertyChanged(nameof(SelectedSeconds));
+            }
+        }
+
+        /// <summary>
+        /// Who the web phone or this app rings for: the signed-in user.
+        /// </summary>
+        public List<string> UserList { get; } = new List<string>();
+
+        public string SelectedUser { get; set; }
+
+        public string PopupTitle { get; }
+
+        /// <summary>The popup edits a forwarding number, a web phone or app user, or e-mail addresses.</summary>
+        public bool IsForwardingNumber => PageName == null && oForwardType == ForwardType.ToNumber;
+
+        public bool IsWebDialer => PageName == null && oForwardType != ForwardType.ToNumber;
+
+        public bool IsEmail => PageName != null;
+
+        public Command CmdSave { get; }
+
+        public Command CmdCancel { get; }
+
         /// <summary>
         /// Edits the forwarding number of an existing treatment.
         /// </summary>
@@ -68,6 +128,13 @@ namespace CalbeVio.ViewModels.Configuration
             oForwardType = forwardType;
             ForwardingNumber = FormatPhoneNumber(treatment.detail);
             CanSave = ForwardingNumber.Length == 14;
+            Alias = treatment.alias;
+            if (SecondsList.Contains(treatment.secsToRing))
+                SelectedSeconds = treatment.secsToRing;
+            PopupTitle = AppStrings.EditForwardingNumber;
+            CmdSave = new Command(SaveTapped);
+            CmdCancel = new Command(CancelTapped);
+            UserListInit();
         }
 
         /// <summary>
@@ -77,6 +144,10 @@ namespace CalbeVio.ViewModels.Configuration
         {
             oConfigureDetails = configureDetails;
             oForwardType = forwardType;
+            PopupTitle = AppStrings.AddForwardingNumber;
+            CmdSave = new Command(SaveTapped);
+            CmdCancel = new Command(CancelTapped);
+            UserListInit();
         }
 
         /// <summary>
@@ -86,6 +157,125 @@ namespace CalbeVio.ViewModels.Configuration
         {
             EmailAddress = emails;
             PageName = pageName;
+            PopupTitle = "Edit Email";
+            CanSave = true;
+            CmdSave = new Command(SaveTapped);
+            CmdCancel = new Command(CancelTapped);
+        }
+
+        private void UserListInit()
+        {
+            string userName = App.Instance?.BravetoAPI?.oUser?.userName;
+            if (!string.IsNullOrEmpty(userName))
+            {
+                UserList.Add(userName);
+                SelectedUser = userName;
+            }
+        }
+
+        private async void CancelTapped(object obj)
+        {
+            try
+            {
+                if (PopupNavigation.Instance.PopupStack.Any())
+                {
+                    await PopupNavigation.Instance.PopAsync();
+                }
+            }
+            catch (Exception ex)
+            {
+                Logger.Error(ex);
+            }
+        }
+
+        /// <summary>
+        /// Saves the forwarding number (new or edited) or the e-mail addresses, and closes the popup. BravetoAPI has
+        /// no call that forwards to the web phone or this app, so those cannot be saved yet.
+        /// </summary>
+        private async void SaveTapped(object obj)
+        {
+            try
+            {
+                if (!Utilities.NetworkConnected())
+                {
+                    Utilities.ToastMessage(AppStrings.NetworkNotConected);
+                    return;
+                }
+                bool saved = false;
+                if (IsEmail)
+                {
+                    saved = await SaveEmails();
+                }
+                else if (IsForwardingNumber)
+                {
+                    saved = await SaveForwardingNumber();
+                }
+                if (saved && PopupNavigation.Instance.PopupStack.Any())
+                {
+                    await PopupNavigation.Instance.PopAsync();
+                }
+            }
+            catch (Exception ex)
+            {
+                Utilities.HideUserDialog();
+                Logger.Error(ex);
+            }
+        }
+
+        private async Task<bool> SaveForwardingNumber()
+        {
+            string digits = new string((ForwardingNumber ?? "").Where(char.IsDigit).ToArray());
+            if (digits.Length != 10)
+            {
+                Utilities.ToastMessage(AppStrings.TenDigitNumberRequired);
+                return false;
+            }
+            Utilities.ShowUserDialog(oTreatment == null ? AppStrings.AddingForwardingNo : AppStrings.UpdatingForwardingNo);
+            var treatments = await App.Instance.BravetoAPI.EditForwardingNumber(oTreatment?.id ?? "", oConfigureDetails.format10Digit, Alias ?? "", digits, SelectedSeconds);
+            Utilities.HideUserDialog();
+            if (treatments == null)
+            {
+                Utilities.ToastMessage(AppStrings.TryAgainMessage);
+                return false;
+            }
+            var oConfigurePageViewModel = App.Instance.oConfigurePage.oConfigurePageViewModel;
+            oConfigurePageViewModel.oAllConfigureDetails.treatments = treatments;
+            oConfigurePageViewModel.LoadForwardCallDetails(treatments, oConfigurePageViewModel.oAllConfigureDetails.routeCallSubTreatment);
+            oConfigurePageViewModel.ConfigureSettingChanged = true;
+            return true;
+        }
+
+        private async Task<bool> SaveEmails()
+        {
+            string emails = (EmailAddress ?? "").Trim();
+            if (emails.Split(new[] { ',', ';' }, StringSplitOptions.RemoveEmptyEntries).Any(e => !Utilities.isValidEmail(e.Trim())))
+            {
+                Utilities.ToastMessage(AppStrings.ValidEmail);
+                return false;
+            }
+            var oConfigurePageViewModel = App.Instance.oConfigurePage.oConfigurePageViewModel;
+            string publicNumber = oConfigurePageViewModel.oAllConfigureDetails.format10Digit;
+            Utilities.ShowUserDialog(AppStrings.Updating);
+            bool saved = PageName == "Fax Receipt"
+                ? await App.Instance.BravetoAPI.EditDeleteFaxEmail(publicNumber, emails)
+                : await App.Instance.BravetoAPI.EditDeleteNotificationEmail(publicNumber, emails);
+            Utilities.HideUserDialog();
+            if (!saved)
+            {
+                Utilities.ToastMessage(AppStrings.TryAgainMessage);
+                return false;
+            }
+            if (PageName == "Fax Receipt")
+            {
+                oConfigurePageViewModel.oAllConfigureDetails.faxEmailAddress = emails;
+                oConfigurePageViewModel.FaxStatusUpdate(oConfigurePageViewModel.oAllConfigureDetails);
+            }
+            else
+            {
+                oConfigurePageViewModel.oAllConfigureDetails.forwardingEmail = emails;
+                oConfigurePageViewModel.CallNotificationStatusUpdate(oConfigurePageViewModel.oAllConfigureDetails);
+            }
+            return true;
         }
 
         /// <summary>

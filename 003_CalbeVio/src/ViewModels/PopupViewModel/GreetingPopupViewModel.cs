@@ -195,7 +195,7 @@ namespace CalbeVio.ViewModels.PopupViewModel
 
                 if ((GreetingText).Length > 129)
                 {
-                    App.Instance.MainPage.DisplayAlert("Prompt is trimmed to max characters", "Max characters is " + AppConstant.MaxGreetingCharacterCount128, "OK");
+                    App.Instance.MainPage.DisplayAlert("Prompt is trimmed to max characters", "Max characters is " + AppConstants.MaxGreetingCharacterCount128, "OK");
                     GreetingText = (GreetingText).Substring(0, 128);
                 }
                 else if ((GreetingText).Length == 129)
@@ -227,7 +227,7 @@ namespace CalbeVio.ViewModels.PopupViewModel
 
                 if ((GreetingText).Length >= 0)
                 {
-                    LblCounter = (GreetingText).Length.ToString() + " of " + AppConstant.MaxGreetingCharacterCount128;
+                    LblCounter = (GreetingText).Length.ToString() + " of " + AppConstants.MaxGreetingCharacterCount128;
                 }
             }
 

@@ -240,7 +240,7 @@ namespace CalbeVio.Views.Configuration
             Grid.SetRow(forwardFrame, 1);
             Grid.SetColumn(forwardFrame, 1);
             forwardFrame.BorderColor = (Color)GetStaticResource("SilverColor");
-            forwardFrame.SetDynamicResource(Layout.PaddingProperty, "Thickness2020");
+            forwardFrame.SetDynamicResource(Xamarin.Forms.Layout.PaddingProperty, "Thickness2020");
             forwardFrame.SetDynamicResource(View.MarginProperty, "Thickness0202");
 
             var forwardGrid = new Grid { RowSpacing = 0, ColumnSpacing = 0 };

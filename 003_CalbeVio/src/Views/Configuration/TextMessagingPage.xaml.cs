@@ -38,7 +38,7 @@ namespace CalbeVio.Views.Configuration
             {
                 if (Device.RuntimePlatform == Device.Android)
                 {
-                    Application.Current.On<Xamarin.Forms.PlatformConfiguration.Android>().UseWindowSoftInputModeAdjust(WindowSoftInputModeAdjust.Resize);
+                    Xamarin.Forms.Application.Current.On<Xamarin.Forms.PlatformConfiguration.Android>().UseWindowSoftInputModeAdjust(WindowSoftInputModeAdjust.Resize);
                 }
             }
             catch (Exception ex)

@@ -61,7 +61,7 @@ namespace CalbeVio.Views.Partials
                 Device.BeginInvokeOnMainThread(async () =>
                     {
                         await Task.Delay(250);                        
-                        App.Instance.oTextMessagingPage.contentScrollView.ScrollToAsync(saveButton, ScrollToPosition.End, false);
+                        App.Instance.oTextMessagingPage.FindByName<ScrollView>("contentScrollView").ScrollToAsync(saveButton, ScrollToPosition.End, false);
                     }
                 );
                 

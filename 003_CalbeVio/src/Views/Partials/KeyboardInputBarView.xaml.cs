@@ -25,6 +25,14 @@ namespace CalbeVio.Views.Partials
             }
         }
 
+        /// <summary>
+        /// Marks that the box was just focused: the chat page scrolls to its last message once it appears.
+        /// </summary>
+        private void TxtMessage_Focused(object sender, FocusEventArgs e)
+        {
+            firstTimeFocused = true;
+        }
+
         public string clearText()
         {
             return this.textMessageEditor.Text = string.Empty;

@@ -11,7 +11,6 @@ using PhoneNumbers;
 namespace CalbeVio.Views.Popup
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    [XamlFilePath("Views/Popup/BlockCallerPage.xaml")]
     public partial class BlockCallerPage : PopupPage
     {
         public BlockCallerPage(string otherPartyNumber, string publicNumber, int masterId , string EndPoint)

@@ -21,19 +21,19 @@ namespace CalbeVio.Views.Configuration.ContentViews.CallForwardingView
             try
             {
                 // Only icons whose tooltip is currently on are toggled; one that is off stays off.
-                if (Effects.ControlTooltipEffect.GetHasTooltip(whisperGrid1))
+                if (CalbeVio.Effects.ControlTooltipEffect.GetHasTooltip(whisperGrid1))
                 {
                     // Setting false before true makes the value actually change; assigning true
                     // alone to a value already true raises no property-changed, so the tooltip
                     // would not be reapplied.
-                    Effects.ControlTooltipEffect.SetHasTooltip(whisperGrid1, false);
-                    Effects.ControlTooltipEffect.SetHasTooltip(whisperGrid1, true);
+                    CalbeVio.Effects.ControlTooltipEffect.SetHasTooltip(whisperGrid1, false);
+                    CalbeVio.Effects.ControlTooltipEffect.SetHasTooltip(whisperGrid1, true);
                 }
 
-                if (Effects.ControlTooltipEffect.GetHasTooltip(whisperGrid2))
+                if (CalbeVio.Effects.ControlTooltipEffect.GetHasTooltip(whisperGrid2))
                 {
-                    Effects.ControlTooltipEffect.SetHasTooltip(whisperGrid2, false);
-                    Effects.ControlTooltipEffect.SetHasTooltip(whisperGrid2, true);
+                    CalbeVio.Effects.ControlTooltipEffect.SetHasTooltip(whisperGrid2, false);
+                    CalbeVio.Effects.ControlTooltipEffect.SetHasTooltip(whisperGrid2, true);
                 }
             }
             catch (Exception ex)
