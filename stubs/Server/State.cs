@@ -214,7 +214,7 @@ namespace StubServer
             f.name = name.Replace("{id}", f.id.ToString(Inv));   // a name may take the file's id
             new Microsoft.AspNetCore.StaticFiles.FileExtensionContentTypeProvider().TryGetContentType(name, out f.contentType);
             f.contentType ??= "application/octet-stream";
-            Files[name] = f;
+            Files[f.name] = f;
             return f;
         }
 
