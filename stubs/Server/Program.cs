@@ -357,7 +357,7 @@ namespace StubServer
                 var otp = c.Q("otp");
                 if (otp == null)
                 {
-                    var code = RandomNumberGenerator.GetInt32(0, 1000000).ToString("D6", Inv);
+                    var code = RandomNumberGenerator.GetInt32(0, 10000).ToString("D4", Inv);   // the app takes four digits
                     S.Otps[tn] = code;
                     Console.WriteLine($"code for {raw}: {code}");
                     return new { result = true, otpRequired = true };

@@ -21,7 +21,7 @@ namespace CalbeVio.Tests
         }
 
         [Fact]
-        public void A_wrong_password_gets_the_servers_message_and_stays_on_the_login_page()
+        public void A_wrong_password_or_an_empty_field_gets_the_apps_message_and_stays_on_the_login_page()
         {
             var screen = SignIn("pat@calbevio.test", "wrong");
             var after = screen.Substring(screen.LastIndexOf("> tap 5"));
@@ -29,6 +29,10 @@ namespace CalbeVio.Tests
             Assert.Contains("The user name or password is incorrect.", after);
             Assert.Contains("entry \"Password\"", after.Substring(after.LastIndexOf("---- screen")));
             Assert.DoesNotContain("Link Your Mobile Phone", screen);
+
+            var empty = SignIn("", "x");
+            Assert.Contains("label: Username cannot be Empty", empty);
+            Assert.DoesNotContain("Link Your Mobile Phone", empty);
         }
     }
 }
