@@ -1,6 +1,7 @@
 // Stand-in for Xamarin.Forms.Platform.Android.FormsAppCompatActivity: the activity that hosts a Forms Application.
 // LoadApplication makes the app the current Forms Application and starts it (its OnStart); the activity's lifecycle then
-// sends the app to sleep (OnPause/OnStop) and resumes it (OnResume); the back button goes to the app's page first.
+// sends the app to sleep (OnPause/OnStop) and resumes it (OnResume); the back button goes to the app's page first;
+// the main page appears when it is shown.
 using System;
 using Android.Content;
 using Android.OS;
@@ -27,9 +28,13 @@ namespace Xamarin.Forms.Platform.Android
             this.application = application ?? throw new ArgumentNullException(nameof(application));
             if (Xamarin.Forms.Application.Current != application)
                 Xamarin.Forms.Application.Current = application;
+            // As the platform's page renderer does: the page shown (and the page it shows) appears, the one replaced disappears.
+            application.PropertyChanging += (s, e) => { if (e.PropertyName == nameof(Xamarin.Forms.Application.MainPage)) application.MainPage?.SendDisappearing(); };
+            application.PropertyChanged += (s, e) => { if (e.PropertyName == nameof(Xamarin.Forms.Application.MainPage)) application.MainPage?.SendAppearing(); };
             if (!started)
             {
                 started = true;
+                application.MainPage?.SendAppearing();
                 application.SendStart();
             }
         }
