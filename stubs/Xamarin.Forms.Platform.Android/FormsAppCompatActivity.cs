@@ -29,14 +29,34 @@ namespace Xamarin.Forms.Platform.Android
             if (Xamarin.Forms.Application.Current != application)
                 Xamarin.Forms.Application.Current = application;
             // As the platform's page renderer does: the page shown (and the page it shows) appears, the one replaced disappears.
-            application.PropertyChanging += (s, e) => { if (e.PropertyName == nameof(Xamarin.Forms.Application.MainPage)) application.MainPage?.SendDisappearing(); };
-            application.PropertyChanged += (s, e) => { if (e.PropertyName == nameof(Xamarin.Forms.Application.MainPage)) application.MainPage?.SendAppearing(); };
+            application.PropertyChanging += (s, e) => { if (e.PropertyName == nameof(Xamarin.Forms.Application.MainPage)) Disappear(application.MainPage); };
+            application.PropertyChanged += (s, e) => { if (e.PropertyName == nameof(Xamarin.Forms.Application.MainPage)) Appear(application.MainPage); };
             if (!started)
             {
                 started = true;
-                application.MainPage?.SendAppearing();
+                Appear(application.MainPage);
                 application.SendStart();
             }
+        }
+
+        // A shown page appears (and disappears when replaced), and so does the detail page a master-detail page shows
+        // (navigation and tabbed pages pass it on to their current page themselves).
+        static void Appear(Page page)
+        {
+            page?.SendAppearing();
+#pragma warning disable CS0618
+            if (page is MasterDetailPage masterDetail) Appear(masterDetail.Detail);
+#pragma warning restore CS0618
+            else if (page is FlyoutPage flyout) Appear(flyout.Detail);
+        }
+
+        static void Disappear(Page page)
+        {
+            page?.SendDisappearing();
+#pragma warning disable CS0618
+            if (page is MasterDetailPage masterDetail) Disappear(masterDetail.Detail);
+#pragma warning restore CS0618
+            else if (page is FlyoutPage flyout) Disappear(flyout.Detail);
         }
 
         protected override void OnCreate(Bundle savedInstanceState) => base.OnCreate(savedInstanceState);
