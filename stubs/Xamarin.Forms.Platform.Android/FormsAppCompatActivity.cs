@@ -3,6 +3,7 @@
 // sends the app to sleep (OnPause/OnStop) and resumes it (OnResume); the back button goes to the app's page first;
 // the main page appears when it is shown.
 using System;
+using System.Linq;
 using Android.Content;
 using Android.OS;
 using Android.Runtime;
@@ -48,7 +49,19 @@ namespace Xamarin.Forms.Platform.Android
             if (page is MasterDetailPage masterDetail) Appear(masterDetail.Detail);
 #pragma warning restore CS0618
             else if (page is FlyoutPage flyout) Appear(flyout.Detail);
+            else if (page is NavigationPage navigation)
+            {
+                // A push or a pop shows another page of the stack, as the navigation renderer does.
+                if (Watched.Add(navigation))
+                {
+                    navigation.Pushed += (s, e) => { Disappear(navigation.Navigation.NavigationStack.Reverse().Skip(1).FirstOrDefault()); Appear(e.Page); };
+                    navigation.Popped += (s, e) => { Disappear(e.Page); Appear(navigation.CurrentPage); };
+                }
+                Appear(navigation.CurrentPage);
+            }
         }
+
+        static readonly System.Collections.Generic.HashSet<NavigationPage> Watched = new System.Collections.Generic.HashSet<NavigationPage>();
 
         static void Disappear(Page page)
         {
@@ -57,6 +70,7 @@ namespace Xamarin.Forms.Platform.Android
             if (page is MasterDetailPage masterDetail) Disappear(masterDetail.Detail);
 #pragma warning restore CS0618
             else if (page is FlyoutPage flyout) Disappear(flyout.Detail);
+            else if (page is NavigationPage navigation) Disappear(navigation.CurrentPage);
         }
 
         protected override void OnCreate(Bundle savedInstanceState) => base.OnCreate(savedInstanceState);

@@ -1,6 +1,5 @@
 using System.IO;
 using System.Text.Json;
-using System.Text.RegularExpressions;
 using Xunit;
 
 namespace CalbeVio.Tests
@@ -13,24 +12,11 @@ namespace CalbeVio.Tests
 
         string Registrations() => JsonDocument.Parse(server.State()).RootElement.GetProperty("registrations").GetRawText();
 
-        DeviceSession.Live SignedInAndLinked(string data, string mobile)
-        {
-            var device = new DeviceSession.Live(data, server.ApiRoot);
-            device.Send("type 1 pat@calbevio.test");
-            device.Send("type 2 Vumber#2024");
-            device.Send("tap 5");
-            device.Send("type 2 " + mobile);
-            device.Send("tap 3");
-            device.Send("type 3 " + Regex.Match(server.State(), "\"" + mobile + @""":\s*""(\d{4})""").Groups[1].Value);
-            Assert.Contains("tab: Calls", device.Send("tap 5"));
-            return device;
-        }
-
         [Fact]
         public void Sign_out_from_the_menu_returns_to_the_login_page_and_the_server_forgets_the_phone()
         {
             var data = DeviceSession.NewDataFolder();
-            using var device = SignedInAndLinked(data, "5185550133");
+            using var device = server.SignedInAndLinked("5185550133", data);
             var token = File.ReadAllText(Path.Combine(data, "push-token.txt")).Trim();
             Assert.Contains(token, Registrations());
 
@@ -45,7 +31,7 @@ namespace CalbeVio.Tests
         [Fact]
         public void Quit_from_the_menu_ends_the_program()
         {
-            using var device = SignedInAndLinked(DeviceSession.NewDataFolder(), "5185550134");
+            using var device = server.SignedInAndLinked("5185550134");
             device.Send("menu");
             Assert.Contains("Sign out and Quit. Are you sure?", device.Send("tap Quit"));
             device.Send("tap Yes");
