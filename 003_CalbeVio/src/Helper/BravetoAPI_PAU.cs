@@ -234,7 +234,7 @@ namespace CalbeVio.Helper
 
                 if (oRequestRet.Success == true)
                 {
-                    retVirtualNumberWithDetail = JsonConvert.DeserializeObject<VirtualNumberWithDetail[]>(oRequestRet.ResponseContent);
+                    retVirtualNumberWithDetail = oVirtualNumbersWithDetail = JsonConvert.DeserializeObject<VirtualNumberWithDetail[]>(oRequestRet.ResponseContent);
                 }
             }
             catch (Exception ex)
