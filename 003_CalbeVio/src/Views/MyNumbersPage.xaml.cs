@@ -16,12 +16,26 @@ namespace CalbeVio.Views
 		public MyNumbersViewModel myNumbersViewModel;
 		private List<VirtualNumberWithDetail> searchedNumber = new List<VirtualNumberWithDetail>();
 		private Dictionary<string, string> lstActivePrivateNumbers = new Dictionary<string, string>();
+		private string searchText;
 
 		public MyNumbersPage()
 		{
 			InitializeComponent();
 			ResourceStyles();
 			BindingContext = myNumbersViewModel = new MyNumbersViewModel(this.Navigation);
+			myNumbersViewModel.PropertyChanged += (sender, e) =>
+			{
+				if (e.PropertyName != nameof(MyNumbersViewModel.LstActiveNumbers)) return;
+				myNumbersViewModel.LstActiveNumbers.CollectionChanged += (s, a) => SearchAgain();
+				SearchAgain();
+			};
+		}
+
+		// The searched list is a copy: a changed list (a removal, a refresh) is searched again.
+		private void SearchAgain()
+		{
+			if (!String.IsNullOrWhiteSpace(searchText))
+				SearchBar_OnTextChanged(this, new TextChangedEventArgs(searchText, searchText));
 		}
 
 		public void ResourceStyles()
@@ -32,6 +46,7 @@ namespace CalbeVio.Views
 
 		public async void SearchBar_OnTextChanged(object sender, TextChangedEventArgs e)
 		{
+			searchText = e.NewTextValue;
 			searchedNumber = new List<VirtualNumberWithDetail>();
 			if (!String.IsNullOrWhiteSpace(e.NewTextValue))
 			{
@@ -82,7 +97,7 @@ namespace CalbeVio.Views
 					var existingItem = lstActivePrivateNumbers.FirstOrDefault(i => i.Key == item.number);
 					item.activePrivateNumber = existingItem.Value;
 				}
-				myNumbersList.ItemsSource = new System.Collections.ObjectModel.ObservableCollection<VirtualNumberWithDetail>(myNumbersViewModel.LstActiveNumbers);
+				myNumbersList.SetBinding(ListView.ItemsSourceProperty, new Binding("LstActiveNumbers"));
 			}
 		}
 	}
