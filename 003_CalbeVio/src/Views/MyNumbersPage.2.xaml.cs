@@ -90,6 +90,29 @@ namespace CalbeVio.Views
             headerContentGrid.Children.Add(titleLabel);
 
             headerGrid.Children.Add(headerContentGrid);
+
+            var addGrid = new Grid
+            {
+                VerticalOptions = LayoutOptions.FillAndExpand,
+                HorizontalOptions = LayoutOptions.EndAndExpand
+            };
+            addGrid.SetDynamicResource(VisualElement.StyleProperty, "HeaderGrid");
+            Grid.SetRow(addGrid, 0);
+            Grid.SetColumn(addGrid, 2);
+
+            var addIcon = new SvgCachedImage
+            {
+                IsOpaque = true,
+                Source = (ImageSource)imageSourceConverter.ConvertFromInvariantString("resource://CalbeVio.Resource.ic_add_filled.svg"),
+                Style = (Style)resources["SVGIconForHeader"],
+                VerticalOptions = LayoutOptions.CenterAndExpand,
+                HorizontalOptions = LayoutOptions.End
+            };
+            var addTap = new TapGestureRecognizer();
+            addTap.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("CmdaddActive"));
+            addIcon.GestureRecognizers.Add(addTap);
+            addGrid.Children.Add(addIcon);
+            headerGrid.Children.Add(addGrid);
             mainGrid.Children.Add(headerGrid);
 
             var headerSeparator = new BoxView
