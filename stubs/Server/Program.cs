@@ -630,16 +630,16 @@ namespace StubServer
 
         static object Workflow()
         {
-            int max = (int?)S.NumberPlan["pnMaximum"] ?? 0, current = S.Numbers.Count;
+            int max = (int?)S.NumberPlan["pnMaximum"] ?? 0, current = S.Numbers.Count;   // max: the numbers the plan still allows (what the app reads)
             return new
             {
                 availablePrivateNumbers = S.PrivateNumbers.Select(v => new { value = v }).ToList(),
-                code = current >= max ? "PN_MAXIMUM_REACHED" : "OK",
-                textBody = current >= max
-                    ? $"Your plan allows {max} Braveto numbers and all {current} are in use. Upgrade your plan to add more."
-                    : $"You can add {max - current} more Braveto number(s) to your plan.",
+                code = max <= 0 ? "PN_MAXIMUM_REACHED" : "OK",
+                textBody = max <= 0
+                    ? $"Your plan allows no more Braveto numbers ({current} in use). Upgrade your plan to add more."
+                    : $"You can add {max} more Braveto number(s) to your plan.",
                 pnQtyIncluded = (int?)S.NumberPlan["pnQtyIncluded"] ?? 0, pnMaximum = max, pnQtyCurrent = current,
-                pnMaxAddThisSession = Math.Max(0, max - current), pricePerPN = (double?)S.NumberPlan["pricePerPN"] ?? 0,
+                pnMaxAddThisSession = Math.Max(0, max), pricePerPN = (double?)S.NumberPlan["pricePerPN"] ?? 0,
             };
         }
 
@@ -647,7 +647,7 @@ namespace StubServer
         {
             if (c.Body is not JsonArray items || items.Count == 0) return Fail(400, "Nothing to order.");
             int max = (int?)S.NumberPlan["pnMaximum"] ?? 0;
-            if (S.Numbers.Count + items.Count > max) return Fail(400, $"Your plan allows {max} Braveto numbers and {S.Numbers.Count} are in use.");
+            if (items.Count > max) return Fail(400, $"Your plan allows {Math.Max(0, max)} more Braveto number(s).");
             var orders = new List<(JsonObject o, string n)>();
             foreach (var o in items.OfType<JsonObject>())
             {
@@ -673,6 +673,7 @@ namespace StubServer
                 foreach (var k in S.Reservations.Where(kv => kv.Value == n).Select(kv => kv.Key).ToList()) S.Reservations.Remove(k);
                 Console.WriteLine($"number ordered: {n} ({v.NickName}), forwarding to {privateNumber}");
             }
+            S.NumberPlan["pnMaximum"] = max - orders.Count;
             return true;
         }
 
