@@ -359,6 +359,7 @@ namespace CalbeVio.ViewModels.AddBraveto
             {
                 if (_isCartEnabled == value) return;
                 _isCartEnabled = value;
+                CmdReviewpage?.ChangeCanExecute();
                 OnPropertyChanged(nameof(IsCartEnabled));
             }
         }
@@ -452,7 +453,7 @@ namespace CalbeVio.ViewModels.AddBraveto
                 LstNumbers = new ObservableCollection<NumberPurchase>();
                 LstPublicNumbers = new ObservableCollection<availablePrivateNumber>(App.Instance.oMyNumbersPage.myNumbersViewModel.oAddBravetoInfo.availablePrivateNumbers);
                 PublicNumberSelectedCommand = new Command<NumberPurchase>(PublicNumberSelected);
-                CmdReviewpage = new Command(ReviewNumberpageNavigation);
+                CmdReviewpage = new Command(ReviewNumberpageNavigation, () => IsCartEnabled);
                 CmdBackTapped = new Command<string>(async (x) =>
                 {
                     await BackTapped(x);
