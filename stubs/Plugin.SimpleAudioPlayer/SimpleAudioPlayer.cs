@@ -78,11 +78,12 @@ namespace Plugin.SimpleAudioPlayer.Abstractions
             return Loaded(label, memory.ToArray());
         }
 
-        /// <summary>A file by its path, or by its name in the device's data folder.</summary>
+        /// <summary>A file by its path, one of the app's assets (Assets/PATH beside the app), or by its name in the device's data folder.</summary>
         public bool Load(string fileName)
         {
             if (string.IsNullOrEmpty(fileName)) return false;
-            var path = File.Exists(fileName) ? fileName : Phone.PathOf(Path.GetFileName(fileName));
+            var asset = Path.Combine(AppContext.BaseDirectory, "Assets", fileName.Replace('/', Path.DirectorySeparatorChar));
+            var path = File.Exists(fileName) ? fileName : File.Exists(asset) ? asset : Phone.PathOf(Path.GetFileName(fileName));
             if (!File.Exists(path)) return false;
             return Loaded(Path.GetFileName(path), File.ReadAllBytes(path));
         }
