@@ -56,6 +56,9 @@ namespace PhoneDevice
                 HeadlessPlatform.SaveProperties(properties);
             }
 
+            // The Twilio Voice SDK's classes in the app; the Twilio app's voice URL is the server's.
+            Twilio.Voice.Sdk.Load(server == null ? null : new Uri(new Uri(server), "/twilio/voice"));
+
             IAppHost host;
             try
             {
@@ -174,7 +177,13 @@ namespace PhoneDevice
                 case "back": Back(); break;
                 case "menu": Menu(); break;
                 case "answer": if (!Phone.Answer(rest)) Say("no dialog to answer"); break;
-                case "push": if (Json(rest) is var data && data != null && !CrossPushNotification.Current.Deliver(data)) Say("push not delivered: the device is not registered for push"); break;
+                case "push":
+                    if (Json(rest) is var data && data != null)
+                    {
+                        if (!CrossPushNotification.Current.Deliver(data)) Say("push not delivered: the device is not registered for push");
+                        else Firebase.Messaging.FirebaseMessagingService.Deliver(data);
+                    }
+                    break;
                 case "open": if (Json(rest) is var tapped && tapped != null) CrossPushNotification.Current.Open(tapped); break;
                 case "network":
                     if (rest == "on" || rest == "off") Phone.Online = rest == "on";

@@ -160,10 +160,13 @@ namespace StubServer
         static string NewToken() => Convert.ToBase64String(RandomNumberGenerator.GetBytes(32)).TrimEnd('=').Replace('+', '-').Replace('/', '_');
         static string B64(byte[] b) => Convert.ToBase64String(b).TrimEnd('=').Replace('+', '-').Replace('/', '_');
 
-        /// <summary>A Twilio-style access token (HS256 with the server's key), valid one hour.</summary>
+        /// <summary>Seconds that the access tokens siptwilio/getjwt hands out stay valid (POST /control/jwt {lifetime}).</summary>
+        static long JwtLifetime = 3600;
+
+        /// <summary>A Twilio-style access token (HS256 with the server's key), valid JwtLifetime (one hour).</summary>
         static string Jwt(string identity, string pushCredentialSid)
         {
-            long iat = DateTimeOffset.UtcNow.ToUnixTimeSeconds(), exp = iat + 3600;
+            long iat = DateTimeOffset.UtcNow.ToUnixTimeSeconds(), exp = iat + JwtLifetime;
             string Part(object o) => B64(JsonSerializer.SerializeToUtf8Bytes(o, State.Json));
             var head = Part(new { alg = "HS256", typ = "JWT", cty = "twilio-fpa;v=1" });
             var body = Part(new
@@ -509,6 +512,8 @@ namespace StubServer
             On("POST", A + "callthrough", c => Outbound(c, c.B("ani"), c.B("dn"), "callthrough"));
             On("POST", A + "callback/makecall", c => Outbound(c, c.B("callbacknumber"), c.B("ani"), "callback"));
             On("POST", A + "sipsw/setcallthrough", c => Outbound(c, c.B("registrationName"), c.B("phone"), "sip call-through " + c.B("callsid")));
+            // The voice URL of the Twilio app that the access tokens name: Twilio asks it what to do with a VoIP call.
+            On("POST", "/twilio/voice", c => Outbound(c, c.B("From"), c.B("To"), "voip " + c.B("CallSid")), auth: false);
 
             // File root: uploads (UploadMMS) and downloads (recordings, greetings, MMS; also under /mms/ as the chat builds them).
             On("POST", "/api/file/{accountNo:int}/upload", c =>
@@ -748,6 +753,7 @@ namespace StubServer
         static void MapControl()
         {
             On("GET", "/control/state", c => S.Snapshot(c.BaseUrl), auth: false);
+            On("POST", "/control/jwt", c => JwtLifetime = c.I("lifetime", 3600), auth: false);
 
             // A text arrives to one of the account's numbers: {from, to, text[, mmsLinks]}.
             On("POST", "/control/inbound-text", c =>

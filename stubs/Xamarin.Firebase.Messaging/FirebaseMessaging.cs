@@ -1,8 +1,9 @@
 // Stand-in for the Xamarin.Firebase.Messaging binding: FirebaseMessagingService (an Android service the app subclasses)
 // and RemoteMessage (a push message's data). The device delivers a push message by starting the app's service and
-// calling OnMessageReceived with a RemoteMessage made from the message's data Bundle.
+// calling OnMessageReceived with a RemoteMessage made from the message's data Bundle (Deliver).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Android.App;
 using Android.Content;
 using Android.OS;
@@ -20,6 +21,20 @@ namespace Firebase.Messaging
         public virtual void OnDeletedMessages() { }
 
         public override IBinder OnBind(Intent intent) => null;
+
+        /// <summary>Device side: a push message with this data arrives, and Firebase starts the app's messaging service (the
+        /// Service whose intent filter takes com.google.firebase.MESSAGING_EVENT, as the manifest names it) with it.</summary>
+        public static void Deliver(IDictionary<string, object> data)
+        {
+            var service = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => { try { return a.GetTypes(); } catch (System.Reflection.ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); } })
+                .FirstOrDefault(t => typeof(FirebaseMessagingService).IsAssignableFrom(t) && t.GetCustomAttributes(typeof(IntentFilterAttribute), false)
+                    .Cast<IntentFilterAttribute>().Any(f => f.Actions.Contains("com.google.firebase.MESSAGING_EVENT")));
+            if (service == null) return;
+            var intent = new Intent(Application.Context, service);
+            intent.SetAction("com.google.firebase.MESSAGING_EVENT");
+            foreach (var kv in data) intent.PutExtra(kv.Key, kv.Value?.ToString());
+            Application.Context.StartService(intent);
+        }
 
         /// <summary>A push message (action com.google.firebase.MESSAGING_EVENT, its data in the extras) goes to
         /// OnMessageReceived; a new token (com.google.firebase.messaging.NEW_TOKEN, extra "token") to OnNewToken.</summary>
