@@ -37,8 +37,30 @@ namespace CalbeVio.ViewModels
                     return;
                 _CallState = value;
                 OnPropertyChanged(nameof(CallState));
+                foreach (var name in new[] { nameof(PublicNumberHeading), nameof(CalleeName), nameof(CalleeNumber), nameof(CallDurationVisbility),
+                    nameof(FeedbackText), nameof(FeedbackVisibility), nameof(CallEndVisibility), nameof(SpeakerHideShow) })
+                    OnPropertyChanged(name);
             }
         }
+
+        // The call the page shows (AppVoIP.MakeCall hands it to the page): the company number it goes through.
+        private Call PageCall => App.Instance?.oCallInProgressPage?.oCall;
+
+        public string PublicNumberHeading => PageCall == null ? "" : PageCall.Direction == Direction.Inbound ? "Call to" : "Calling from";
+
+        public string CalleeName => PageCall?.PublicNumber_NickName;
+
+        public string CalleeNumber => PageCall?.PublicNumber_Formatted;
+
+        public bool CallDurationVisbility => CallState == "Connected";
+
+        public string FeedbackText => CallDurationVisbility ? "" : CallState;
+
+        public bool FeedbackVisibility => !CallDurationVisbility && !string.IsNullOrEmpty(CallState);
+
+        public bool CallEndVisibility => !string.IsNullOrEmpty(CallState);
+
+        public ImageSource SpeakerHideShow => AppVoIP.LoudSpeakerStatus ? "resource://CalbeVio.Resource.ic_loud_active.svg" : "resource://CalbeVio.Resource.ic_volume.svg";
 
         private string _ContactName;
         public string ContactName
@@ -83,10 +105,18 @@ namespace CalbeVio.ViewModels
 
         public Command CmdHold { get; }
 
+        /// <summary>
+        /// The mic and speaker taps (their handlers on the page change the call) then show the audio route.
+        /// </summary>
+        public Command MicHideShowTapCommand { get; }
+
+        public Command SpeakerShowTapCommand { get; }
+
         public CallInProgressPageViewModel()
         {
             CmdEndCall = new Command(EndCall);
             CmdHold = new Command(HoldTapped);
+            MicHideShowTapCommand = SpeakerShowTapCommand = new Command(() => OnPropertyChanged(nameof(SpeakerHideShow)));
         }
 
         /// <summary>
