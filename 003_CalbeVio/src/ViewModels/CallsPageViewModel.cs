@@ -1235,6 +1235,7 @@ namespace CalbeVio.ViewModels
                                     var ocontact = DeviceContacts.GetContactAndPhoneFromPhoneNumber(oActivityRecord.ani);
 
                                     oActivityRecord.DisplayName = string.IsNullOrWhiteSpace(ocontact.Item1?.Name) ? oActivityRecord.ani : ocontact.Item1.Name;
+                                    oActivityRecord.DisplayNumber = oActivityRecord.ani;
                                     oActivityRecordsMissed?.Add(oActivityRecord);
                                     if (!isExist)
                                     {
@@ -1249,6 +1250,7 @@ namespace CalbeVio.ViewModels
                                 {
                                     var ocontact = DeviceContacts.GetContactAndPhoneFromPhoneNumber(oActivityRecord.ani);
                                     oActivityRecord.DisplayName = string.IsNullOrWhiteSpace(ocontact.Item1?.Name) ? oActivityRecord.ani : ocontact.Item1.Name;
+                                    oActivityRecord.DisplayNumber = oActivityRecord.ani;
                                     oActivityRecordsVoice?.Add(oActivityRecord);
                                     if (!isExist)
                                     {
@@ -1264,6 +1266,7 @@ namespace CalbeVio.ViewModels
                                     var ocontact = DeviceContacts.GetContactAndPhoneFromPhoneNumber(oActivityRecord.destNumber);
 
                                     oActivityRecord.DisplayName = string.IsNullOrWhiteSpace(ocontact.Item1?.Name) ? oActivityRecord.destNumber : ocontact.Item1.Name;
+                                    oActivityRecord.DisplayNumber = oActivityRecord.destNumber;
                                     oActivityRecordsOut?.Add(oActivityRecord);
                                     if (!isExist)
                                     {
@@ -1278,6 +1281,7 @@ namespace CalbeVio.ViewModels
                                 {
                                     var ocontact = DeviceContacts.GetContactAndPhoneFromPhoneNumber(oActivityRecord.ani);
                                     oActivityRecord.DisplayName = string.IsNullOrWhiteSpace(ocontact.Item1?.Name) ? oActivityRecord.ani : ocontact.Item1.Name;
+                                    oActivityRecord.DisplayNumber = oActivityRecord.ani;
                                     oActivityRecordsIn?.Add(oActivityRecord);
                                     if (!isExist)
                                     {
@@ -1292,6 +1296,7 @@ namespace CalbeVio.ViewModels
                                 {
                                     var ocontact = DeviceContacts.GetContactAndPhoneFromPhoneNumber(oActivityRecord.ani);
                                     oActivityRecord.DisplayName = string.IsNullOrWhiteSpace(ocontact.Item1?.Name) ? oActivityRecord.ani : ocontact.Item1.Name;
+                                    oActivityRecord.DisplayNumber = oActivityRecord.ani;
                                     oActivityRecordsBlocked?.Add(oActivityRecord);
                                     if (!isExist)
                                     {

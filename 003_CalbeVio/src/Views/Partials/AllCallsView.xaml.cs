@@ -32,6 +32,7 @@ namespace CalbeVio.Views.Partials
             {
                 InitializeComponent();
                 swipeViews = new List<SwipeView>();
+                listCalls.ItemTemplate = new DataTemplate(new OutCallsView(listCalls, Calls_SwipeView_SwipeStarted, Calls_SwipeView_SwipeEnded).CreateCallCell);
             }
             catch (Exception ex)
             {

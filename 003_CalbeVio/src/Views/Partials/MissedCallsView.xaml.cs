@@ -35,6 +35,7 @@ namespace CalbeVio.Views.Partials
             {
                 InitializeComponent();
                 swipeViews = new List<SwipeView>();
+                listCalls.ItemTemplate = new DataTemplate(new OutCallsView(listCalls, Calls_SwipeView_SwipeStarted, Calls_SwipeView_SwipeEnded).CreateCallCell);
             }
             catch (Exception ex)
             {

@@ -1,3 +1,4 @@
+using System;
 using FFImageLoading.Svg.Forms;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -10,7 +11,18 @@ namespace CalbeVio.Views.Partials
 {
     public partial class OutCallsView : ContentView, IView
     {
-        private ViewCell CreateCallCell()
+        private readonly EventHandler<SwipeStartedEventArgs> swipeStarted;
+        private readonly EventHandler<SwipeEndedEventArgs> swipeEnded;
+
+        /// <summary>Makes the rows of another calls list: bound to that list and its swipe handlers.</summary>
+        internal OutCallsView(ListScrollEvent list, EventHandler<SwipeStartedEventArgs> started, EventHandler<SwipeEndedEventArgs> ended)
+        {
+            listCalls = list;
+            swipeStarted = started;
+            swipeEnded = ended;
+        }
+
+        internal ViewCell CreateCallCell()
         {
             var rowGrid = new Grid { RowSpacing = 0 };
             rowGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
@@ -34,8 +46,8 @@ namespace CalbeVio.Views.Partials
             swipeView.SetValue(Xamarin.Forms.PlatformConfiguration.iOSSpecific.SwipeView.SwipeTransitionModeProperty,
                 Xamarin.Forms.PlatformConfiguration.iOSSpecific.SwipeTransitionMode.Reveal);
             swipeView.SetBinding(VisualElement.IsEnabledProperty, ListBinding("IsSwipeEnabled", BindingMode.OneWay));
-            swipeView.SwipeStarted += Calls_SwipeView_SwipeStarted;
-            swipeView.SwipeEnded += Calls_SwipeView_SwipeEnded;
+            swipeView.SwipeStarted += swipeStarted ?? Calls_SwipeView_SwipeStarted;
+            swipeView.SwipeEnded += swipeEnded ?? Calls_SwipeView_SwipeEnded;
             swipeView.Style = (Style)FindStaticResource("ListSwipeView");
             swipeView.GestureRecognizers.Add(CreateItemTap("ListCallItemSelected"));
 

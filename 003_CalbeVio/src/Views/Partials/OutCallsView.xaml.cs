@@ -33,6 +33,7 @@ namespace CalbeVio.Views.Partials
             {
                 InitializeComponent();
                 swipeViews = new List<SwipeView>();
+                listCalls.ItemTemplate = new DataTemplate(CreateCallCell);
             }
             catch (Exception ex)
             {
