@@ -10,6 +10,7 @@ using System.Windows.Input;
 using NLog;
 using PhoneNumbers;
 using Plugin.ContactService.Shared;
+using Rg.Plugins.Popup.Extensions;
 using CalbeVio.Helper;
 using static CalbeVio.Helper.BravetoAPI;
 using CalbeVio.Interfaces;
@@ -361,6 +362,22 @@ namespace CalbeVio.ViewModels
             }
         }
 
+        private bool callerIDEditable;
+
+        public bool CallerIDEditable
+        {
+            get => callerIDEditable;
+            set
+            {
+                if (callerIDEditable == value)
+                    return;
+                callerIDEditable = value;
+                OnPropertyChanged(nameof(CallerIDEditable));
+            }
+        }
+
+        public Command CmdEdit { get; }
+
         public bool IsVoicePlayerVisible
         {
             get => isVoicePlayerVisible;
@@ -556,6 +573,7 @@ namespace CalbeVio.ViewModels
 
         public double Duration
         {
+            get => duration;
             set
             {
                 if (duration == value)
@@ -733,6 +751,7 @@ namespace CalbeVio.ViewModels
                 CmdCallTapped = new Command(CallTapped);
                 CmdMessageTapped = new Command(MessageTapped);
                 CmdBlockTapped = new Command(BlockTapped);
+                CmdEdit = new Command(EditTapped);
 
                 // Default to call history tab
                 if (SelectedItemIndex <= 0) isCallerIDVisible = false; // Hide Caller ID
@@ -850,6 +869,12 @@ namespace CalbeVio.ViewModels
                             ? new GridLength(116, GridUnitType.Star)
                             : new GridLength(136, GridUnitType.Star);
                 });
+                // The Calls page's tab, when the page opens: its filter is already set, so no refresh here.
+                MessagingCenter.Subscribe<TopTab>(this, "tabItem", tab =>
+                {
+                    LastselectedItemRibbonIndex = RibbonOptions.IndexOf(tab);
+                    IsCallerIDVisible = LastselectedItemRibbonIndex != 1 && LastselectedItemRibbonIndex != 2;
+                });
             }
             catch (Exception e)
             {
@@ -877,6 +902,21 @@ namespace CalbeVio.ViewModels
                 new TopTab {Title = "Blocked", Icon = "resource://CalbeVio.Resource.ic_call_blocked.svg", UnSelectedIcon = "resource://CalbeVio.Resource.ic_tab_blocked_unselected.svg"},
             };
             RibbonOptions = tabList;
+        }
+
+        private async void EditTapped(object obj)
+        {
+            try
+            {
+                var popup = new ConfirmationEntryPopup(Navigation, oactivityRecord, true);
+                // The name saved (TempCallerID follows a successful save) shows here as SaveTapped of the other version did.
+                popup.Disappearing += (s, e) => CallerIdName = string.IsNullOrEmpty(popup.oConfirmationEntryPopupViewModel.TempCallerID) ? CallerIdName : popup.oConfirmationEntryPopupViewModel.TempCallerID;
+                await Navigation.PushPopupAsync(popup);
+            }
+            catch (Exception e)
+            {
+                Logger.Error(e);
+            }
         }
 
         private async void MessageTapped(object obj)
@@ -1427,6 +1467,21 @@ namespace CalbeVio.ViewModels
 
         public async Task PlayVM(activityRecord oactivityRecord)
         {
+            if (!string.IsNullOrEmpty(oactivityRecord.transcription) && oactivityRecord.transcription != "(empty)")
+            {
+                oactivityRecord.TranscriptionGrid = true;
+                if (oactivityRecord.transcription == "{SUBMITTED}")
+                    oactivityRecord.TranscriptionUIText = "Transcription in Progress...";
+                else
+                    oactivityRecord.TranscriptionUIText = oactivityRecord.transcription;
+            }
+            else
+                oactivityRecord.TranscriptionGrid = false;
+            foreach (var j in LstCalls.Where(i => i.masterId == oactivityRecord.masterId))
+            {
+                j.TranscriptionGrid = oactivityRecord.TranscriptionGrid;
+                j.TranscriptionUIText = oactivityRecord.TranscriptionUIText;
+            }
             if(AmendSwipe())
             {
                 return;
@@ -1606,6 +1661,8 @@ namespace CalbeVio.ViewModels
                     
                     if (await App.Instance.BravetoAPI.DeleteCalls(oActivityRecord.masterId.ToString()))
                     {
+                        await App.Instance.AppDatabase.DeleteItemMasterIdAsync(oActivityRecord.masterId);
+                        await App.Instance.oCallsPage.oCallsPageViewModel.LocalDbInitLoading(App.Instance.AppStates.ActivePublicNumber, true);
                         MessagingCenter.Send(App.Instance.AppStates, AppStates.Commands.RefreshRecentActivity.ToString());
                     }
                     else Utilities.HideUserDialog();

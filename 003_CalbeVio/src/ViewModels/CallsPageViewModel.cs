@@ -718,7 +718,7 @@ namespace CalbeVio.ViewModels
             };
             RibbonOptions = TabOptions;
         }
-        private async Task LocalDbInitLoading(string activepublicNiumber, bool showAllList)
+        internal async Task LocalDbInitLoading(string activepublicNiumber, bool showAllList)
         {
             try
             {
@@ -1206,6 +1206,7 @@ namespace CalbeVio.ViewModels
                         foreach (activityRecord oActivityRecord in oRecentActivity.activityRecords)
                         {
                             bool isExist = LstAllCalls.Any(i => i.masterId.Equals(oActivityRecord.masterId));
+                            oActivityRecord.CallerIDEditable = oActivityRecord.dir == "INBOUND";
                             if (oActivityRecord.dir == "INBOUND" && oActivityRecord.subType == "missed")
                             {
                                 oActivityRecord.StatusImage = "resource://CalbeVio.Resource.ic_call_missed.svg";
@@ -1795,7 +1796,10 @@ namespace CalbeVio.ViewModels
                 App.Instance.oCallsHistoryPage.callsHistoryPageViewModel.ShowAllOnly = ShowAllOnly; //-all
                 App.Instance.oCallsHistoryPage.callsHistoryPageViewModel.CallType = CallType;
                 App.Instance.oCallsHistoryPage.callsHistoryPageViewModel.CallDirection = CallDirection;
+                App.Instance.oCallsHistoryPage.callsHistoryPageViewModel.CallerIdName = !string.IsNullOrEmpty(selectedItem.callerIdName) ? selectedItem.callerIdName : selectedItem.ani;
+                App.Instance.oCallsHistoryPage.callsHistoryPageViewModel.CallerIDEditable = selectedItem.CallerIDEditable;
                 App.Instance.oCallsHistoryPage.callsHistoryPageViewModel.OnPropertyChanged("OtherParty");
+                App.Instance.oCallsHistoryPage.callsHistoryPageViewModel.OnPropertyChanged("OtherPartyPhone");
                 Utilities.ShowUserDialog("Loading...");
                 App.Instance.oCallsHistoryPage.callsHistoryPageViewModel.LstRowDefinition = App.Instance.oCallsHistoryPage.callsHistoryPageViewModel.IsCallerIDVisible
                             && App.Instance.oCallsHistoryPage.callsHistoryPageViewModel.IsVoicePlayerVisible ? new GridLength(100, GridUnitType.Star)
