@@ -46,6 +46,11 @@ namespace PhoneDevice
                     default: Console.Error.WriteLine("usage: device [--server URL] [--data DIR] [--settle MS]"); return 2;
                 }
             }
+            // Android gives each app a folder of its own for its files (LocalApplicationData, which .NET reads from
+            // XDG_DATA_HOME here): the folder app in the data folder.
+            var appFolder = Phone.PathOf("app");
+            Directory.CreateDirectory(appFolder);
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", appFolder);
             if (server != null)
             {
                 // What a tester sets on the test settings page (the keys AppSettings.Init reads, stored unencrypted).
