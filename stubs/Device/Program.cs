@@ -234,7 +234,8 @@ namespace PhoneDevice
         static bool Usable(Item item)
         {
             if (item == null) return false;
-            if (item.Target is VisualElement v && !v.IsEnabled || item.Target is MenuItem m && !m.IsEnabled || item.Target is Cell c && !c.IsEnabled)
+            if (item.Target is VisualElement v && !v.IsEnabled || item.Target is MenuItem m && !m.IsEnabled || item.Target is Cell c && !c.IsEnabled
+                || item.Owner is SwipeView s && !s.IsEnabled)
             {
                 Say("[" + item.Index + "] is disabled");
                 return false;
@@ -250,7 +251,7 @@ namespace PhoneDevice
             {
                 case Button b: b.SendPressed(); b.SendReleased(); b.SendClicked(); return;
                 case ImageButton ib: ib.SendPressed(); ib.SendReleased(); ib.SendClicked(); return;
-                case MenuItem menu when item.Kind == "swipe": ((SwipeItem)menu).OnInvoked(); return;
+                case ISwipeItem swipeItem when item.Kind == "swipe": Swipe((SwipeView)item.Owner, swipeItem); return;
                 case MenuItem menu: ((IMenuItemController)menu).Activate(); return;
                 case Span span:
                     foreach (var tap in span.GestureRecognizers.OfType<TapGestureRecognizer>().ToList()) tap.SendTapped((View)item.Owner);
@@ -267,6 +268,20 @@ namespace PhoneDevice
                 return;
             }
             Say("[" + item.Index + "] cannot be tapped");
+        }
+
+        // A swipe that reveals the item (the swipe view's SwipeStarted and SwipeEnded, open), then a tap on it: its
+        // Command with its CommandParameter and its Invoked event; the swipe view then closes unless its items remain open.
+        static void Swipe(SwipeView swipe, ISwipeItem swipeItem)
+        {
+            var (items, direction) = new[] { (swipe.LeftItems, SwipeDirection.Right), (swipe.RightItems, SwipeDirection.Left),
+                (swipe.TopItems, SwipeDirection.Down), (swipe.BottomItems, SwipeDirection.Up) }.First(s => s.Item1?.Contains(swipeItem) == true);
+            var controller = (ISwipeViewController)swipe;
+            controller.SendSwipeStarted(new SwipeStartedEventArgs(direction));
+            controller.IsOpen = true;
+            controller.SendSwipeEnded(new SwipeEndedEventArgs(direction, true));
+            swipeItem.OnInvoked();
+            if (items.SwipeBehaviorOnInvoked != SwipeBehaviorOnInvoked.RemainOpen) controller.IsOpen = false;
         }
 
         // Typing replaces the text (the phone's select-all then type), cut to MaxLength.

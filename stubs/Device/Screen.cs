@@ -230,9 +230,10 @@ namespace PhoneDevice
                     Add("list", Name(refresh), refresh, "refreshable" + (refresh.IsRefreshing ? " (refreshing)" : ""));
                     break;
                 case SwipeView swipe:
+                    // Each item the swipe reveals, with the swipe view as its owner (a disabled swipe view does not swipe).
                     foreach (var swipeItem in new[] { swipe.LeftItems, swipe.RightItems, swipe.TopItems, swipe.BottomItems }.Where(i => i != null).SelectMany(i => i))
-                        if (swipeItem is SwipeItem si && si.IsVisible) Add("swipe", si.Text, si, "swipe: " + MenuText(si));
-                        else if (swipeItem is SwipeItemView siv) Walk(siv);
+                        if (swipeItem is SwipeItem si && si.IsVisible) Add("swipe", si.Text, si, "swipe: " + MenuText(si) + Disabled(swipe.IsEnabled && si.IsEnabled), swipe);
+                        else if (swipeItem is SwipeItemView siv && siv.IsVisible) Add("swipe", SwipeName(siv), siv, "swipe: " + SwipeName(siv) + Disabled(swipe.IsEnabled && siv.IsEnabled), swipe);
                     break;
             }
             if (tappable)
@@ -404,6 +405,17 @@ namespace PhoneDevice
                 name = (e as Image)?.Source is FileImageSource file ? file.File : (e as ImageButton)?.Source is FileImageSource f2 ? f2.File : null;
             if (string.IsNullOrEmpty(name) && !(e is Image)) name = Texts(e);
             return string.IsNullOrEmpty(name) ? e.GetType().Name : name;
+        }
+
+        // A swipe item view's name: its labels, else its icon's file ("ic_call_green" for resource://...ic_call_green.svg).
+        static string SwipeName(SwipeItemView item)
+        {
+            var name = Name(item);
+            Image Icon(Element e) => e as Image ?? ((IElementController)e).LogicalChildren.Select(Icon).FirstOrDefault(i => i != null);
+            var source = Icon(item)?.Source is FileImageSource file ? file.File : Icon(item)?.Source?.ToString();
+            if (name != nameof(SwipeItemView) || string.IsNullOrEmpty(source)) return name;
+            source = System.IO.Path.GetFileNameWithoutExtension(source);
+            return source.Substring(source.LastIndexOf('.') + 1);
         }
 
         static string Named(Element e)
