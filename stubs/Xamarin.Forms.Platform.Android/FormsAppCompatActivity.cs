@@ -1,7 +1,7 @@
 // Stand-in for Xamarin.Forms.Platform.Android.FormsAppCompatActivity: the activity that hosts a Forms Application.
 // LoadApplication makes the app the current Forms Application and starts it (its OnStart); the activity's lifecycle then
 // sends the app to sleep (OnPause/OnStop) and resumes it (OnResume); the back button goes to the app's page first;
-// the main page appears when it is shown.
+// the main page appears when it is shown, and so does a master-detail page's Detail when it is replaced.
 using System;
 using System.Linq;
 using Android.Content;
@@ -46,9 +46,9 @@ namespace Xamarin.Forms.Platform.Android
         {
             page?.SendAppearing();
 #pragma warning disable CS0618
-            if (page is MasterDetailPage masterDetail) Appear(masterDetail.Detail);
+            if (page is MasterDetailPage masterDetail) AppearWithDetail(masterDetail, () => masterDetail.Detail);
 #pragma warning restore CS0618
-            else if (page is FlyoutPage flyout) Appear(flyout.Detail);
+            else if (page is FlyoutPage flyout) AppearWithDetail(flyout, () => flyout.Detail);
             else if (page is NavigationPage navigation)
             {
                 // A push or a pop shows another page of the stack, as the navigation renderer does.
@@ -61,11 +61,25 @@ namespace Xamarin.Forms.Platform.Android
             }
         }
 
-        static readonly System.Collections.Generic.HashSet<NavigationPage> Watched = new System.Collections.Generic.HashSet<NavigationPage>();
+        // While the master-detail page is shown, a Detail replaced disappears and the new one appears, as its renderer does.
+        static void AppearWithDetail(Page page, Func<Page> detail)
+        {
+            Shown.Add(page);
+            if (Watched.Add(page))
+            {
+                page.PropertyChanging += (s, e) => { if (e.PropertyName == "Detail" && Shown.Contains(page)) Disappear(detail()); };
+                page.PropertyChanged += (s, e) => { if (e.PropertyName == "Detail" && Shown.Contains(page)) Appear(detail()); };
+            }
+            Appear(detail());
+        }
+
+        static readonly System.Collections.Generic.HashSet<Page> Watched = new System.Collections.Generic.HashSet<Page>();
+        static readonly System.Collections.Generic.HashSet<Page> Shown = new System.Collections.Generic.HashSet<Page>();
 
         static void Disappear(Page page)
         {
             page?.SendDisappearing();
+            if (page != null) Shown.Remove(page);
 #pragma warning disable CS0618
             if (page is MasterDetailPage masterDetail) Disappear(masterDetail.Detail);
 #pragma warning restore CS0618
