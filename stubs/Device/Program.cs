@@ -137,15 +137,15 @@ namespace PhoneDevice
             Console.Write(screen.ToString());
         }
 
-        // Runs the main thread until the app has been quiet for settleMs (nothing run there or on the thread pool, no
-        // loading indicator), 15 seconds at most.
+        // Runs the main thread, with the pages shown on the phone as they come (Screen.Render), until the app has been
+        // quiet for settleMs (nothing run there or on the thread pool, no loading indicator), 15 seconds at most.
         static void Settle()
         {
             var clock = Stopwatch.StartNew();
             long quietSince = 0, completed = ThreadPool.CompletedWorkItemCount;
             while (clock.ElapsedMilliseconds < 15000)
             {
-                bool busy = HeadlessPlatform.RunPending(100);
+                bool busy = HeadlessPlatform.RunPending(100) | Screen.Render();
                 busy |= ThreadPool.CompletedWorkItemCount != completed || ThreadPool.PendingWorkItemCount > 0 || UserDialogs.LoadingTitle != null;
                 completed = ThreadPool.CompletedWorkItemCount;
                 if (busy) quietSince = clock.ElapsedMilliseconds;

@@ -13,6 +13,7 @@ using DeviceHub;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
 
 namespace PhoneDevice
 {
@@ -39,8 +40,8 @@ namespace PhoneDevice
         public override string ToString() => text.ToString();
 
         /// <summary>The app's pages (main, navigation stacks, tabs, flyout, modals, popups) are on the phone: each is
-        /// platform-enabled, as its renderer makes it on Android, so that the dialogs it asked for come up. Returns
-        /// whether any page was not yet.</summary>
+        /// platform-enabled, as its renderer makes it on Android, so that the dialogs it asked for come up, and the
+        /// platform hears which are on (their web views load). Returns whether any page was not yet.</summary>
         public static bool Render()
         {
             var pages = new List<Page>(PopupNavigation.Instance.PopupStack);
@@ -52,6 +53,7 @@ namespace PhoneDevice
                 if (!pages[i].IsPlatformEnabled) { pages[i].IsPlatformEnabled = true; changed = true; }
                 pages.AddRange(((IElementController)pages[i]).LogicalChildren.OfType<Page>());
             }
+            HeadlessPlatform.Rendered(pages);
             return changed;
         }
 

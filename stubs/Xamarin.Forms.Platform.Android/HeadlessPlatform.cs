@@ -1,6 +1,7 @@
 // Stand-in for the platform services that Forms.Init gives Xamarin.Forms on Android (AndroidPlatformServices, the
 // Android ticker and DeviceInfo, the Application.Properties deserializer, the Looper's main thread, the registration of
-// [assembly: Dependency]/ExportRenderer/ExportEffect and the page dialogs): Forms runs headless on the device program.
+// [assembly: Dependency]/ExportRenderer/ExportEffect, the page dialogs and the WebView's loading): Forms runs headless on
+// the device program.
 // The thread that calls Init is the main thread; its work waits in a queue that the device runs with RunPending.
 using System;
 using System.Collections.Generic;
@@ -150,6 +151,58 @@ namespace Xamarin.Forms.Platform.Android
                 case "DateTimeOffset": return DateTimeOffset.Parse(text, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
                 default: return Convert.ChangeType(text, Enum.Parse<TypeCode>(type), CultureInfo.InvariantCulture);
             }
+        }
+
+        static readonly Dictionary<WebView, System.ComponentModel.PropertyChangedEventHandler> webViews = new Dictionary<WebView, System.ComponentModel.PropertyChangedEventHandler>();
+
+        /// <summary>The pages on the phone now (the device's screen, on the main thread). As the WebView renderer does, a
+        /// WebView on a page that comes on loads its source, and loads again when its source changes while it is on.</summary>
+        public static void Rendered(IEnumerable<Page> pages)
+        {
+            var now = new HashSet<WebView>();
+            void Find(Element e)
+            {
+                if (e is WebView web) now.Add(web);
+                foreach (var child in ((IElementController)e).LogicalChildren)
+                    if (!(child is Page)) Find(child);
+            }
+            foreach (var page in pages) Find(page);
+            foreach (var gone in webViews.Keys.Where(w => !now.Contains(w)).ToList())
+            {
+                gone.PropertyChanged -= webViews[gone];
+                webViews.Remove(gone);
+            }
+            foreach (var web in now.Where(w => !webViews.ContainsKey(w)))
+            {
+                webViews[web] = (s, e) => { if (e.PropertyName == WebView.SourceProperty.PropertyName) Load(web); };
+                web.PropertyChanged += webViews[web];
+                Load(web);
+            }
+        }
+
+        // Android's WebView loading its source: Navigating, then Navigated when the load ends, a failure when the page
+        // cannot be had (no network, or an address other than this machine's).
+        static async void Load(WebView web)
+        {
+            var source = web.Source;
+            if (source == null) return;
+            var url = (source as UrlWebViewSource)?.Url ?? (source as HtmlWebViewSource)?.BaseUrl ?? "about:blank";
+            var navigating = new WebNavigatingEventArgs(WebNavigationEvent.NewPage, source, url);
+            web.SendNavigating(navigating);
+            if (navigating.Cancel) return;
+            var result = WebNavigationResult.Success;
+            if (source is UrlWebViewSource)
+            {
+                try
+                {
+                    using (await Device.PlatformServices.GetStreamAsync(new Uri(url), CancellationToken.None).ConfigureAwait(false)) { }
+                }
+                catch (Exception e) when (e is HttpRequestException || e is UriFormatException || e is TaskCanceledException)
+                {
+                    result = WebNavigationResult.Failure;
+                }
+            }
+            Post(() => web.SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, source, url, result)));
         }
 
         static void Post(Action action)
