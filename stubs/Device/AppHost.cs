@@ -1,5 +1,5 @@
 // Stand-in for Android starting and stopping the app (part of the device stand-in): the activity lifecycle that the
-// phone drives (OnCreate, OnStart, OnResume; OnPause, OnStop), or, for trials without 004, a Forms Application started
+// phone drives (OnCreate, OnStart, OnResume; OnPause, OnStop; OnRestart, OnStart, OnResume), or, for trials without 004, a Forms Application started
 // directly after HeadlessPlatform.Init.
 using System;
 using System.Linq;
@@ -17,6 +17,9 @@ namespace PhoneDevice
 
         /// <summary>Sends the app to the background (the app's sleep).</summary>
         void Stop();
+
+        /// <summary>Brings the app back from the background (the app's resume).</summary>
+        void Resume();
     }
 
     /// <summary>An Android activity driven through its lifecycle methods, which are protected on Android and are
@@ -38,6 +41,13 @@ namespace PhoneDevice
         {
             Call("OnPause");
             Call("OnStop");
+        }
+
+        public void Resume()
+        {
+            Call("OnRestart");
+            Call("OnStart");
+            Call("OnResume");
         }
 
         void Call(string name, params object[] args)
@@ -74,5 +84,7 @@ namespace PhoneDevice
         }
 
         public void Stop() => app?.SendSleep();
+
+        public void Resume() => app?.SendResume();
     }
 }

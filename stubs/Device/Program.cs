@@ -4,7 +4,7 @@
 // (HeadlessPlatform) in between.
 //   device [--server URL] [--data DIR] [--settle MS]
 // Commands: tap N|TEXT, type N|PLACEHOLDER TEXT..., enter [N], toggle N|TEXT, pick N|TEXT ITEM, select N|TEXT,
-// refresh [N], back, menu, answer TEXT, push JSON, open JSON, network on|off, wait MS, screen, quit.
+// refresh [N], back, menu, answer TEXT, push JSON, open JSON, network on|off, home, resume, wait MS, screen, quit.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -30,6 +30,8 @@ namespace PhoneDevice
         public static Func<Application> TrialApp;
 
         static Screen screen;
+        static IAppHost host;
+        static bool background;   // the home button sent the app to the background
         static VisualElement focused;
         static int settleMs = 300;
 
@@ -61,7 +63,6 @@ namespace PhoneDevice
                 HeadlessPlatform.SaveProperties(properties);
             }
 
-            IAppHost host;
             try
             {
                 host = StartApp();
@@ -87,7 +88,7 @@ namespace PhoneDevice
                     Console.WriteLine("> " + line);
                     if (line == "quit" || HeadlessPlatform.QuitRequested)
                     {
-                        host.Stop();
+                        if (!background) host.Stop();
                         Settle();
                         Print();
                         return 0;
@@ -97,7 +98,7 @@ namespace PhoneDevice
                     Print();
                     if (HeadlessPlatform.QuitRequested)
                     {
-                        host.Stop();
+                        if (!background) host.Stop();
                         Settle();
                         return 0;
                     }
@@ -133,7 +134,7 @@ namespace PhoneDevice
         static void Print()
         {
             if (Screen.Render()) Settle();
-            screen = Screen.Capture();
+            screen = Screen.Capture(background);
             Console.Write(screen.ToString());
         }
 
@@ -185,9 +186,17 @@ namespace PhoneDevice
                     if (rest == "on" || rest == "off") Phone.Online = rest == "on";
                     else Say("network on|off");
                     break;
+                case "home":
+                    if (background) Say("the app is in the background already");
+                    else { host.Stop(); background = true; }
+                    break;
+                case "resume":
+                    if (!background) Say("the app is in the foreground already");
+                    else { background = false; host.Resume(); }
+                    break;
                 case "wait": if (int.TryParse(rest, out var ms)) Pump(ms); else Say("wait MS"); break;
                 case "screen": break;
-                default: Say("unknown command; commands: tap, type, enter, toggle, pick, select, refresh, back, menu, answer, push, open, network, wait, screen, quit"); break;
+                default: Say("unknown command; commands: tap, type, enter, toggle, pick, select, refresh, back, menu, answer, push, open, network, home, resume, wait, screen, quit"); break;
             }
         }
 

@@ -57,7 +57,8 @@ namespace PhoneDevice
             return changed;
         }
 
-        public static Screen Capture()
+        /// <summary>The screen; with home, the phone's home screen (the app in the background) and the notices.</summary>
+        public static Screen Capture(bool home = false)
         {
             var s = new Screen();
             s.text.AppendLine("---- screen ----");
@@ -68,7 +69,9 @@ namespace PhoneDevice
             var popup = PopupNavigation.Instance.PopupStack.LastOrDefault();
             var main = Application.Current?.MainPage;
             var modal = main?.Navigation.ModalStack.LastOrDefault();
-            if (dialog != null)
+            if (home)
+                s.Line("== home screen: the app is in the background (resume)");
+            else if (dialog != null)
             {
                 s.Line("== dialog " + dialog.Kind + ": " + OneLine(dialog.Title));
                 if (!string.IsNullOrEmpty(dialog.Message)) s.Line("label: " + OneLine(dialog.Message));
