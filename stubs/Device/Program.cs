@@ -65,6 +65,7 @@ namespace PhoneDevice
 
             try
             {
+                if (server != null) UseServer(server);
                 host = StartApp();
                 Settle();
             }
@@ -121,6 +122,20 @@ namespace PhoneDevice
 #endif
             host.Start();
             return host;
+        }
+
+        // What a tester sets on the app and test settings pages, on every start: test mode on, the local host API at the
+        // server's URL. AppSettings.Init reads them from the properties, but stops before them when a saved setting
+        // cannot be decrypted (on every start after the first); so the pages' members are set too, before the app starts
+        // its log receiver, its resolver primer and its API (Forms' platform first, for the members' defaults).
+        static void UseServer(string server)
+        {
+#if CALBEVIO_DROID
+            HeadlessPlatform.Init();
+            CalbeVio.ViewModels.Settings.AppSettingsPageViewModel.appTestMode = true;
+            CalbeVio.ViewModels.Settings.TestSettingsPageViewModel.useBravetoApiLocalHost = true;
+            CalbeVio.ViewModels.Settings.TestSettingsPageViewModel.strLocalHostURL = server;
+#endif
         }
 
         // An exception on the main thread ends the app, as on Android.
