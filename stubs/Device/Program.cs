@@ -183,6 +183,11 @@ namespace PhoneDevice
             var space = line.IndexOf(' ');
             var word = (space < 0 ? line : line.Substring(0, space)).ToLowerInvariant();
             var rest = space < 0 ? "" : line.Substring(space + 1).Trim();
+            if (background && (word == "back" || word == "menu" || word == "answer"))
+            {
+                Say("the app is in the background (resume)");
+                return;
+            }
             switch (word)
             {
                 case "tap": Tap(Find(rest)); break;
@@ -196,7 +201,12 @@ namespace PhoneDevice
                 case "menu": Menu(); break;
                 case "answer": if (!Phone.Answer(rest)) Say("no dialog to answer"); break;
                 case "push": if (Json(rest) is var data && data != null && !CrossPushNotification.Current.Deliver(data)) Say("push not delivered: the device is not registered for push"); break;
-                case "open": if (Json(rest) is var tapped && tapped != null) CrossPushNotification.Current.Open(tapped); break;
+                case "open":
+                    if (!(Json(rest) is var tapped) || tapped == null) break;
+                    // The notification's intent brings the app back first.
+                    if (background) { background = false; host.Resume(); }
+                    CrossPushNotification.Current.Open(tapped);
+                    break;
                 case "network":
                     if (rest == "on" || rest == "off") Phone.Online = rest == "on";
                     else Say("network on|off");
