@@ -95,7 +95,7 @@ namespace CalbeVio.Views.TextMessage
             Grid.SetRow(newGrid, 0);
             Grid.SetColumn(newGrid, 2);
             var newTap = new TapGestureRecognizer();
-            newTap.Tapped += tbiNew_Clicked;
+            newTap.Tapped += NewMessageButtonClicked;
             newGrid.GestureRecognizers.Add(newTap);
             newGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
             newGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
@@ -184,10 +184,99 @@ namespace CalbeVio.Views.TextMessage
             lvSMSList.SetBinding(ListView.IsRefreshingProperty, "IsBusy");
             lvSMSList.SetBinding(ListView.RefreshCommandProperty, "RefreshDataCommand");
             lvSMSList.SetValue(Xamarin.Forms.PlatformConfiguration.iOSSpecific.ListView.RowAnimationsEnabledProperty, false);
+            lvSMSList.ItemTemplate = new DataTemplate(CreateThreadCell);
             lvSMSList.ItemSelected += lvSMSList_ItemSelected;
             mainGrid.Children.Add(lvSMSList);
 
             Content = mainGrid;
+        }
+
+        private ViewCell CreateThreadCell()
+        {
+            var rowGrid = new Grid { RowSpacing = 0 };
+            rowGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
+            rowGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(100, GridUnitType.Star) });
+            rowGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
+            rowGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+            rowGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+
+            var swipeGrid = new Grid { Style = (Style)GetStaticResource("GridListSwipeView") };
+            Grid.SetColumnSpan(swipeGrid, 3);
+            swipeGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
+            swipeGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
+
+            var swipeView = new SwipeView { Style = (Style)GetStaticResource("ListSwipeView") };
+            swipeView.SetBinding(VisualElement.IsEnabledProperty, ListBinding("IsSwipeEnabled", BindingMode.OneWay));
+            swipeView.SwipeStarted += Messages_SwipeView_SwipeStarted;
+            swipeView.SwipeEnded += Messages_SwipeView_SwipeEnded;
+
+            var rightItems = new SwipeItems { SwipeBehaviorOnInvoked = SwipeBehaviorOnInvoked.Close };
+            var deleteItem = new SwipeItemView { BackgroundColor = (Color)GetStaticResource("White"), Content = CreateDeleteIcon() };
+            deleteItem.SetBinding(VisualElement.IsVisibleProperty, ListBinding("IsSwipeEnabled", BindingMode.OneWay));
+            deleteItem.SetBinding(SwipeItemView.CommandProperty, ListBinding("CmdDelete"));
+            deleteItem.SetBinding(SwipeItemView.CommandParameterProperty, new Binding("."));
+            rightItems.Add(deleteItem);
+            swipeView.RightItems = rightItems;
+
+            var detailsGrid = new Grid { RowSpacing = 0, Padding = new Thickness(0, 8), BackgroundColor = (Color)GetStaticResource("White") };
+            detailsGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
+            detailsGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(55, GridUnitType.Star) });
+            detailsGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(45, GridUnitType.Star) });
+
+            var newDot = new BoxView { WidthRequest = 8, HeightRequest = 8, CornerRadius = 4, VerticalOptions = LayoutOptions.Center, Color = (Color)GetStaticResource("NavigationBarColor") };
+            newDot.SetBinding(VisualElement.IsVisibleProperty, new Binding("HasNewMessage"));
+            detailsGrid.Children.Add(newDot, 0, 0);
+            detailsGrid.Children.Add(CreateCellLabel("callerIdName", "CallerText"), 1, 0);
+            var dateLabel = CreateCellLabel("lastMessageDate", "CallDateAndTime");
+            dateLabel.HorizontalTextAlignment = TextAlignment.End;
+            detailsGrid.Children.Add(dateLabel, 2, 0);
+            detailsGrid.Children.Add(CreateCellLabel("destinationNumber", "CallDuration"), 1, 1);
+            detailsGrid.Children.Add(CreateCellLabel("pnAlias", "CallDuration"), 2, 1);
+            var textLabel = CreateCellLabel("lastMassageText", "CallDateAndTime");
+            textLabel.LineBreakMode = LineBreakMode.TailTruncation;
+            textLabel.SetBinding(Label.TextColorProperty, new Binding("lastMessageColor"));
+            textLabel.SetBinding(Label.TextDecorationsProperty, new Binding("MessageTextDecorations"));
+            detailsGrid.Children.Add(textLabel, 1, 2);
+            Grid.SetColumnSpan(textLabel, 2);
+            swipeView.Content = detailsGrid;
+            swipeGrid.Children.Add(swipeView);
+
+            var deleteGrid = new Grid { BackgroundColor = (Color)GetStaticResource("White") };
+            deleteGrid.SetBinding(VisualElement.IsVisibleProperty, ListBinding("HasDelete"));
+            deleteGrid.SetDynamicResource(VisualElement.WidthRequestProperty, "PercentageWithScreenWidth18");
+            var deleteTap = new TapGestureRecognizer();
+            deleteTap.SetBinding(TapGestureRecognizer.CommandProperty, ListBinding("CmdDelete"));
+            deleteTap.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding("."));
+            deleteGrid.GestureRecognizers.Add(deleteTap);
+            deleteGrid.Children.Add(CreateDeleteIcon());
+            swipeGrid.Children.Add(deleteGrid, 1, 0);
+            rowGrid.Children.Add(swipeGrid);
+
+            var separator = new BoxView { Style = (Style)GetStaticResource("SeperatorBoxView") };
+            rowGrid.Children.Add(separator, 1, 1);
+
+            return new ViewCell { View = rowGrid };
+        }
+
+        private SvgCachedImage CreateDeleteIcon()
+        {
+            return new SvgCachedImage
+            {
+                Source = (ImageSource)new FFImageLoading.Forms.ImageSourceConverter().ConvertFromInvariantString("resource://CalbeVio.Resource.ic_trash_delete_red.svg"),
+                Scale = 0.4
+            };
+        }
+
+        private Label CreateCellLabel(string path, string styleKey)
+        {
+            var label = new Label { Style = (Style)GetStaticResource(styleKey) };
+            label.SetBinding(Label.TextProperty, new Binding(path));
+            return label;
+        }
+
+        private Binding ListBinding(string path, BindingMode mode = BindingMode.Default)
+        {
+            return new Binding("BindingContext." + path, mode, source: lvSMSList);
         }
 
         private object GetStaticResource(string key)

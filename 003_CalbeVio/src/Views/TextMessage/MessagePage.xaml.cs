@@ -119,7 +119,7 @@ namespace CalbeVio.Views.TextMessage
                             {
                                 if (lvSMSList?.ItemsSource != null)
                                 {
-                                    lvSMSList.ScrollTo(oMessagePageViewModel.Items.First(), oMessagePageViewModel.Items.First(), ScrollToPosition.Start, false);
+                                    lvSMSList.ScrollTo(oMessagePageViewModel.Items.First(), ScrollToPosition.Start, false);
                                 }
                             }
                         }
