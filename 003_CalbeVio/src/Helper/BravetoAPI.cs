@@ -35,6 +35,7 @@ namespace CalbeVio.Helper
 
 
         public static string URL_API_File_Root = null;
+        public static string URL_MMS_Root = "https://files.braveto.com/mms/";
         public const string URL_API_File_Prod_Root = "https://files.service.example/api/file/";
         public const string URL_API_File_Stage_Root = "https://files-stage.service.example/api/file/";
         public const string URL_API_File_Test_Root = "https://files-test.service.example/api/file/";
@@ -114,6 +115,7 @@ namespace CalbeVio.Helper
                     URL_API_Root = CalbeVio.ViewModels.Settings.TestSettingsPageViewModel.strLocalHostURL;
                     URL_Auth = new Uri(new Uri(URL_API_Root), "/token").ToString();
                     URL_API_File_Root = new Uri(new Uri(URL_API_Root), "/api/file/").ToString();
+                    URL_MMS_Root = new Uri(new Uri(URL_API_Root), "/mms/").ToString();
                 }
                 else if (!CalbeVio.ViewModels.Settings.TestSettingsPageViewModel.useBravetoApiLocalHost)
                 {

@@ -450,7 +450,7 @@ namespace CalbeVio.ViewModels.TextMessage
                     directory = DependencyService.Get<IDirectory>().CreateDirectory("Braveto/Braveto Images");
                     if (!string.IsNullOrWhiteSpace(item.mmsLinks))
                     {
-                        someurl = "https://files.braveto.com/mms/" + item.mmsLinks;
+                        someurl = URL_MMS_Root + item.mmsLinks;
                     }
                     string currentSmsFileExtension = Path.GetExtension(someurl);
                     string UserName = Name;
@@ -469,7 +469,7 @@ namespace CalbeVio.ViewModels.TextMessage
 
                         foreach (var murl in ListOfFiles)
                         {
-                            Uri uri = new Uri("https://files.braveto.com/mms/" + murl);
+                            Uri uri = new Uri(URL_MMS_Root + murl);
                             urlext = Path.GetFileName(uri.LocalPath);
 
                             urlname = Path.GetFileName("VUM-" + UserName + urlext);
@@ -534,7 +534,7 @@ namespace CalbeVio.ViewModels.TextMessage
                                     item.ProgressBusy = true;
                                     var progress = new Progress<double>(ReportProgress);
                                     var cts = new CancellationTokenSource();
-                                    await DownloadFileAsync("https://files.braveto.com/mms/" + ListOfFiles[0], progress, cts.Token, item, FileExistItems);
+                                    await DownloadFileAsync(URL_MMS_Root + ListOfFiles[0], progress, cts.Token, item, FileExistItems);
                                     await CheckIfExistAsync(item);
 
                                 }
@@ -551,7 +551,7 @@ namespace CalbeVio.ViewModels.TextMessage
                     }
                     else
                     {
-                        Uri uri = new Uri("https://files.braveto.com/mms/" + ListOfFiles[0]);
+                        Uri uri = new Uri(URL_MMS_Root + ListOfFiles[0]);
                         urlext = Path.GetFileName(uri.LocalPath);
                         urlname = Path.GetFileName("VUM-" + UserName + urlext);
                         urlsource = Path.Combine(directory, urlname);
@@ -568,7 +568,7 @@ namespace CalbeVio.ViewModels.TextMessage
                                     item.ProgressBusy = true;
                                     var progress = new Progress<double>(ReportProgress);
                                     var cts = new CancellationTokenSource();
-                                    await DownloadFileAsync("https://files.braveto.com/mms/" + ListOfFiles[0], progress, cts.Token, item, FileExistItems);
+                                    await DownloadFileAsync(URL_MMS_Root + ListOfFiles[0], progress, cts.Token, item, FileExistItems);
                                     await CheckIfExistAsync(item);
                                 }
                                 else
@@ -642,7 +642,7 @@ namespace CalbeVio.ViewModels.TextMessage
                 List<string> _sdlist = new List<string>();
                 foreach (var murl in url.Split(',').ToList())
                 {
-                    var uri = new Uri("https://files.braveto.com/mms/" + murl);
+                    var uri = new Uri(URL_MMS_Root + murl);
                     string urlext = Path.GetFileName(uri.LocalPath);
                     urlname = Path.GetFileName("VUM-" + Name + urlext);
                     urlsource = Path.Combine(directory, urlname);
@@ -689,7 +689,7 @@ namespace CalbeVio.ViewModels.TextMessage
             {
                 item.ProgressBusy = false;
                 ProgressValue = 0;
-                response.Dispose();
+                response?.Dispose();
             }
 
         }
@@ -702,7 +702,7 @@ namespace CalbeVio.ViewModels.TextMessage
             {
                 foreach (var murl in url.Split(',').ToList())
                 {
-                    var uri = new Uri("https://files.braveto.com/mms/" + murl);
+                    var uri = new Uri(URL_MMS_Root + murl);
                     string urlext = Path.GetFileName(uri.LocalPath);
                     urlname = Path.GetFileName("VUM-" + Name + urlext);
                     urlsource = Path.Combine(directory, urlname);
@@ -928,7 +928,7 @@ namespace CalbeVio.ViewModels.TextMessage
                     {
                         foreach (var murl in message.mmsLinks.Split(',').ToList())
                         {
-                            var uri = new Uri("https://files.braveto.com/mms/" + murl);
+                            var uri = new Uri(URL_MMS_Root + murl);
                             var reqName = Path.GetFileNameWithoutExtension(uri.LocalPath);
                             urlname = Path.GetFileNameWithoutExtension(uri.LocalPath);
                             string urlext = Path.GetFileName(uri.LocalPath);
@@ -1144,7 +1144,7 @@ namespace CalbeVio.ViewModels.TextMessage
                         {
                             foreach (var murl in ListOfFiles)
                             {
-                                Uri uri = new Uri("https://files.braveto.com/mms/" + murl);
+                                Uri uri = new Uri(URL_MMS_Root + murl);
                                 urlname = Path.GetFileNameWithoutExtension(uri.LocalPath);
                                 urlext = Path.GetFileName(uri.LocalPath);
                                 string UserName = Name;
@@ -1163,7 +1163,7 @@ namespace CalbeVio.ViewModels.TextMessage
                         }
                         else
                         {
-                            Uri uri = new Uri("https://files.braveto.com/mms/" + ListOfFiles[0]);
+                            Uri uri = new Uri(URL_MMS_Root + ListOfFiles[0]);
                             urlname = Path.GetFileNameWithoutExtension(uri.LocalPath);
                             urlext = Path.GetFileName(uri.LocalPath);
                             string UserName = Name;
@@ -1181,6 +1181,7 @@ namespace CalbeVio.ViewModels.TextMessage
                         }
                         var IsExist = LstAllChat.Any(i => i.messageId.Equals(osmsMessage.messageId));
                         await App.Instance.AppDatabase.SaveChatItemAsync(osmsMessage, IsExist);
+                        if (!IsExist) LstAllChat.Add(osmsMessage);
                     }
                 }
             }

@@ -230,6 +230,15 @@ namespace CalbeVio.ViewModels.TextMessage
                     Items = new ObservableCollection<smsMessageThread>(threads);
                     IsEmptyVisible = Items.Count == 0;
                 });
+                // An open thread reloads as ListMessageItemTapped loads it.
+                var oChat = App.Instance.oChatPage?.oChatPageViewModel;
+                var openThread = threads.FirstOrDefault(t => t.threadId == oChat?.smsMessageThread?.threadId && t.updateId != oChat.smsMessageThread.updateId);
+                if (openThread != null)
+                {
+                    oChat.LastMessageId = 0;
+                    oChat.smsMessages = null;
+                    MessagingCenter.Send(App.Instance.AppStates, AppStates.Commands.RefreshRecentMessageActivityDetails.ToString(), openThread);
+                }
 
                 if (threads.Count > 0 && threads.Max(t => t.updateId) > lastUpdateId)
                 {
