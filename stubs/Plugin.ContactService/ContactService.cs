@@ -1,11 +1,8 @@
 // Stand-in for Plugin.ContactService (the NuGet package is not served here): the phone's address book as the app reads it
-// through CrossContactService.Current.GetContactListAsync(). The device's contacts are kept in contacts.json in its data
-// folder, an array of {"Name": "...", "Number": "...", "Numbers": ["...", ...]}; without the file the phone has none.
+// through CrossContactService.Current.GetContactListAsync(): the device's contacts.json (DeviceHub.AddressBook).
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Text.Json;
 using System.Threading.Tasks;
 using DeviceHub;
 using Plugin.ContactService.Shared;
@@ -35,10 +32,7 @@ namespace Plugin.ContactService
         {
             return Task.Run<IList<Contact>>(() =>
             {
-                var path = Phone.PathOf("contacts.json");
-                if (!File.Exists(path)) return new List<Contact>();
-                var contacts = JsonSerializer.Deserialize<List<Contact>>(File.ReadAllText(path),
-                    new JsonSerializerOptions { PropertyNameCaseInsensitive = true }) ?? new List<Contact>();
+                var contacts = AddressBook.Read().Select(e => new Contact { Name = e.Name, Number = e.Number, Numbers = e.Numbers }).ToList();
                 foreach (var contact in contacts)
                 {
                     var numbers = (contact.Numbers ?? new List<string>()).Where(n => !string.IsNullOrWhiteSpace(n)).ToList();

@@ -1,6 +1,8 @@
 // Stand-in for Android.Content.ContentResolver, ContentValues, ContentProviderOperation/Result, ClipboardManager/ClipData
-// and Android.Database.ICursor (Mono.Android). No content provider is installed on this phone: queries find no rows, a
-// batch is applied to nothing (its results carry no URIs), deletes remove nothing.
+// and Android.Database.ICursor (Mono.Android). The contacts provider takes batches: a raw contact inserted with its name and
+// phone data rows becomes a contact in the device's address book (DeviceHub.AddressBook); other rows are applied to nothing
+// (results carry no URIs). A query of the contacts lists them (the lookup key is the name), and a delete through a contact's
+// lookup URI removes it; other queries find no rows, other deletes remove nothing.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,18 +17,56 @@ namespace Android.Content
 
         protected ContentResolver() { }
 
-        public ICursor Query(Android.Net.Uri uri, string[] projection, string selection, string[] selectionArgs, string sortOrder) =>
-            new MatrixCursor(projection ?? Array.Empty<string>());
+        public ICursor Query(Android.Net.Uri uri, string[] projection, string selection, string[] selectionArgs, string sortOrder)
+        {
+            var cursor = new MatrixCursor(projection ?? Array.Empty<string>());
+            if (uri.ToString() == Android.Provider.ContactsContract.Contacts.ContentUri.ToString())
+                foreach (var (entry, id) in DeviceHub.AddressBook.Read().Select((e, i) => (e, i + 1)))
+                    cursor.AddRow(cursor.GetColumnNames().Select(c => c == "_id" ? id : (object)entry.Name).ToArray());
+            return cursor;
+        }
 
         public ContentProviderResult[] ApplyBatch(string authority, IList<ContentProviderOperation> operations)
         {
             if (operations == null) throw new ArgumentNullException(nameof(operations));
             if (!(authority == "com.android.contacts" || authority == "contacts"))
                 throw new Android.OS.RemoteException("Unknown authority " + authority);
-            return operations.Select(o => new ContentProviderResult(0)).ToArray();
+            var added = new Dictionary<int, DeviceHub.AddressBookEntry>();
+            var results = new ContentProviderResult[operations.Count];
+            for (int i = 0; i < operations.Count; i++)
+            {
+                var op = operations[i];
+                var uri = op.Uri.ToString();
+                if (op.IsInsert && uri == Android.Provider.ContactsContract.RawContacts.ContentUri.ToString())
+                    added[i] = new DeviceHub.AddressBookEntry();
+                else if (op.IsInsert && uri == Android.Provider.ContactsContract.Data.ContentUri.ToString()
+                    && op.BackReferences.TryGetValue("raw_contact_id", out var raw) && added.TryGetValue(raw, out var entry))
+                {
+                    string Value(string key) => op.Values.TryGetValue(key, out var v) ? Convert.ToString(v) : null;
+                    if (Value("mimetype") == "vnd.android.cursor.item/name")
+                        entry.Name = string.Join(" ", new[] { Value("data2"), Value("data3") }.Where(n => !string.IsNullOrWhiteSpace(n)));
+                    else if (Value("mimetype") == "vnd.android.cursor.item/phone_v2" && !string.IsNullOrWhiteSpace(Value("data1")))
+                        entry.Numbers.Add(Value("data1"));
+                }
+                else
+                {
+                    results[i] = new ContentProviderResult(0);
+                    continue;
+                }
+                results[i] = new ContentProviderResult(1);
+            }
+            foreach (var entry in added.Values)
+                entry.Number = entry.Numbers.FirstOrDefault();
+            if (added.Count > 0)
+                DeviceHub.AddressBook.Add(added.Values);
+            return results;
         }
 
-        public int Delete(Android.Net.Uri url, string where, string[] selectionArgs) => 0;
+        public int Delete(Android.Net.Uri url, string where, string[] selectionArgs)
+        {
+            var lookup = Android.Provider.ContactsContract.Contacts.ContentLookupUri + "/";
+            return url.ToString().StartsWith(lookup) ? DeviceHub.AddressBook.Remove(System.Uri.UnescapeDataString(url.ToString().Substring(lookup.Length))) : 0;
+        }
 
         public Android.Net.Uri Insert(Android.Net.Uri url, ContentValues values) => null;
     }
