@@ -1,0 +1,56 @@
+using System.Net.Http;
+using System.Text;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace CalbeVio.Tests
+{
+    public class MessagesContactsTests : IClassFixture<ServerFixture>
+    {
+        readonly ServerFixture server;
+
+        public MessagesContactsTests(ServerFixture server) => this.server = server;
+
+        [Fact]
+        public void A_contact_added_from_the_dial_pad_is_found_in_Contacts()
+        {
+            using var device = server.SignedInAndLinked("5185550141");
+            device.Send("tap Dial Pad");
+            Assert.Contains("ADD CONTACTS", device.Send("tap 7"));
+            device.Send("type Name Riley");
+            device.Send("type Nick Name Stone");
+            device.Send("type Number 5125550188");
+            device.Send("tap Save Contact");
+
+            Assert.Contains("row: Riley Stone | 5125550188", device.Send("tap Contacts"));
+        }
+
+        [Fact]
+        public void Threads_are_listed_a_picture_thread_opens_and_takes_new_texts_and_a_thread_is_deleted()
+        {
+            using var device = server.SignedInAndLinked("5185550142");
+            var list = device.Send("tap Message");
+            Assert.Matches(@"row: Casey Morgan \| [^|]+ \| 5125550163 \| Main Office \| Looks good!", list);
+            Assert.Contains("row: Jordan Lee", list);
+
+            var thread = device.Send("select Casey Morgan");
+            Assert.Contains("row: Here is the storefront mockup", thread);
+            Assert.Contains("row: Looks good!", thread);
+
+            using (var client = new HttpClient())
+                client.PostAsync(server.Url + "/control/inbound-text", new StringContent(
+                    "{\"from\":\"5125550163\",\"to\":\"5125550101\",\"text\":\"The sign\",\"mmsLinks\":\"storefront.svg\"}", Encoding.UTF8, "application/json")).Wait();
+            Assert.Contains("row: The sign", device.Send("wait 12000"));
+
+            device.Send("back");
+            var edit = device.Send("tap Edit");
+            var delete = Regex.Match(edit, @"row: Casey Morgan[^\n]*\n\s*\[(\d+)\] tap: Grid").Groups[1].Value;
+            Assert.Contains("Delete conversation with", device.Send("tap " + delete));
+            var after = device.Send("answer Yes");
+
+            Assert.DoesNotContain("row: Casey Morgan", after);
+            Assert.Contains("row: Jordan Lee", after);
+            Assert.DoesNotMatch(@"""threadId"":\s*502\b", server.State());
+        }
+    }
+}
