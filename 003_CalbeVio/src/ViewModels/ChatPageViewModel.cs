@@ -644,7 +644,7 @@ namespace CalbeVio.ViewModels.TextMessage
                 {
                     var uri = new Uri(URL_MMS_Root + murl);
                     string urlext = Path.GetFileName(uri.LocalPath);
-                    urlname = Path.GetFileName("VUM-" + Name + urlext);
+                    urlname = Path.GetFileName("VUM-" + Name.Remove(3) + urlext);
                     urlsource = Path.Combine(directory, urlname);
                     var xn = new DownloadResponse();
                     xn.DirectoryName = directory;
@@ -704,7 +704,7 @@ namespace CalbeVio.ViewModels.TextMessage
                 {
                     var uri = new Uri(URL_MMS_Root + murl);
                     string urlext = Path.GetFileName(uri.LocalPath);
-                    urlname = Path.GetFileName("VUM-" + Name + urlext);
+                    urlname = Path.GetFileName("VUM-" + Name.Remove(3) + urlext);
                     urlsource = Path.Combine(directory, urlname);
                     using (var stream = await response.Content.ReadAsStreamAsync())
                     {
