@@ -1,6 +1,7 @@
 using System.Net.Http;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace CalbeVio.Tests
@@ -26,7 +27,7 @@ namespace CalbeVio.Tests
         }
 
         [Fact]
-        public void Threads_are_listed_a_picture_thread_opens_and_takes_new_texts_and_a_thread_is_deleted()
+        public async Task Threads_are_listed_a_picture_thread_opens_and_takes_new_texts_and_a_thread_is_deleted()
         {
             using var device = server.SignedInAndLinked("5185550142");
             var list = device.Send("tap Message");
@@ -38,8 +39,8 @@ namespace CalbeVio.Tests
             Assert.Contains("row: Looks good!", thread);
 
             using (var client = new HttpClient())
-                client.PostAsync(server.Url + "/control/inbound-text", new StringContent(
-                    "{\"from\":\"5125550163\",\"to\":\"5125550101\",\"text\":\"The sign\",\"mmsLinks\":\"storefront.svg\"}", Encoding.UTF8, "application/json")).Wait();
+                await client.PostAsync(server.Url + "/control/inbound-text", new StringContent(
+                    "{\"from\":\"5125550163\",\"to\":\"5125550101\",\"text\":\"The sign\",\"mmsLinks\":\"storefront.svg\"}", Encoding.UTF8, "application/json"));
             Assert.Contains("row: The sign", device.Send("wait 12000"));
 
             device.Send("back");
