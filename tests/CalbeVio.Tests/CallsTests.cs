@@ -14,7 +14,7 @@ namespace CalbeVio.Tests
 
         // The delete column that Edit shows on the row of this number.
         static string DeleteOf(string screen, string number) =>
-            Number(screen, @"row: [^\n]*" + number + @"[^\n]*\n\s*\[\d+\] tap: [^\n]*\n\s*\[(\d+)\] tap: Grid");
+            Number(screen, @"row: [^\n]*" + number + @"[^\n]*\n(?:\s*\[\d+\] (?:swipe|tap): [^\n]*\n)*?\s*\[(\d+)\] tap: Grid");
 
         [Fact]
         public void The_calls_tabs_list_their_calls_and_Edit_deletes_one_on_the_server()

@@ -45,7 +45,7 @@ namespace CalbeVio.Tests
 
             device.Send("back");
             var edit = device.Send("tap Edit");
-            var delete = Regex.Match(edit, @"row: Casey Morgan[^\n]*\n\s*\[(\d+)\] tap: Grid").Groups[1].Value;
+            var delete = Regex.Match(edit, @"row: Casey Morgan[^\n]*\n(?:\s*\[\d+\] (?:swipe|tap): [^\n]*\n)*?\s*\[(\d+)\] tap: Grid").Groups[1].Value;
             Assert.Contains("Delete conversation with", device.Send("tap " + delete));
             var after = device.Send("answer Yes");
 
