@@ -152,6 +152,7 @@ namespace CalbeVio.Views.Menu
                                     return;
                                 }
                             }
+                            (App.Instance.oSettingsPage.Parent as NavigationPage)?.PopToRootAsync(false);
                             Detail = new NavigationPage(App.Instance.oSettingsPage);
                             break;
                         case "SupportPage":
