@@ -4,7 +4,7 @@
 // (HeadlessPlatform) in between.
 //   device [--server URL] [--data DIR] [--settle MS]
 // Commands: tap N|TEXT, type N|PLACEHOLDER TEXT..., enter [N], toggle N|TEXT, pick N|TEXT ITEM, select N|TEXT,
-// refresh [N], back, menu, answer TEXT, push JSON, open JSON, network on|off, wait MS, screen, quit.
+// refresh [N], back, menu, answer TEXT, push JSON, open JSON, network on|off, home, resume, wait MS, screen, quit.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -30,6 +30,8 @@ namespace PhoneDevice
         public static Func<Application> TrialApp;
 
         static Screen screen;
+        static IAppHost host;
+        static bool background;   // the home button sent the app to the background
         static VisualElement focused;
         static int settleMs = 300;
 
@@ -46,6 +48,11 @@ namespace PhoneDevice
                     default: Console.Error.WriteLine("usage: device [--server URL] [--data DIR] [--settle MS]"); return 2;
                 }
             }
+            // Android gives each app a folder of its own for its files (LocalApplicationData, which .NET reads from
+            // XDG_DATA_HOME here): the folder app in the data folder.
+            var appFolder = Phone.PathOf("app");
+            Directory.CreateDirectory(appFolder);
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", appFolder);
             if (server != null)
             {
                 // What a tester sets on the test settings page (the keys AppSettings.Init reads, stored unencrypted).
@@ -56,9 +63,12 @@ namespace PhoneDevice
                 HeadlessPlatform.SaveProperties(properties);
             }
 
-            IAppHost host;
+            // The Twilio Voice SDK's classes in the app; the Twilio app's voice URL is the server's.
+            Twilio.Voice.Sdk.Load(server == null ? null : new Uri(new Uri(server), "/twilio/voice"));
+
             try
             {
+                if (server != null) UseServer(server);
                 host = StartApp();
                 Settle();
             }
@@ -82,7 +92,7 @@ namespace PhoneDevice
                     Console.WriteLine("> " + line);
                     if (line == "quit" || HeadlessPlatform.QuitRequested)
                     {
-                        host.Stop();
+                        if (!background) host.Stop();
                         Settle();
                         Print();
                         return 0;
@@ -92,7 +102,7 @@ namespace PhoneDevice
                     Print();
                     if (HeadlessPlatform.QuitRequested)
                     {
-                        host.Stop();
+                        if (!background) host.Stop();
                         Settle();
                         return 0;
                     }
@@ -117,6 +127,20 @@ namespace PhoneDevice
             return host;
         }
 
+        // What a tester sets on the app and test settings pages, on every start: test mode on, the local host API at the
+        // server's URL. AppSettings.Init reads them from the properties, but stops before them when a saved setting
+        // cannot be decrypted (on every start after the first); so the pages' members are set too, before the app starts
+        // its log receiver, its resolver primer and its API (Forms' platform first, for the members' defaults).
+        static void UseServer(string server)
+        {
+#if CALBEVIO_DROID
+            HeadlessPlatform.Init();
+            CalbeVio.ViewModels.Settings.AppSettingsPageViewModel.appTestMode = true;
+            CalbeVio.ViewModels.Settings.TestSettingsPageViewModel.useBravetoApiLocalHost = true;
+            CalbeVio.ViewModels.Settings.TestSettingsPageViewModel.strLocalHostURL = server;
+#endif
+        }
+
         // An exception on the main thread ends the app, as on Android.
         static int Crash(Exception e)
         {
@@ -128,19 +152,19 @@ namespace PhoneDevice
         static void Print()
         {
             if (Screen.Render()) Settle();
-            screen = Screen.Capture();
+            screen = Screen.Capture(background);
             Console.Write(screen.ToString());
         }
 
-        // Runs the main thread until the app has been quiet for settleMs (nothing run there or on the thread pool, no
-        // loading indicator), 15 seconds at most.
+        // Runs the main thread, with the pages shown on the phone as they come (Screen.Render), until the app has been
+        // quiet for settleMs (nothing run there or on the thread pool, no loading indicator), 15 seconds at most.
         static void Settle()
         {
             var clock = Stopwatch.StartNew();
             long quietSince = 0, completed = ThreadPool.CompletedWorkItemCount;
             while (clock.ElapsedMilliseconds < 15000)
             {
-                bool busy = HeadlessPlatform.RunPending(100);
+                bool busy = HeadlessPlatform.RunPending(100) | Screen.Render();
                 busy |= ThreadPool.CompletedWorkItemCount != completed || ThreadPool.PendingWorkItemCount > 0 || UserDialogs.LoadingTitle != null;
                 completed = ThreadPool.CompletedWorkItemCount;
                 if (busy) quietSince = clock.ElapsedMilliseconds;
@@ -162,6 +186,11 @@ namespace PhoneDevice
             var space = line.IndexOf(' ');
             var word = (space < 0 ? line : line.Substring(0, space)).ToLowerInvariant();
             var rest = space < 0 ? "" : line.Substring(space + 1).Trim();
+            if (background && (word == "back" || word == "menu" || word == "answer"))
+            {
+                Say("the app is in the background (resume)");
+                return;
+            }
             switch (word)
             {
                 case "tap": Tap(Find(rest)); break;
@@ -174,15 +203,34 @@ namespace PhoneDevice
                 case "back": Back(); break;
                 case "menu": Menu(); break;
                 case "answer": if (!Phone.Answer(rest)) Say("no dialog to answer"); break;
-                case "push": if (Json(rest) is var data && data != null && !CrossPushNotification.Current.Deliver(data)) Say("push not delivered: the device is not registered for push"); break;
-                case "open": if (Json(rest) is var tapped && tapped != null) CrossPushNotification.Current.Open(tapped); break;
+                case "push":
+                    if (Json(rest) is var data && data != null)
+                    {
+                        if (!CrossPushNotification.Current.Deliver(data)) Say("push not delivered: the device is not registered for push");
+                        else Firebase.Messaging.FirebaseMessagingService.Deliver(data);
+                    }
+                    break;
+                case "open":
+                    if (!(Json(rest) is var tapped) || tapped == null) break;
+                    // The notification's intent brings the app back first.
+                    if (background) { background = false; host.Resume(); }
+                    CrossPushNotification.Current.Open(tapped);
+                    break;
                 case "network":
                     if (rest == "on" || rest == "off") Phone.Online = rest == "on";
                     else Say("network on|off");
                     break;
+                case "home":
+                    if (background) Say("the app is in the background already");
+                    else { host.Stop(); background = true; }
+                    break;
+                case "resume":
+                    if (!background) Say("the app is in the foreground already");
+                    else { background = false; host.Resume(); }
+                    break;
                 case "wait": if (int.TryParse(rest, out var ms)) Pump(ms); else Say("wait MS"); break;
                 case "screen": break;
-                default: Say("unknown command; commands: tap, type, enter, toggle, pick, select, refresh, back, menu, answer, push, open, network, wait, screen, quit"); break;
+                default: Say("unknown command; commands: tap, type, enter, toggle, pick, select, refresh, back, menu, answer, push, open, network, home, resume, wait, screen, quit"); break;
             }
         }
 
@@ -229,7 +277,8 @@ namespace PhoneDevice
         static bool Usable(Item item)
         {
             if (item == null) return false;
-            if (item.Target is VisualElement v && !v.IsEnabled || item.Target is MenuItem m && !m.IsEnabled || item.Target is Cell c && !c.IsEnabled)
+            if (item.Target is VisualElement v && !v.IsEnabled || item.Target is MenuItem m && !m.IsEnabled || item.Target is Cell c && !c.IsEnabled
+                || item.Owner is SwipeView s && !s.IsEnabled)
             {
                 Say("[" + item.Index + "] is disabled");
                 return false;
@@ -245,7 +294,7 @@ namespace PhoneDevice
             {
                 case Button b: b.SendPressed(); b.SendReleased(); b.SendClicked(); return;
                 case ImageButton ib: ib.SendPressed(); ib.SendReleased(); ib.SendClicked(); return;
-                case MenuItem menu when item.Kind == "swipe": ((SwipeItem)menu).OnInvoked(); return;
+                case ISwipeItem swipeItem when item.Kind == "swipe": Swipe((SwipeView)item.Owner, swipeItem); return;
                 case MenuItem menu: ((IMenuItemController)menu).Activate(); return;
                 case Span span:
                     foreach (var tap in span.GestureRecognizers.OfType<TapGestureRecognizer>().ToList()) tap.SendTapped((View)item.Owner);
@@ -262,6 +311,20 @@ namespace PhoneDevice
                 return;
             }
             Say("[" + item.Index + "] cannot be tapped");
+        }
+
+        // A swipe that reveals the item (the swipe view's SwipeStarted and SwipeEnded, open), then a tap on it: its
+        // Command with its CommandParameter and its Invoked event; the swipe view then closes unless its items remain open.
+        static void Swipe(SwipeView swipe, ISwipeItem swipeItem)
+        {
+            var (items, direction) = new[] { (swipe.LeftItems, SwipeDirection.Right), (swipe.RightItems, SwipeDirection.Left),
+                (swipe.TopItems, SwipeDirection.Down), (swipe.BottomItems, SwipeDirection.Up) }.First(s => s.Item1?.Contains(swipeItem) == true);
+            var controller = (ISwipeViewController)swipe;
+            controller.SendSwipeStarted(new SwipeStartedEventArgs(direction));
+            controller.IsOpen = true;
+            controller.SendSwipeEnded(new SwipeEndedEventArgs(direction, true));
+            swipeItem.OnInvoked();
+            if (items.SwipeBehaviorOnInvoked != SwipeBehaviorOnInvoked.RemainOpen) controller.IsOpen = false;
         }
 
         // Typing replaces the text (the phone's select-all then type), cut to MaxLength.

@@ -13,6 +13,7 @@ using DeviceHub;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
 
 namespace PhoneDevice
 {
@@ -39,8 +40,8 @@ namespace PhoneDevice
         public override string ToString() => text.ToString();
 
         /// <summary>The app's pages (main, navigation stacks, tabs, flyout, modals, popups) are on the phone: each is
-        /// platform-enabled, as its renderer makes it on Android, so that the dialogs it asked for come up. Returns
-        /// whether any page was not yet.</summary>
+        /// platform-enabled, as its renderer makes it on Android, so that the dialogs it asked for come up, and the
+        /// platform hears which are on (their web views load). Returns whether any page was not yet.</summary>
         public static bool Render()
         {
             var pages = new List<Page>(PopupNavigation.Instance.PopupStack);
@@ -52,10 +53,12 @@ namespace PhoneDevice
                 if (!pages[i].IsPlatformEnabled) { pages[i].IsPlatformEnabled = true; changed = true; }
                 pages.AddRange(((IElementController)pages[i]).LogicalChildren.OfType<Page>());
             }
+            HeadlessPlatform.Rendered(pages);
             return changed;
         }
 
-        public static Screen Capture()
+        /// <summary>The screen; with home, the phone's home screen (the app in the background) and the notices.</summary>
+        public static Screen Capture(bool home = false)
         {
             var s = new Screen();
             s.text.AppendLine("---- screen ----");
@@ -66,7 +69,9 @@ namespace PhoneDevice
             var popup = PopupNavigation.Instance.PopupStack.LastOrDefault();
             var main = Application.Current?.MainPage;
             var modal = main?.Navigation.ModalStack.LastOrDefault();
-            if (dialog != null)
+            if (home)
+                s.Line("== home screen: the app is in the background (resume)");
+            else if (dialog != null)
             {
                 s.Line("== dialog " + dialog.Kind + ": " + OneLine(dialog.Title));
                 if (!string.IsNullOrEmpty(dialog.Message)) s.Line("label: " + OneLine(dialog.Message));
@@ -230,9 +235,10 @@ namespace PhoneDevice
                     Add("list", Name(refresh), refresh, "refreshable" + (refresh.IsRefreshing ? " (refreshing)" : ""));
                     break;
                 case SwipeView swipe:
+                    // Each item the swipe reveals, with the swipe view as its owner (a disabled swipe view does not swipe).
                     foreach (var swipeItem in new[] { swipe.LeftItems, swipe.RightItems, swipe.TopItems, swipe.BottomItems }.Where(i => i != null).SelectMany(i => i))
-                        if (swipeItem is SwipeItem si && si.IsVisible) Add("swipe", si.Text, si, "swipe: " + MenuText(si));
-                        else if (swipeItem is SwipeItemView siv) Walk(siv);
+                        if (swipeItem is SwipeItem si && si.IsVisible) Add("swipe", si.Text, si, "swipe: " + MenuText(si) + Disabled(swipe.IsEnabled && si.IsEnabled), swipe);
+                        else if (swipeItem is SwipeItemView siv && siv.IsVisible) Add("swipe", SwipeName(siv), siv, "swipe: " + SwipeName(siv) + Disabled(swipe.IsEnabled && siv.IsEnabled), swipe);
                     break;
             }
             if (tappable)
@@ -404,6 +410,17 @@ namespace PhoneDevice
                 name = (e as Image)?.Source is FileImageSource file ? file.File : (e as ImageButton)?.Source is FileImageSource f2 ? f2.File : null;
             if (string.IsNullOrEmpty(name) && !(e is Image)) name = Texts(e);
             return string.IsNullOrEmpty(name) ? e.GetType().Name : name;
+        }
+
+        // A swipe item view's name: its labels, else its icon's file ("ic_call_green" for resource://...ic_call_green.svg).
+        static string SwipeName(SwipeItemView item)
+        {
+            var name = Name(item);
+            Image Icon(Element e) => e as Image ?? ((IElementController)e).LogicalChildren.Select(Icon).FirstOrDefault(i => i != null);
+            var source = Icon(item)?.Source is FileImageSource file ? file.File : Icon(item)?.Source?.ToString();
+            if (name != nameof(SwipeItemView) || string.IsNullOrEmpty(source)) return name;
+            source = System.IO.Path.GetFileNameWithoutExtension(source);
+            return source.Substring(source.LastIndexOf('.') + 1);
         }
 
         static string Named(Element e)

@@ -160,10 +160,13 @@ namespace StubServer
         static string NewToken() => Convert.ToBase64String(RandomNumberGenerator.GetBytes(32)).TrimEnd('=').Replace('+', '-').Replace('/', '_');
         static string B64(byte[] b) => Convert.ToBase64String(b).TrimEnd('=').Replace('+', '-').Replace('/', '_');
 
-        /// <summary>A Twilio-style access token (HS256 with the server's key), valid one hour.</summary>
+        /// <summary>Seconds that the access tokens siptwilio/getjwt hands out stay valid (POST /control/jwt {lifetime}).</summary>
+        static long JwtLifetime = 3600;
+
+        /// <summary>A Twilio-style access token (HS256 with the server's key), valid JwtLifetime (one hour).</summary>
         static string Jwt(string identity, string pushCredentialSid)
         {
-            long iat = DateTimeOffset.UtcNow.ToUnixTimeSeconds(), exp = iat + 3600;
+            long iat = DateTimeOffset.UtcNow.ToUnixTimeSeconds(), exp = iat + JwtLifetime;
             string Part(object o) => B64(JsonSerializer.SerializeToUtf8Bytes(o, State.Json));
             var head = Part(new { alg = "HS256", typ = "JWT", cty = "twilio-fpa;v=1" });
             var body = Part(new
@@ -509,6 +512,8 @@ namespace StubServer
             On("POST", A + "callthrough", c => Outbound(c, c.B("ani"), c.B("dn"), "callthrough"));
             On("POST", A + "callback/makecall", c => Outbound(c, c.B("callbacknumber"), c.B("ani"), "callback"));
             On("POST", A + "sipsw/setcallthrough", c => Outbound(c, c.B("registrationName"), c.B("phone"), "sip call-through " + c.B("callsid")));
+            // The voice URL of the Twilio app that the access tokens name: Twilio asks it what to do with a VoIP call.
+            On("POST", "/twilio/voice", c => Outbound(c, c.B("From"), c.B("To"), "voip " + c.B("CallSid")), auth: false);
 
             // File root: uploads (UploadMMS) and downloads (recordings, greetings, MMS; also under /mms/ as the chat builds them).
             On("POST", "/api/file/{accountNo:int}/upload", c =>
@@ -630,16 +635,16 @@ namespace StubServer
 
         static object Workflow()
         {
-            int max = (int?)S.NumberPlan["pnMaximum"] ?? 0, current = S.Numbers.Count;
+            int max = (int?)S.NumberPlan["pnMaximum"] ?? 0, current = S.Numbers.Count;   // max: the numbers the plan still allows (what the app reads)
             return new
             {
                 availablePrivateNumbers = S.PrivateNumbers.Select(v => new { value = v }).ToList(),
-                code = current >= max ? "PN_MAXIMUM_REACHED" : "OK",
-                textBody = current >= max
-                    ? $"Your plan allows {max} Braveto numbers and all {current} are in use. Upgrade your plan to add more."
-                    : $"You can add {max - current} more Braveto number(s) to your plan.",
+                code = max <= 0 ? "PN_MAXIMUM_REACHED" : "OK",
+                textBody = max <= 0
+                    ? $"Your plan allows no more Braveto numbers ({current} in use). Upgrade your plan to add more."
+                    : $"You can add {max} more Braveto number(s) to your plan.",
                 pnQtyIncluded = (int?)S.NumberPlan["pnQtyIncluded"] ?? 0, pnMaximum = max, pnQtyCurrent = current,
-                pnMaxAddThisSession = Math.Max(0, max - current), pricePerPN = (double?)S.NumberPlan["pricePerPN"] ?? 0,
+                pnMaxAddThisSession = Math.Max(0, max), pricePerPN = (double?)S.NumberPlan["pricePerPN"] ?? 0,
             };
         }
 
@@ -647,7 +652,7 @@ namespace StubServer
         {
             if (c.Body is not JsonArray items || items.Count == 0) return Fail(400, "Nothing to order.");
             int max = (int?)S.NumberPlan["pnMaximum"] ?? 0;
-            if (S.Numbers.Count + items.Count > max) return Fail(400, $"Your plan allows {max} Braveto numbers and {S.Numbers.Count} are in use.");
+            if (items.Count > max) return Fail(400, $"Your plan allows {Math.Max(0, max)} more Braveto number(s).");
             var orders = new List<(JsonObject o, string n)>();
             foreach (var o in items.OfType<JsonObject>())
             {
@@ -673,6 +678,7 @@ namespace StubServer
                 foreach (var k in S.Reservations.Where(kv => kv.Value == n).Select(kv => kv.Key).ToList()) S.Reservations.Remove(k);
                 Console.WriteLine($"number ordered: {n} ({v.NickName}), forwarding to {privateNumber}");
             }
+            S.NumberPlan["pnMaximum"] = max - orders.Count;
             return true;
         }
 
@@ -748,6 +754,7 @@ namespace StubServer
         static void MapControl()
         {
             On("GET", "/control/state", c => S.Snapshot(c.BaseUrl), auth: false);
+            On("POST", "/control/jwt", c => JwtLifetime = c.I("lifetime", 3600), auth: false);
 
             // A text arrives to one of the account's numbers: {from, to, text[, mmsLinks]}.
             On("POST", "/control/inbound-text", c =>
