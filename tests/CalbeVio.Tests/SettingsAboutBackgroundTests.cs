@@ -34,7 +34,6 @@ namespace CalbeVio.Tests
             var app = device.Send("select App");
             var touchTones = Regex.Match(app, @"label: Touch Tones\s+\[(\d+)\] switch: on").Groups[1].Value;
             Assert.Matches(@"label: Touch Tones\s+\[\d+\] switch: off", device.Send("toggle " + touchTones));
-            device.Send("back");
 
             Assert.DoesNotContain("plays dtmf", KeyFive(device));
 
