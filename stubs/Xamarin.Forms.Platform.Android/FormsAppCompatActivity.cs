@@ -1,7 +1,8 @@
 // Stand-in for Xamarin.Forms.Platform.Android.FormsAppCompatActivity: the activity that hosts a Forms Application.
 // LoadApplication makes the app the current Forms Application and starts it (its OnStart); the activity's lifecycle then
 // sends the app to sleep (OnPause/OnStop) and resumes it (OnResume); the back button goes to the app's page first;
-// the main page appears when it is shown, and so does a master-detail page's Detail when it is replaced.
+// the main page appears when it is shown, and so does a master-detail page's Detail when it is replaced and a tabbed
+// page's tab when another is chosen.
 using System;
 using System.Linq;
 using Android.Content;
@@ -40,8 +41,8 @@ namespace Xamarin.Forms.Platform.Android
             }
         }
 
-        // A shown page appears (and disappears when replaced), and so does the detail page a master-detail page shows
-        // (navigation and tabbed pages pass it on to their current page themselves).
+        // A shown page appears (and disappears when replaced), and so do the detail page a master-detail page shows and
+        // a tabbed page's current tab (navigation pages pass it on to their current page themselves).
         static void Appear(Page page)
         {
             page?.SendAppearing();
@@ -49,6 +50,7 @@ namespace Xamarin.Forms.Platform.Android
             if (page is MasterDetailPage masterDetail) AppearWithDetail(masterDetail, () => masterDetail.Detail);
 #pragma warning restore CS0618
             else if (page is FlyoutPage flyout) AppearWithDetail(flyout, () => flyout.Detail);
+            else if (page is TabbedPage tabs) AppearWithDetail(tabs, () => tabs.CurrentPage, nameof(TabbedPage.CurrentPage));
             else if (page is NavigationPage navigation)
             {
                 // A push or a pop shows another page of the stack, as the navigation renderer does.
@@ -61,14 +63,15 @@ namespace Xamarin.Forms.Platform.Android
             }
         }
 
-        // While the master-detail page is shown, a Detail replaced disappears and the new one appears, as its renderer does.
-        static void AppearWithDetail(Page page, Func<Page> detail)
+        // While the master-detail page is shown, a Detail replaced disappears and the new one appears, as its renderer does
+        // (and a tabbed page's tab when another is chosen).
+        static void AppearWithDetail(Page page, Func<Page> detail, string property = "Detail")
         {
             Shown.Add(page);
             if (Watched.Add(page))
             {
-                page.PropertyChanging += (s, e) => { if (e.PropertyName == "Detail" && Shown.Contains(page)) Disappear(detail()); };
-                page.PropertyChanged += (s, e) => { if (e.PropertyName == "Detail" && Shown.Contains(page)) Appear(detail()); };
+                page.PropertyChanging += (s, e) => { if (e.PropertyName == property && Shown.Contains(page)) Disappear(detail()); };
+                page.PropertyChanged += (s, e) => { if (e.PropertyName == property && Shown.Contains(page)) Appear(detail()); };
             }
             Appear(detail());
         }
