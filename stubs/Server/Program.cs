@@ -489,7 +489,7 @@ namespace StubServer
             {
                 var text = c.B("text");
                 int type = c.I("fileType", -1);
-                var g = type switch { 1 => Greetings[0], 7 => Greetings[2], 8 => Greetings[3], 0 or 2 => Greetings[4], _ => default };
+                var g = GreetingOf(type);
                 if (g.id == null) return Fail(400, "Unknown file type.");
                 if (string.IsNullOrWhiteSpace(text)) return Fail(400, "The text is empty.");
                 var f = S.AddFile("tts-{id}.wav", text, State.Speak(text), v.number, type);
@@ -517,6 +517,16 @@ namespace StubServer
                 var (name, bytes) = c.Files[0];
                 var f = S.AddFile("mms-{id}" + Path.GetExtension(name ?? ""), Path.GetFileName(name ?? "file"), bytes, State.N10(c.Q("publicnumber")), int.TryParse(c.Q("filetype"), out var t) ? t : 0);
                 Console.WriteLine($"upload {f.id}: {f.original} ({bytes.Length} bytes) -> {f.name}");
+                // A file uploaded for one of the account's numbers with a greeting's file type becomes that greeting.
+                var v = S.FindNumber(c.Q("publicnumber"));
+                var g = GreetingOf(c.Q("filetype") == null ? -1 : f.fileType);
+                if (v != null && g.id != null)
+                {
+                    v.configure[g.id] = g.id == "screenCallsPromptId" ? f.id.ToString(Inv) : f.id;
+                    v.configure[g.file] = f.name;
+                    v.configure[g.text] = f.original;
+                    Console.WriteLine($"greeting {g.id} of {v.number}: {f.original} -> {f.name}");
+                }
                 return new { f.id, fileName = f.name, name = f.original };
             });
             App.MapMethods("/api/file/{**path}", new[] { "GET" }, (RequestDelegate)ServeFile);
@@ -712,6 +722,10 @@ namespace StubServer
             ("announcementId", "announcementFilename", "announcementUser"),
             ("inboundWhisperId", "inboundWhisperFilename", "inboundWhisperText"),
         };
+
+        /// <summary>The greeting a file type (AppStates.FileType; 2 also the whisper) stands for, else default.</summary>
+        static (string id, string file, string text) GreetingOf(int type) =>
+            type switch { 1 => Greetings[0], 7 => Greetings[2], 8 => Greetings[3], 0 or 2 => Greetings[4], _ => default };
 
         static object DeleteGreeting(Ctx c, Vn v, params int[] which)
         {

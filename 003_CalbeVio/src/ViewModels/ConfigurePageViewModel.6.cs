@@ -590,12 +590,11 @@ namespace CalbeVio.ViewModels
         }
 
         /// <summary>
-        /// The file to upload as a greeting, or null when none is picked. The stand-ins of this build have no file
-        /// picker (Xamarin.Essentials FilePicker), so nothing can be picked yet.
+        /// The file to upload as a greeting, or null when none is picked.
         /// </summary>
         Task<FileResult> PickGreetingFile()
         {
-            return Task.FromResult<FileResult>(null);
+            return FilePicker.PickAsync();
         }
 
         /// <summary>
