@@ -461,11 +461,15 @@ namespace StubServer
             Setting("edit-forward-number", (c, v) =>
             {
                 var n = State.N10(c.B("privateNumber"));
-                if (n.Length != 10) return Fail(400, "The forwarding number is not valid.");
+                // The account's user instead of a number: calls go to that user's app or web phone.
+                bool user = string.Equals(c.B("privateNumber"), S.UserName, StringComparison.OrdinalIgnoreCase);
+                if (user) n = S.UserName;
+                else if (n.Length != 10) return Fail(400, "The forwarding number is not valid.");
                 var id = c.B("treatmentId");
                 var f = v.forwarding.FirstOrDefault(x => x.id == id);
                 if (f == null) v.forwarding.Add(f = new Fwd { id = S.NextId().ToString(Inv) });
                 f.number = n;
+                f.isWebPhone = user;
                 f.alias = c.B("alias");
                 f.secsToRing = c.I("seconds", f.secsToRing);
                 Console.WriteLine($"forwarding number {f.id} of {v.number}: {n} ({f.alias}, {f.secsToRing} s)");

@@ -332,10 +332,12 @@ namespace StubServer
 
         public List<object> Treatments(Vn v) => v.forwarding.Select((f, i) => (object)new
         {
-            seqNo = i + 1, f.id, description = string.IsNullOrEmpty(f.alias) ? Human(f.number) : f.alias, f.isWebPhone, detail = f.number,
-            friendlyDescription = (string.IsNullOrEmpty(f.alias) ? "" : f.alias + " ") + Human(f.number), f.active, f.alias, f.secsToRing,
+            seqNo = i + 1, f.id, description = string.IsNullOrEmpty(f.alias) ? Shown(f) : f.alias, f.isWebPhone, detail = f.number,
+            friendlyDescription = (string.IsNullOrEmpty(f.alias) ? "" : f.alias + " ") + Shown(f), f.active, f.alias, f.secsToRing,
             deleteEnabled = v.forwarding.Count > 1, formattedAlias = f.alias,
         }).ToList();
+
+        static string Shown(Fwd f) => f.isWebPhone ? f.number : Human(f.number);
 
         public object NumberDetailView(Vn v) => new
         {

@@ -103,7 +103,22 @@ namespace CalbeVio.ViewModels.Configuration
         /// </summary>
         public List<string> UserList { get; } = new List<string>();
 
-        public string SelectedUser { get; set; }
+        private string selectedUser;
+        /// <summary>The user the web phone or this app rings for; Save needs one.</summary>
+        public string SelectedUser
+        {
+            get => selectedUser;
+            set
+            {
+                if (string.Equals(selectedUser, value, StringComparison.Ordinal))
+                    return;
+                selectedUser = value;
+                OnPropertyChanged(nameof(SelectedUser));
+                OnPropertyChanged(nameof(IsUserSelected));
+            }
+        }
+
+        public bool IsUserSelected => !string.IsNullOrEmpty(SelectedUser);
 
         public string PopupTitle { get; }
 
@@ -189,8 +204,8 @@ namespace CalbeVio.ViewModels.Configuration
         }
 
         /// <summary>
-        /// Saves the forwarding number (new or edited) or the e-mail addresses, and closes the popup. BravetoAPI has
-        /// no call that forwards to the web phone or this app, so those cannot be saved yet.
+        /// Saves the forwarding number (new or edited), the user whose web phone or app calls are sent to, or the
+        /// e-mail addresses, and closes the popup.
         /// </summary>
         private async void SaveTapped(object obj)
         {
@@ -209,6 +224,13 @@ namespace CalbeVio.ViewModels.Configuration
                 else if (IsForwardingNumber)
                 {
                     saved = await SaveForwardingNumber();
+                }
+                else if (IsWebDialer && IsUserSelected)
+                {
+                    // Calls sent to the app or the web phone ring the chosen user: a forwarding treatment to that user,
+                    // named after the choice unless it has a name.
+                    string name = !string.IsNullOrEmpty(Alias) ? Alias : oForwardType == ForwardType.CalbeVio ? "App" : "Web Phone";
+                    saved = await SaveTreatment(SelectedUser, name);
                 }
                 if (saved && PopupNavigation.Instance.PopupStack.Any())
                 {
@@ -230,8 +252,16 @@ namespace CalbeVio.ViewModels.Configuration
                 Utilities.ToastMessage(AppStrings.TenDigitNumberRequired);
                 return false;
             }
+            return await SaveTreatment(digits, Alias ?? "");
+        }
+
+        /// <summary>
+        /// Adds or edits the forwarding treatment to privateNumber (a number, or the user of the web phone or app).
+        /// </summary>
+        private async Task<bool> SaveTreatment(string privateNumber, string alias)
+        {
             Utilities.ShowUserDialog(oTreatment == null ? AppStrings.AddingForwardingNo : AppStrings.UpdatingForwardingNo);
-            var treatments = await App.Instance.BravetoAPI.EditForwardingNumber(oTreatment?.id ?? "", oConfigureDetails.format10Digit, Alias ?? "", digits, SelectedSeconds);
+            var treatments = await App.Instance.BravetoAPI.EditForwardingNumber(oTreatment?.id ?? "", oConfigureDetails.format10Digit, alias, privateNumber, SelectedSeconds);
             Utilities.HideUserDialog();
             if (treatments == null)
             {
