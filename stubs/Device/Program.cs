@@ -170,6 +170,7 @@ namespace PhoneDevice
                 case "toggle": Toggle(Find(rest)); break;
                 case "pick": { var (item, text) = FindWithText(rest, "picker", "date", "time", "slider"); Pick(item, text); break; }
                 case "select": Select(Find(rest, "row")); break;
+                case "drag": Drag(rest); break;
                 case "refresh": Refresh(rest.Length == 0 ? screen.Items.FirstOrDefault(i => i.Kind == "list") : Find(rest, "list")); break;
                 case "back": Back(); break;
                 case "menu": Menu(); break;
@@ -182,7 +183,7 @@ namespace PhoneDevice
                     break;
                 case "wait": if (int.TryParse(rest, out var ms)) Pump(ms); else Say("wait MS"); break;
                 case "screen": break;
-                default: Say("unknown command; commands: tap, type, enter, toggle, pick, select, refresh, back, menu, answer, push, open, network, wait, screen, quit"); break;
+                default: Say("unknown command; commands: tap, type, enter, toggle, pick, select, drag, refresh, back, menu, answer, push, open, network, wait, screen, quit"); break;
             }
         }
 
@@ -364,6 +365,18 @@ namespace PhoneDevice
                 }
                 else Say("the list of [" + item.Index + "] does not select");
             }
+        }
+
+        // A list row dragged (long tap, drag and drop) to the place of another row of the same list: drag N M.
+        static void Drag(string arg)
+        {
+            var args = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (args.Length != 2) { Say("drag N M"); return; }
+            Item from = Find(args[0], "row"), to = Find(args[1], "row");
+            if (from == null || to == null) return;
+            if (from.Kind != "row" || to.Kind != "row" || from.Owner != to.Owner
+                || !(from.Owner is Sharpnado.CollectionView.RenderedViews.CollectionView list) || !list.DragAndDrop(from.Row, to.Row))
+                Say("[" + from.Index + "] cannot be dragged to [" + to.Index + "]");
         }
 
         static void Refresh(Item item)
