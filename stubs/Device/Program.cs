@@ -4,7 +4,7 @@
 // (HeadlessPlatform) in between.
 //   device [--server URL] [--data DIR] [--settle MS]
 // Commands: tap N|TEXT, type N|PLACEHOLDER TEXT..., enter [N], toggle N|TEXT, pick N|TEXT ITEM, select N|TEXT,
-// refresh [N], back, menu, answer TEXT, push JSON, open JSON, network on|off, home, resume, wait MS, screen, quit.
+// drag N M, refresh [N], back, menu, answer TEXT, push JSON, open JSON, network on|off, home, resume, wait MS, screen, quit.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
