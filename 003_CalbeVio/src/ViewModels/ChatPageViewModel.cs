@@ -907,10 +907,6 @@ namespace CalbeVio.ViewModels.TextMessage
                             {
                                 chatsToRemove[i].DownloadPlaceholder = true;
                             }
-                            if (chatsToRemove[i].ProgressBusy == false)
-                            {
-                                chatsToRemove[i].ProgressBusy = true;
-                            }
                         }
                         Items.Insert(0, chatsToRemove[i]);
                     }
@@ -943,10 +939,6 @@ namespace CalbeVio.ViewModels.TextMessage
                         if (message.DownloadPlaceholder == false)
                         {
                             message.DownloadPlaceholder = true;
-                        }
-                        if (message.ProgressBusy == false)
-                        {
-                            message.ProgressBusy = true;
                         }
                     }
 
