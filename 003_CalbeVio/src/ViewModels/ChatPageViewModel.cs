@@ -1055,7 +1055,7 @@ namespace CalbeVio.ViewModels.TextMessage
 
                             var UserName = Name;
                             UserName = UserName.Remove(UserName.Length - (UserName.Length - 3));
-                            var urlname = Path.Combine(directory, "VUM-" + UserName + currentSmsFileExtension);
+                            var urlname = Path.Combine(directory, "VUM-" + UserName + Path.GetFileName(item.mmsLinks));
 
 
                             string[] Storefilepath = Directory.GetFiles(directory);
@@ -1074,7 +1074,7 @@ namespace CalbeVio.ViewModels.TextMessage
                                 }
                                 if (item.ImageVisible == true)
                                 {
-
+                                    break;
                                 }
                                 else
                                 {
