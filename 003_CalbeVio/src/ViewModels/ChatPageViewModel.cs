@@ -907,10 +907,6 @@ namespace CalbeVio.ViewModels.TextMessage
                             {
                                 chatsToRemove[i].DownloadPlaceholder = true;
                             }
-                            if (chatsToRemove[i].ProgressBusy == false)
-                            {
-                                chatsToRemove[i].ProgressBusy = true;
-                            }
                         }
                         Items.Insert(0, chatsToRemove[i]);
                     }
@@ -943,10 +939,6 @@ namespace CalbeVio.ViewModels.TextMessage
                         if (message.DownloadPlaceholder == false)
                         {
                             message.DownloadPlaceholder = true;
-                        }
-                        if (message.ProgressBusy == false)
-                        {
-                            message.ProgressBusy = true;
                         }
                     }
 
@@ -1063,7 +1055,7 @@ namespace CalbeVio.ViewModels.TextMessage
 
                             var UserName = Name;
                             UserName = UserName.Remove(UserName.Length - (UserName.Length - 3));
-                            var urlname = Path.Combine(directory, "VUM-" + UserName + currentSmsFileExtension);
+                            var urlname = Path.Combine(directory, "VUM-" + UserName + Path.GetFileName(item.mmsLinks));
 
 
                             string[] Storefilepath = Directory.GetFiles(directory);
@@ -1082,7 +1074,7 @@ namespace CalbeVio.ViewModels.TextMessage
                                 }
                                 if (item.ImageVisible == true)
                                 {
-
+                                    break;
                                 }
                                 else
                                 {
