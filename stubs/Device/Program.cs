@@ -371,7 +371,7 @@ namespace PhoneDevice
             if (!Usable(item)) return;
             switch (item.Target)
             {
-                case Switch sw: sw.IsToggled = !sw.IsToggled; return;
+                case Switch sw: sw.SetValueFromRenderer(Switch.IsToggledProperty, !sw.IsToggled); return;
                 case CheckBox check: check.IsChecked = !check.IsChecked; return;
                 case RadioButton radio: radio.IsChecked = true; return;
                 case SwitchCell cell: cell.On = !cell.On; return;

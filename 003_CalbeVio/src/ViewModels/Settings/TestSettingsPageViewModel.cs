@@ -188,6 +188,7 @@ namespace CalbeVio.ViewModels.Settings
                 voIPToggleEnabled = false;
                 Utilities.ShowUserDialog(Register ? AppStrings.TurningOnVoIP : AppStrings.TurningOffVoIP);
                 await App.Instance.AppVoIP.RegisterVoIP(Register, AppStates.VoIPPageType.Settings);
+                OnPropertyChanged(nameof(VoIPEnabled));
             }
             catch (Exception ex)
             {
