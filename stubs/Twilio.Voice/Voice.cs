@@ -70,8 +70,8 @@ namespace Twilio.Voice
             JavaStandIns.Register(Pkg + "Call", "getTo.()Ljava/lang/String;", c => ((VoiceCall)c.This).To);
             JavaStandIns.Register(Pkg + "Call", "isMuted.()Z", c => ((VoiceCall)c.This).Muted);
             JavaStandIns.Register(Pkg + "Call", "isOnHold.()Z", c => ((VoiceCall)c.This).OnHold);
-            JavaStandIns.Register(Pkg + "Call", "mute.(Z)V", c => { ((VoiceCall)c.This).Muted = c.GetBoolean(0); return null; });
-            JavaStandIns.Register(Pkg + "Call", "hold.(Z)V", c => { ((VoiceCall)c.This).OnHold = c.GetBoolean(0); return null; });
+            JavaStandIns.Register(Pkg + "Call", "mute.(Z)V", c => { var call = (VoiceCall)c.This; call.Muted = c.GetBoolean(0); Phone.Notice("voip", $"call {call.Sid} " + (call.Muted ? "muted" : "unmuted")); return null; });
+            JavaStandIns.Register(Pkg + "Call", "hold.(Z)V", c => { var call = (VoiceCall)c.This; call.OnHold = c.GetBoolean(0); Phone.Notice("voip", $"call {call.Sid} " + (call.OnHold ? "on hold" : "resumed")); return null; });
             JavaStandIns.Register(Pkg + "Call", "sendDigits.(Ljava/lang/String;)V", c =>
             {
                 var call = (VoiceCall)c.This;
