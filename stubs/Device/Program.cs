@@ -157,7 +157,8 @@ namespace PhoneDevice
         }
 
         // Runs the main thread, with the pages shown on the phone as they come (Screen.Render), until the app has been
-        // quiet for settleMs (nothing run there or on the thread pool, no loading indicator), 15 seconds at most.
+        // quiet for settleMs (nothing run there or on the thread pool, no loading indicator), 15 seconds at most (2 while a
+        // sound plays on).
         static void Settle()
         {
             var clock = Stopwatch.StartNew();
@@ -167,6 +168,8 @@ namespace PhoneDevice
                 bool busy = HeadlessPlatform.RunPending(100) | Screen.Render();
                 busy |= ThreadPool.CompletedWorkItemCount != completed || ThreadPool.PendingWorkItemCount > 0 || UserDialogs.LoadingTitle != null;
                 completed = ThreadPool.CompletedWorkItemCount;
+                // A sound that plays on (a voicemail, a ring) keeps the app busy until it ends: the screen shows meanwhile.
+                if (Phone.SoundsPlaying > 0 && UserDialogs.LoadingTitle == null && clock.ElapsedMilliseconds >= 2000) return;
                 if (busy) quietSince = clock.ElapsedMilliseconds;
                 else if (clock.ElapsedMilliseconds - quietSince >= settleMs) return;
                 else Thread.Sleep(5);

@@ -48,6 +48,9 @@ namespace DeviceHub
             set { if (online == value) return; online = value; OnlineChanged?.Invoke(); }
         }
 
+        /// <summary>How many sounds are playing now (the device shows the screen while they play on).</summary>
+        public static int SoundsPlaying;
+
         /// <summary>Something the phone shows or does outside the app's page: a toast, a sound, an opened link.</summary>
         public static void Notice(string kind, string text)
         {

@@ -106,6 +106,7 @@ namespace Plugin.SimpleAudioPlayer.Abstractions
                 if (name == null || clock.IsRunning) return;
                 if (Duration > 0 && !Loop && startPosition >= Duration) startPosition = 0;
                 clock.Restart();
+                Interlocked.Increment(ref Phone.SoundsPlaying);
                 ScheduleEnd();
             }
             Phone.Notice("sound", $"plays {name} (volume {volume:0.##})");
@@ -139,6 +140,7 @@ namespace Plugin.SimpleAudioPlayer.Abstractions
         {
             lock (gate)
             {
+                if (clock.IsRunning) Interlocked.Decrement(ref Phone.SoundsPlaying);
                 clock.Reset();
                 endTimer?.Dispose();
                 endTimer = null;
@@ -161,6 +163,7 @@ namespace Plugin.SimpleAudioPlayer.Abstractions
             lock (gate)
             {
                 if (!clock.IsRunning || Loop) return;
+                Interlocked.Decrement(ref Phone.SoundsPlaying);
                 clock.Reset();
                 endTimer?.Dispose();
                 endTimer = null;
