@@ -139,8 +139,6 @@ namespace Twilio.Voice
 
         // ---- registration for incoming calls
 
-        static readonly HashSet<(string, string)> registered = new HashSet<(string, string)>();
-
         static object Register(string token, string fcmToken, TwilioVoice.IRegistrationListener listener)
         {
             var grant = Check(token, out var error, false);
@@ -153,7 +151,6 @@ namespace Twilio.Voice
                     listener?.OnError(Peer<TwilioVoice.RegistrationException>(error), token, fcmToken);
                     return;
                 }
-                lock (registered) registered.Add((grant.Identity, fcmToken));
                 Phone.Notice("voip", $"registered {grant.Identity} for incoming calls");
                 listener?.OnRegistered(token, fcmToken);
             }, 200);
@@ -171,7 +168,6 @@ namespace Twilio.Voice
                     listener?.OnError(Peer<TwilioVoice.RegistrationException>(error), token, fcmToken);
                     return;
                 }
-                lock (registered) registered.Remove((grant.Identity, fcmToken));
                 Phone.Notice("voip", $"unregistered {grant.Identity}");
                 listener?.OnUnregistered(token, fcmToken);
             }, 200);
