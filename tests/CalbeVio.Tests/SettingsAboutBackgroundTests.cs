@@ -41,6 +41,22 @@ namespace CalbeVio.Tests
             device.Send("select App Settings");
             Assert.Matches(@"label: Touch Tones\s+\[\d+\] switch: off", device.Send("select App"));
         }
+
+        [Fact]
+        public void The_volume_slider_sets_the_label_and_the_next_previews_volume_and_the_VoIP_audio_switches_are_disabled()
+        {
+            using var device = server.SignedInAndLinked("5185550154");
+            device.Send("menu");
+            device.Send("select App Settings");
+            var sounds = device.Send("select Sounds");
+            Assert.Contains("label: Volume (40%)", device.Send("pick " + Number(sounds, "slider") + " 0.4"));
+            Assert.Contains("plays decay.mp3 (volume 0.4)", device.Send("pick " + Number(sounds, "picker \"Default\": Definite") + " Decay"));
+
+            device.Send("back");
+            var voip = device.Send("select VoIP Audio");
+            Assert.Equal(5, Regex.Matches(voip, @"switch switch\w+: off \(disabled\)").Count);
+            Assert.Contains("is disabled", device.Send("toggle " + Number(voip, "switch switchVAD")));
+        }
     }
 
     public class AboutAndWebPageTests : IClassFixture<ServerFixture>

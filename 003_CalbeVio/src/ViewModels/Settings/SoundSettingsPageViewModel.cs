@@ -102,7 +102,23 @@ namespace CalbeVio.ViewModels.Settings
             }
         }
 
-        public double SoundsVolume => AppSettings.SoundsVolume;
+        public double SoundsVolume
+        {
+            get => AppSettings.SoundsVolume;
+
+            set
+            {
+                if (SoundsVolume == value)
+                    return;
+                if (AppSettings.SoundsVolume == value)
+                    return;
+                AppSettings.SoundsVolume = value;
+                OnPropertyChanged();
+                OnPropertyChanged(nameof(SoundsVolumePercent));
+                RefreshCanExecutes();
+                SettingChanged = true;
+            }
+        }
 
         public string SoundsVolumePercent => Convert.ToInt32(AppSettings.SoundsVolume * 100d).ToString() + "%";
 
