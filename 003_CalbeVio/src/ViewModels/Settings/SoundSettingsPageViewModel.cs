@@ -108,8 +108,6 @@ namespace CalbeVio.ViewModels.Settings
 
             set
             {
-                if (SoundsVolume == value)
-                    return;
                 if (AppSettings.SoundsVolume == value)
                     return;
                 AppSettings.SoundsVolume = value;
