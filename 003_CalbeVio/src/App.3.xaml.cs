@@ -244,7 +244,7 @@ namespace CalbeVio
                 {
                     AppSettings.VirtualNumbersSerialized = AppSettings.SIPRegistrationProfileSerialized = AppSettings.UserInfoSerialized = 
                         AppSettings.UserPlanSerialized = AppSettings.AccessTokenSerialized = 
-                        AppSettings.ActivePublicNumberNickName = AppSettings.ActivePublicNumber = String.Empty;
+                        AppSettings.ActivePublicNumberNickName = AppSettings.ActivePublicNumber = AppStates.ActivePublicNumber = String.Empty;
                 }
 
                 await AppSettings.Save();

@@ -13,7 +13,7 @@ namespace CalbeVio.Tests
         string Registrations() => JsonDocument.Parse(server.State()).RootElement.GetProperty("registrations").GetRawText();
 
         [Fact]
-        public void Sign_out_from_the_menu_returns_to_the_login_page_and_the_server_forgets_the_phone()
+        public void Sign_out_from_the_menu_returns_to_the_login_page_and_the_server_forgets_the_phone_until_it_signs_in_again()
         {
             var data = DeviceSession.NewDataFolder();
             using var device = server.SignedInAndLinked("5185550133", data);
@@ -26,6 +26,12 @@ namespace CalbeVio.Tests
 
             Assert.Contains("entry \"Username\"", login);
             Assert.DoesNotContain(token, Registrations());
+
+            device.Send("type 1 pat@calbevio.test");
+            device.Send("type 2 Vumber#2024");
+            var again = device.Send("tap 5");
+            Assert.Contains("tab: Calls (shown)", again.Substring(again.LastIndexOf("---- screen")));
+            Assert.Contains(token, Registrations());
         }
 
         [Fact]
