@@ -27,7 +27,7 @@ namespace CalbeVio.Tests
         }
 
         [Fact]
-        public async Task Threads_are_listed_a_picture_thread_opens_and_takes_new_texts_and_a_thread_is_deleted()
+        public async Task Threads_are_listed_a_picture_thread_opens_and_takes_new_texts_after_a_send_and_a_thread_is_deleted()
         {
             using var device = server.SignedInAndLinked("5185550142");
             var list = device.Send("tap Message");
@@ -37,6 +37,8 @@ namespace CalbeVio.Tests
             var thread = device.Send("select Casey Morgan");
             Assert.Contains("row: Here is the storefront mockup", thread);
             Assert.Contains("row: Looks good!", thread);
+            device.Send("type Type your message here On my way");
+            Assert.Contains("row: On my way", device.Send("tap Button"));
 
             using (var client = new HttpClient())
                 await client.PostAsync(server.Url + "/control/inbound-text", new StringContent(

@@ -857,6 +857,9 @@ namespace CalbeVio.ViewModels.TextMessage
 
 
                     smsMessages = foo[0].ToArray();
+                    foreach (var osmsMessageTemp in osmsMessageTempChat)
+                        RemoveTemp(osmsMessageTemp);
+                    osmsMessageTempChat.Clear();
 
                     if (LastMessageId != 0)
                         Items.Insert(0, new smsMessage() { threadId = Items[0].threadId, messageDate = "Loading...", messageId = int.MaxValue - 1 });
@@ -1471,7 +1474,7 @@ namespace CalbeVio.ViewModels.TextMessage
         #region AddTemp
         /// <summary>
         /// Shows a text being sent at the newest end of the list until the thread is loaded again
-        /// (RemoveTemp takes it out when sending fails).
+        /// (RemoveTemp takes it out then, or when sending fails).
         /// </summary>
         public void AddTemp(smsMessage osmsMessage)
         {
