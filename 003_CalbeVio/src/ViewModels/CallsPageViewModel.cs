@@ -932,7 +932,7 @@ namespace CalbeVio.ViewModels
         }
 
         /// <summary>
-        /// Updates the caller ID name shown on the calls with this number.
+        /// Updates the caller ID name of the calls with this number, shown and in the local database.
         /// </summary>
         public async Task ActivityStatusChanged(string number, string callerIdName)
         {
@@ -943,6 +943,7 @@ namespace CalbeVio.ViewModels
                     foreach (var record in list.Where(r => Utilities.StripNonNumeric(r.dir?.ToLower() == "outbound" ? r.destNumber : r.ani, true) == Utilities.StripNonNumeric(number, true)))
                     {
                         record.callerIdName = callerIdName;
+                        await App.Instance.AppDatabase.SaveItemAsync(record, true);
                     }
                 }
             }
