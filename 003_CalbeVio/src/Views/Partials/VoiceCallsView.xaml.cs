@@ -108,74 +108,9 @@ namespace CalbeVio.Views.Partials
         }
 
         /// <summary>
-        /// One voice mail row: status icon, caller, time and duration; swiping offers Remove.
+        /// One voice mail row: the calls lists' row (OutCallsView.CreateCallCell).
         /// </summary>
-        private object LoadDataTemplate()
-        {
-            var statusIcon = new SvgCachedImage { IsOpaque = true, VerticalOptions = LayoutOptions.Center };
-            statusIcon.Style = (Style)Application.Current.Resources["CallIconStatus"];
-            statusIcon.SetBinding(CachedImage.SourceProperty, "StatusImage");
-            Grid.SetRowSpan(statusIcon, 2);
-
-            var callerLabel = new Label { Style = (Style)Application.Current.Resources["CallerText"] };
-            callerLabel.SetBinding(Label.TextProperty, "DisplayName");
-            Grid.SetColumn(callerLabel, 1);
-
-            var timeLabel = new Label { Style = (Style)Application.Current.Resources["CallDateAndTime"] };
-            timeLabel.SetBinding(Label.TextProperty, "startTime");
-            Grid.SetColumn(timeLabel, 1);
-            Grid.SetRow(timeLabel, 1);
-
-            var durationLabel = new Label { Style = (Style)Application.Current.Resources["CallDuration"], HorizontalTextAlignment = TextAlignment.End };
-            durationLabel.SetBinding(Label.TextProperty, "duration");
-            Grid.SetColumn(durationLabel, 2);
-            Grid.SetRow(durationLabel, 1);
-
-            var detailsGrid = new Grid
-            {
-                Style = (Style)Application.Current.Resources["GridListSwipeView"],
-                Padding = new Thickness(10, 5, 10, 5),
-                ColumnSpacing = 10,
-                ColumnDefinitions =
-                {
-                    new ColumnDefinition { Width = GridLength.Auto },
-                    new ColumnDefinition { Width = GridLength.Star },
-                    new ColumnDefinition { Width = GridLength.Auto }
-                },
-                RowDefinitions =
-                {
-                    new RowDefinition { Height = GridLength.Auto },
-                    new RowDefinition { Height = GridLength.Auto }
-                }
-            };
-            detailsGrid.Children.Add(statusIcon);
-            detailsGrid.Children.Add(callerLabel);
-            detailsGrid.Children.Add(timeLabel);
-            detailsGrid.Children.Add(durationLabel);
-
-            var deleteItem = new SwipeItemView
-            {
-                BackgroundColor = (Color)Application.Current.Resources["SwipeViewRed"],
-                Content = new Label { Text = "Remove", TextColor = Color.White, VerticalTextAlignment = TextAlignment.Center, Padding = new Thickness(10, 0) }
-            };
-            deleteItem.SetBinding(SwipeItemView.CommandProperty, new Binding("BindingContext.CmdDelete", source: listCalls));
-            deleteItem.SetBinding(SwipeItemView.CommandParameterProperty, new Binding("."));
-            deleteItem.SetBinding(VisualElement.IsVisibleProperty, new Binding("BindingContext.IsSwipeEnabled", BindingMode.OneWay, source: listCalls));
-
-            var swipeView = new SwipeView
-            {
-                Style = (Style)Application.Current.Resources["ListSwipeView"],
-                RightItems = new SwipeItems { SwipeBehaviorOnInvoked = SwipeBehaviorOnInvoked.Close },
-                Content = detailsGrid
-            };
-            swipeView.RightItems.Add(deleteItem);
-            swipeView.SetBinding(VisualElement.IsEnabledProperty, new Binding("BindingContext.IsSwipeEnabled", BindingMode.OneWay, source: listCalls));
-            swipeView.SwipeStarted += Calls_SwipeView_SwipeStarted;
-            swipeView.SwipeEnded += Calls_SwipeView_SwipeEnded;
-
-            var separator = new BoxView { Style = (Style)Application.Current.Resources["SeperatorBoxView"] };
-            return new ViewCell { View = new StackLayout { Spacing = 0, Children = { swipeView, separator } } };
-        }
+        private object LoadDataTemplate() => new OutCallsView(listCalls, Calls_SwipeView_SwipeStarted, Calls_SwipeView_SwipeEnded).CreateCallCell();
 
         public async Task Clear()
         {
