@@ -34,10 +34,10 @@ namespace CalbeVio.Tests
         }
 
         [Fact]
-        public void A_callers_history_shows_the_voicemail_transcription_and_saves_a_new_caller_id_name()
+        public void A_callers_history_shows_the_voicemail_transcription_and_saves_a_new_caller_id_name_kept_after_a_delete()
         {
             using var device = server.SignedInAndLinked("5185550142");
-            device.Send("tap Voice");
+            Assert.Contains("row: Jordan Lee | ", device.Send("tap Voice"));
             var history = device.Send("select 5125550142");
             Assert.Contains("label: Jordan Lee", history);
 
@@ -51,6 +51,14 @@ namespace CalbeVio.Tests
 
             Assert.Contains("label: Jordan Lane", saved);
             Assert.Contains("\"5125550142\":\"Jordan Lane\"", server.State());
+
+            device.Send("back");
+            var edit = device.Send("tap Edit");
+            device.Send("tap " + DeleteOf(edit, "5125550142"));
+            device.Send("answer Yes");
+            var calls = device.Send("tap In");
+            Assert.Contains("row: Jordan Lane | ", calls);
+            Assert.DoesNotContain("Jordan Lee", calls);
         }
 
         [Fact]
