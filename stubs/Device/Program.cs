@@ -3,8 +3,9 @@
 // after the start and after each command read from standard input, one a line, and runs the app's main thread
 // (HeadlessPlatform) in between.
 //   device [--server URL] [--data DIR] [--settle MS]
-// Commands: tap N|TEXT, type N|PLACEHOLDER TEXT..., enter [N], toggle N|TEXT, pick N|TEXT ITEM, select N|TEXT,
-// drag N M, refresh [N], back, menu, answer TEXT, push JSON, open JSON, network on|off, home, resume, wait MS, screen, quit.
+// Commands: tap N|TEXT, hold N|TEXT, type N|PLACEHOLDER TEXT..., enter [N], toggle N|TEXT, pick N|TEXT ITEM,
+// select N|TEXT, drag N M, refresh [N], back, menu, answer TEXT, push JSON, open JSON, network on|off, home, resume,
+// wait MS, screen, quit.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -197,6 +198,7 @@ namespace PhoneDevice
             switch (word)
             {
                 case "tap": Tap(Find(rest)); break;
+                case "hold": Hold(Find(rest)); break;
                 case "type": { var (item, text) = FindWithText(rest, "entry", "editor", "search", "date", "time"); Type(item, text); break; }
                 case "enter": Enter(rest.Length == 0 ? null : Find(rest)); break;
                 case "toggle": Toggle(Find(rest)); break;
@@ -234,7 +236,7 @@ namespace PhoneDevice
                     break;
                 case "wait": if (int.TryParse(rest, out var ms)) Pump(ms); else Say("wait MS"); break;
                 case "screen": break;
-                default: Say("unknown command; commands: tap, type, enter, toggle, pick, select, drag, refresh, back, menu, answer, push, open, network, home, resume, wait, screen, quit"); break;
+                default: Say("unknown command; commands: tap, hold, type, enter, toggle, pick, select, drag, refresh, back, menu, answer, push, open, network, home, resume, wait, screen, quit"); break;
             }
         }
 
@@ -315,6 +317,12 @@ namespace PhoneDevice
                 return;
             }
             Say("[" + item.Index + "] cannot be tapped");
+        }
+
+        // A long press: the long click of the element's Android view; one that nothing takes ends as a tap, as on Android.
+        static void Hold(Item item)
+        {
+            if (Usable(item) && !(item.Target is VisualElement element && HeadlessPlatform.ViewOf(element)?.PerformLongClick() == true)) Tap(item);
         }
 
         // A swipe that reveals the item (the swipe view's SwipeStarted and SwipeEnded, open), then a tap on it: its

@@ -1,7 +1,7 @@
 // Stand-in for the platform services that Forms.Init gives Xamarin.Forms on Android (AndroidPlatformServices, the
 // Android ticker and DeviceInfo, the Application.Properties deserializer, the Looper's main thread, the registration of
-// [assembly: Dependency]/ExportRenderer/ExportEffect, the page dialogs and the WebView's loading): Forms runs headless on
-// the device program.
+// [assembly: Dependency]/ExportRenderer/ExportEffect, the page dialogs, the WebView's loading and the renderer that a
+// touch reaches): Forms runs headless on the device program.
 // The thread that calls Init is the main thread; its work waits in a queue that the device runs with RunPending.
 using System;
 using System.Collections.Generic;
@@ -178,6 +178,22 @@ namespace Xamarin.Forms.Platform.Android
                 web.PropertyChanged += webViews[web];
                 Load(web);
             }
+        }
+
+        /// <summary>The Android view that a touch on the element reaches: the control of the element's renderer (its
+        /// registered one, else ButtonRenderer for a Button), made on the first touch and kept; its effects attach to it.
+        /// Null when there is no renderer to make.</summary>
+        public static global::Android.Views.View ViewOf(VisualElement element)
+        {
+            if (!(element.EffectControlProvider is IVisualElementRenderer renderer))
+            {
+                var context = global::Android.App.Application.Context;
+                renderer = Registrar.Registered.GetHandlerForObject<IVisualElementRenderer>(element, context)
+                    ?? (element is Button ? new ButtonRenderer(context) : null);
+                if (renderer == null) return null;
+                renderer.SetElement(element);
+            }
+            return renderer.ViewGroup.GetChildAt(0) ?? renderer.View;
         }
 
         // Android's WebView loading its source: Navigating, then Navigated when the load ends, a failure when the page

@@ -100,6 +100,25 @@ namespace Android.Views
 
         public bool HasOnClickListeners => Click != null;
 
+        public event EventHandler<LongClickEventArgs> LongClick;
+
+        /// <summary>A long press: raises LongClick; false when the view has no long click handler, is disabled or the
+        /// handler left it unhandled (then the press ends as a click).</summary>
+        public bool PerformLongClick()
+        {
+            var h = LongClick;
+            if (h == null || !Enabled) return false;
+            var e = new LongClickEventArgs(true);
+            h(this, e);
+            return e.Handled;
+        }
+
+        public class LongClickEventArgs : EventArgs
+        {
+            public LongClickEventArgs(bool handled) { Handled = handled; }
+            public bool Handled { get; set; }
+        }
+
         public View FindViewById(int id) => FindViewTraversal(id);
         public T FindViewById<T>(int id) where T : View => FindViewById(id) as T;
 
