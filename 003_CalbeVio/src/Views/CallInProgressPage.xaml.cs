@@ -226,11 +226,9 @@ namespace CalbeVio.Views
                 switch (e.NewTextValue)
                 {
                     case "*":
-                        digit = 10;
-                        break;
                     case "#":
-                        digit = 11;
-                        break;
+                        App.Instance.AppVoIP.oCallService.sendDigits(e.NewTextValue);
+                        return;
                     case "A":
                         digit = 12;
                         break;

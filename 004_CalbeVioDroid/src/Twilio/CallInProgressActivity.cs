@@ -112,8 +112,8 @@ namespace CalbeVio.Droid.Twilio
                         }
                         switch (DTMF)
                         {
-                            case "*": Digit = 10; break;
-                            case "#": Digit = 11; break;
+                            case "*":
+                            case "#": activeCall?.SendDigits(DTMF); return;
                             case "A": Digit = 12; break;
                             case "B": Digit = 13; break;
                             case "C": Digit = 14; break;
