@@ -61,6 +61,36 @@ namespace CalbeVio.Tests
         }
     }
 
+    public class VoipDialPadKeysTests : IClassFixture<ServerFixture>
+    {
+        readonly ServerFixture server;
+
+        public VoipDialPadKeysTests(ServerFixture server) => this.server = server;
+
+        [Fact]
+        public void A_plus_held_on_the_0_key_dials_an_international_number_and_the_in_call_keypad_sends_star_and_hash()
+        {
+            using var device = Voip.SignedIn(server, out _);
+
+            var pad = device.Send("tap Dial Pad");
+            pad = device.Send("hold " + Voip.Item(pad, @"button: \+"));
+            Assert.Contains("entry \"Enter Destination\": +", pad);
+            foreach (var digit in "442079460958")
+                pad = device.Send("tap " + Voip.Item(pad, digit == '0' ? @"button: \+" : "tap: " + digit));
+            Assert.Contains("entry \"Enter Destination\": +44 20 7946 0958", pad);
+
+            device.Send("tap " + Regex.Match(pad, @"image: callImageIcon\s+\[(\d+)\]").Groups[1].Value);
+            device.Send("tap Call");
+            Assert.Contains("to +442079460958 rings", device.Send("select Main Office"));
+
+            var connected = device.Send("wait 2500");
+            device.Send("tap btnKeypad");
+            var key = Voip.Item(connected, "entry \"\"");
+            Assert.Contains("sends digits #", device.Send("type " + key + " #"));
+            Assert.Contains("sends digits *", device.Send("type " + key + " *"));
+        }
+    }
+
     public class VoipTokenTests : IClassFixture<ServerFixture>
     {
         readonly ServerFixture server;
