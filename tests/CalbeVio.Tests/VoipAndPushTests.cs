@@ -29,21 +29,23 @@ namespace CalbeVio.Tests
         public VoipCallTests(ServerFixture server) => this.server = server;
 
         [Fact]
-        public void A_number_typed_on_the_dial_pad_is_called_over_VoIP_and_recorded_as_outbound()
+        public void A_number_typed_on_the_dial_pad_with_a_held_plus_is_called_over_VoIP_and_recorded_as_outbound_and_the_keypad_sends_its_keys()
         {
             using var device = Voip.SignedIn(server, out var registration);
             Assert.Contains("registered pat100234 for incoming calls", registration);
 
             var pad = device.Send("tap Dial Pad");
-            foreach (var digit in "5125550177")
+            pad = device.Send("hold " + Voip.Item(pad, @"button: \+"));
+            Assert.Contains("entry \"Enter Destination\": +", pad);
+            foreach (var digit in "442079460958")
                 pad = device.Send("tap " + Voip.Item(pad, digit == '0' ? @"button: \+" : "tap: " + digit));
-            Assert.Contains("plays dtmf7_200ms.mp3", pad);
-            Assert.Contains("entry \"Enter Destination\": (512) 555-0177", pad);
+            Assert.Contains("plays dtmf8_200ms.mp3", pad);
+            Assert.Contains("entry \"Enter Destination\": +44 20 7946 0958", pad);
 
             device.Send("tap " + Regex.Match(pad, @"image: callImageIcon\s+\[(\d+)\]").Groups[1].Value);
             device.Send("tap Call");
             var ringing = device.Send("select Main Office");
-            Assert.Contains("to +15125550177 rings", ringing);
+            Assert.Contains("to +442079460958 rings", ringing);
             Assert.Contains("label: Ringing...", ringing);
             Assert.Contains("label: Calling from", ringing);
             Assert.Contains("label: (512) 555-0101", ringing);
@@ -52,42 +54,15 @@ namespace CalbeVio.Tests
             Assert.Contains("answered", connected);
             Assert.DoesNotContain("Ringing...", connected);
             device.Send("tap btnKeypad");
-            Assert.Contains("sends digits 5", device.Send("type " + Voip.Item(connected, "entry \"\"") + " 5"));
+            var key = Voip.Item(connected, "entry \"\"");
+            Assert.Contains("sends digits 5", device.Send("type " + key + " 5"));
+            Assert.Contains("sends digits #", device.Send("type " + key + " #"));
+            Assert.Contains("sends digits *", device.Send("type " + key + " *"));
 
             var ended = device.Send("tap " + Voip.Item(connected, @"image: SvgCachedImage"));
             Assert.Contains("ended", ended);
             Assert.Contains("tab: Dial Pad", ended);
-            Assert.Matches(@"""destNumber"":\s*""5125550177""[^}]*""dir"":\s*""OUTBOUND""|""dir"":\s*""OUTBOUND""[^}]*""destNumber"":\s*""5125550177""", server.State());
-        }
-    }
-
-    public class VoipDialPadKeysTests : IClassFixture<ServerFixture>
-    {
-        readonly ServerFixture server;
-
-        public VoipDialPadKeysTests(ServerFixture server) => this.server = server;
-
-        [Fact]
-        public void A_plus_held_on_the_0_key_dials_an_international_number_and_the_in_call_keypad_sends_star_and_hash()
-        {
-            using var device = Voip.SignedIn(server, out _);
-
-            var pad = device.Send("tap Dial Pad");
-            pad = device.Send("hold " + Voip.Item(pad, @"button: \+"));
-            Assert.Contains("entry \"Enter Destination\": +", pad);
-            foreach (var digit in "442079460958")
-                pad = device.Send("tap " + Voip.Item(pad, digit == '0' ? @"button: \+" : "tap: " + digit));
-            Assert.Contains("entry \"Enter Destination\": +44 20 7946 0958", pad);
-
-            device.Send("tap " + Regex.Match(pad, @"image: callImageIcon\s+\[(\d+)\]").Groups[1].Value);
-            device.Send("tap Call");
-            Assert.Contains("to +442079460958 rings", device.Send("select Main Office"));
-
-            var connected = device.Send("wait 2500");
-            device.Send("tap btnKeypad");
-            var key = Voip.Item(connected, "entry \"\"");
-            Assert.Contains("sends digits #", device.Send("type " + key + " #"));
-            Assert.Contains("sends digits *", device.Send("type " + key + " *"));
+            Assert.Matches(@"""destNumber"":\s*""442079460958""[^}]*""dir"":\s*""OUTBOUND""|""dir"":\s*""OUTBOUND""[^}]*""destNumber"":\s*""442079460958""", server.State());
         }
     }
 
