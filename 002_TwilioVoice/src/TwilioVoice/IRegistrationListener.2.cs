@@ -165,14 +165,17 @@ namespace TwilioVoice
 			// Both strings are new local references and are deleted once the call returns.
 			IntPtr native_accessToken = JNIEnv.NewString (accessToken);
 			IntPtr native_fcmToken = JNIEnv.NewString (fcmToken);
+			try {
 			JValue* __args = stackalloc JValue [3];
 			// A null exception is passed to Java as a null reference.
 			__args [0] = new JValue ((registrationException == null) ? IntPtr.Zero : ((global::Java.Lang.Throwable) registrationException).Handle);
 			__args [1] = new JValue (native_accessToken);
 			__args [2] = new JValue (native_fcmToken);
 			JNIEnv.CallVoidMethod (((global::Java.Lang.Object) this).Handle, id_onError_Lcom_twilio_voice_RegistrationException_Ljava_lang_String_Ljava_lang_String_, __args);
+			} finally {
 			JNIEnv.DeleteLocalRef (native_accessToken);
 			JNIEnv.DeleteLocalRef (native_fcmToken);
+			}
 		}
 
 		static Delegate? cb_onRegistered_Ljava_lang_String_Ljava_lang_String_;
@@ -198,12 +201,15 @@ namespace TwilioVoice
 				id_onRegistered_Ljava_lang_String_Ljava_lang_String_ = JNIEnv.GetMethodID (class_ref, "onRegistered", "(Ljava/lang/String;Ljava/lang/String;)V");
 			IntPtr native_accessToken = JNIEnv.NewString (accessToken);
 			IntPtr native_fcmToken = JNIEnv.NewString (fcmToken);
+			try {
 			JValue* __args = stackalloc JValue [2];
 			__args [0] = new JValue (native_accessToken);
 			__args [1] = new JValue (native_fcmToken);
 			JNIEnv.CallVoidMethod (((global::Java.Lang.Object) this).Handle, id_onRegistered_Ljava_lang_String_Ljava_lang_String_, __args);
+			} finally {
 			JNIEnv.DeleteLocalRef (native_accessToken);
 			JNIEnv.DeleteLocalRef (native_fcmToken);
+			}
 		}
 
 	}
