@@ -196,6 +196,11 @@ namespace CalbeVio
             {
                 Logger.Error(ex);
                 Utilities.HideUserDialog();
+                if (Instance.AppStates.Authenticating)
+                {
+                    Instance.AppStates.Authenticating = false;
+                    await UnPreInitialize();
+                }
                 ClearUserCredentials();
                 if (Device.RuntimePlatform is "iOS")
                 {
@@ -252,7 +257,7 @@ namespace CalbeVio
                     {
                         Logger.Debug("Empty CrossPushNotification.Current.Token");
                     }
-                    await Instance?.BravetoAPI.PushNotification(CrossPushNotification.Current.Token.Contains("bytes=") ? AppConstants.DeviceTokenValue : CrossPushNotification.Current.Token, AppSettings.PushType, AppSettings.PushSandBox);
+                    await Instance?.BravetoAPI.PushNotification((CrossPushNotification.Current.Token ?? string.Empty).Contains("bytes=") ? AppConstants.DeviceTokenValue : CrossPushNotification.Current.Token ?? string.Empty, AppSettings.PushType, AppSettings.PushSandBox);
                 }
                 else
                 {
@@ -551,7 +556,7 @@ namespace CalbeVio
             return ret;
         }
 
-        public bool RefreshVirtualNumbers(bool QueryAPI = false)
+        public async Task<bool> RefreshVirtualNumbers(bool QueryAPI = false)
         {
             bool ret = false;
             try
@@ -559,8 +564,8 @@ namespace CalbeVio
                 Logger.Trace("");
                 if (QueryAPI)
                 {
-                    Instance.BravetoAPI.GetVirtualNumbers().GetAwaiter();
-                    Instance.BravetoAPI.GetVirtualNumbersWithDetails().GetAwaiter();
+                    await Instance.BravetoAPI.GetVirtualNumbers();
+                    await Instance.BravetoAPI.GetVirtualNumbersWithDetails();
 
                     if (Instance.BravetoAPI.oVirtualNumbers.FirstOrDefault(x => x.number == AppStates?.ActivePublicNumber) == null)
                     {
