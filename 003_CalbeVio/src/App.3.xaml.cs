@@ -52,6 +52,7 @@ namespace CalbeVio
                         }
                         catch (Exception ex1)
                         {
+                            Utilities.HideUserDialog();
                             Logger.Error(ex1);
                         }
                     });
@@ -118,10 +119,11 @@ namespace CalbeVio
                 await Instance.oMessagePage.oMessagePageViewModel.OfflineDeleteItemAsync();
                 await Instance.oCallsPage.oCallsPageViewModel.OfflineDeleteItemAsync();
 
-                var messageDelete = await Instance.AppDatabase?.GetMessageOfflineItemsAsync();
-                var callDelete = await Instance.AppDatabase?.GetOfflineItemsAsync();
+                var messageDelete = Instance.AppDatabase != null ? await Instance.AppDatabase.GetMessageOfflineItemsAsync() : null;
+                var callDelete = Instance.AppDatabase != null ? await Instance.AppDatabase.GetOfflineItemsAsync() : null;
 
-                await Instance.AppDatabase?.DeleteUnreadItems();
+                if (Instance.AppDatabase != null)
+                    await Instance.AppDatabase.DeleteUnreadItems();
 
                 if (messageDelete?.Count() > 0 || (callDelete?.Count() > 0 && Instance.AppStates.Authenticated))
                 {
@@ -291,6 +293,7 @@ namespace CalbeVio
                 else
                 {
                     Utilities.HideUserDialog();
+                    Instance.SetTimers(true, "ResetClient");
                     return ret;
                 }
                     
