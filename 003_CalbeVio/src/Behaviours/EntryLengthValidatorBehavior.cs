@@ -40,7 +40,7 @@ namespace CalbeVio.Behaviours
         void OnEntryTextChanged(object sender, TextChangedEventArgs e)
         {
             var entry = (Entry)sender;
-            if (entry.Text.Length > this.MaxLength)
+            if (entry.Text != null && entry.Text.Length > this.MaxLength)
             {
                 // Unhook first so that restoring the old text does not re-enter this handler.
                 // Rehook right after.
