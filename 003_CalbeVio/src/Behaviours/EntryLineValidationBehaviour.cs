@@ -60,5 +60,11 @@ namespace CalbeVio.Behaviours
                 Logger.Error(ex);
             }
         }
+
+        protected override void OnAttachedTo(BoxView bindable)
+        {
+            base.OnAttachedTo(bindable);
+            OnIsValidChanged(this, IsValid);
+        }
     }
 }
