@@ -8,8 +8,8 @@ using Xamarin.Forms;
 namespace CalbeVio.Behaviours
 {
     /// <summary>
-    /// Keeps the entry to at most 10 digits. A non-digit or an 11th character removes the last
-    /// character.
+    /// Keeps the entry to at most 10 digits. Non-digits are removed, and an 11th character removes
+    /// the last character.
     /// </summary>
     public class PhoneNumberBehavior : Behavior<ImageEntry>
     {
@@ -38,7 +38,8 @@ namespace CalbeVio.Behaviours
                     // Example: "12345678901" becomes "1234567890". Assigning Text re-raises
                     // TextChanged, so the shortened text is checked again.
                     numeric = numeric && !(args.NewTextValue.Length > 10);
-                    ((ImageEntry)sender).Text = numeric ? args.NewTextValue : args.NewTextValue.Remove(args.NewTextValue.Length - 1);
+                    string digits = new string(args.NewTextValue.Where(x => char.IsDigit(x)).ToArray());
+                    ((ImageEntry)sender).Text = numeric ? args.NewTextValue : (digits.Length == args.NewTextValue.Length ? args.NewTextValue.Remove(args.NewTextValue.Length - 1) : digits);
                 }
             }
             catch (Exception ex)
