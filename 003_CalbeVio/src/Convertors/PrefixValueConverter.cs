@@ -7,7 +7,7 @@ namespace CalbeVio.Convertors
     {
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            string name = value.ToString();
+            string name = value?.ToString() ?? string.Empty;
             int count;
 
             if (int.TryParse(parameter.ToString(), out count) && name.Length > count)
