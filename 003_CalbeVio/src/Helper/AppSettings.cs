@@ -416,6 +416,7 @@ namespace CalbeVio.Helper
 
 
                 await Application.Current.SavePropertiesAsync();
+                ret = true;
             }
             catch (Exception ex)
             {
