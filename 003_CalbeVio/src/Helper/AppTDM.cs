@@ -76,6 +76,8 @@ namespace CalbeVio.Helper
             catch (Exception ex)
             {
                 Logger.Error(ex);
+                Utilities.HideUserDialog();
+                await App.Instance.oMasterDetailedPage.DisplayAlert("Error", "There was a problem making the call.", "OK");
             }
 
             return ret;
