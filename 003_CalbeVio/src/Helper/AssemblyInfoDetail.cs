@@ -110,7 +110,7 @@ namespace CalbeVio.Helper
                         tzInfo = TimeZoneInfo.FindSystemTimeZoneById("America/New_York");
                     }
                     DateTime estTime = TimeZoneInfo.ConvertTimeFromUtc(buildDateTime, tzInfo);
-                    dateOfBuild = String.Format("{0:MM-dd-yyyy hh:mm:ss EST}", estTime);
+                    dateOfBuild = String.Format("{0:MM-dd-yyyy HH:mm:ss} {1}", estTime, tzInfo.IsDaylightSavingTime(estTime) ? "EDT" : "EST");
                 }
                 catch (Exception ex)
                 {
