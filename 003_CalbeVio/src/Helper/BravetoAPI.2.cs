@@ -17,7 +17,7 @@ namespace CalbeVio.Helper
                 inDateTime = inDateTime.Replace("-", "");
                 inDateTime = inDateTime.Replace("Today", $"{DateTime.Now.ToString("MM/dd/yyyy")}");
                 inDateTime = inDateTime.Replace("Yesterday", $"{DateTime.Today.AddDays(-1).ToString("MM/dd/yyyy")}");
-                dt = DateTime.Parse(inDateTime);
+                dt = DateTime.Parse(inDateTime, System.Globalization.CultureInfo.InvariantCulture);
 
             }
             catch (Exception e)
