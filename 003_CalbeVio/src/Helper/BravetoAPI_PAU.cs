@@ -782,8 +782,8 @@ namespace CalbeVio.Helper
                                     }
                                     if (!oVirtualNumbers.Any(i => i.number.Equals(AppSettings.ActivePublicNumber)))
                                     {
-                                        App.Instance.AppStates.ActivePublicNumber = AppSettings.ActivePublicNumber = oVirtualNumbers[0]?.number;
-                                        App.Instance.AppStates.ActivePublicNumberNickName = AppSettings.ActivePublicNumberNickName = oVirtualNumbers[0]?.NickName;
+                                        App.Instance.AppStates.ActivePublicNumber = AppSettings.ActivePublicNumber = oVirtualNumbers.FirstOrDefault()?.number ?? String.Empty;
+                                        App.Instance.AppStates.ActivePublicNumberNickName = AppSettings.ActivePublicNumberNickName = oVirtualNumbers.FirstOrDefault()?.NickName ?? String.Empty;
                                     }
                                     else
                                     {
