@@ -45,7 +45,7 @@ namespace CalbeVio.Helper
                     return ret;
                 }
 
-                Parallel.ForEach(oContactList, oContact =>
+                foreach (var oContact in oContactList)
                 {
                     try
                     {
@@ -56,7 +56,7 @@ namespace CalbeVio.Helper
                                 if (Utilities.StripNonNumeric(m, true).Contains(inPhoneNumber))
                                 {
                                     ret = oContact;
-                                    break;
+                                    return ret;
                                 }
                             }
                         }
@@ -65,7 +65,7 @@ namespace CalbeVio.Helper
                     {
                         Logger.Error(E);
                     }
-                });
+                }
             }
             catch (Exception E)
             {
@@ -91,7 +91,7 @@ namespace CalbeVio.Helper
                     return ret;
                 }
 
-                Parallel.ForEach(oContactList, oContact =>
+                foreach (var oContact in oContactList)
                 {
                     try
                     {
@@ -102,7 +102,7 @@ namespace CalbeVio.Helper
                                 if (Utilities.StripNonNumeric(m, true).Contains(inPhoneNumber))
                                 {
                                     ret = (oContact, m);
-                                    break;
+                                    return ret;
                                 }
                             }
                         }
@@ -111,7 +111,7 @@ namespace CalbeVio.Helper
                     {
                         Logger.Error(E);
                     }
-                });
+                }
             }
             catch (Exception E)
             {
