@@ -25,13 +25,19 @@ namespace CalbeVio.Helper
                 };
                 var strdata = JsonConvert.SerializeObject(data);
                 var content = new StringContent(strdata, Encoding.UTF8, "application/json");
-                HttpResponseMessage response = await httpClient.PostAsync(checkurl, content);
-                var responseContent = await response.Content.ReadAsStreamAsync();
-                return response.IsSuccessStatusCode;
+                using (HttpResponseMessage response = await httpClient.PostAsync(checkurl, content))
+                {
+                    var responseContent = await response.Content.ReadAsStreamAsync();
+                    return response.IsSuccessStatusCode;
+                }
             }
             catch (Exception)
             {
                 return false;
+            }
+            finally
+            {
+                httpClient.Dispose();
             }
         }
     }
