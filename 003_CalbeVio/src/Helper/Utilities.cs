@@ -155,7 +155,7 @@ namespace CalbeVio.Helper
                         sTextTill = text.Substring(0, charLocation);
                     }
 
-                    int position = text.IndexOf(stopAt, StringComparison.Ordinal) + stopAt.Length;
+                    int position = charLocation >= 0 ? charLocation + stopAt.Length : 0;
                     sRemaingText = text.Substring(position);
                 }
                 resArray = new string[2] { sTextTill, sRemaingText };
@@ -361,7 +361,7 @@ namespace CalbeVio.Helper
                         iMinStrIndex = iMinStrIndex + 1;
                     }
                     //2. pass in a 1 find the first charecter when it hits a none and get out
-                    if (inPhoneNumber.StartsWith("1"))
+                    if (inPhoneNumber.Substring(iMinStrIndex).StartsWith("1"))
                     {
                         iMinStrIndex = iMinStrIndex + 1;
                     }
@@ -541,7 +541,7 @@ namespace CalbeVio.Helper
         /// </summary>
         public static bool isValidEmail(string EmailAddress)
         {
-            Regex regex = new Regex(@"\A(?:[a-z0-9!#$%&'*+/=?^_`{|}~-]+(?:\.[a-z0-9!#$%&'*+/=?^_`{|}~-]+)*@(?:[a-z0-9](?:[a-z0-9-]*[a-z0-9])?\.)+[a-z0-9](?:[a-z0-9-]*[a-z0-9])?)\Z");
+            Regex regex = new Regex(@"\A(?:[a-z0-9!#$%&'*+/=?^_`{|}~-]+(?:\.[a-z0-9!#$%&'*+/=?^_`{|}~-]+)*@(?:[a-z0-9](?:[a-z0-9-]*[a-z0-9])?\.)+[a-z0-9](?:[a-z0-9-]*[a-z0-9])?)\Z", RegexOptions.IgnoreCase);
             return regex.Match(EmailAddress).Success;
         }
 
