@@ -524,12 +524,11 @@ namespace CalbeVio.ViewModels.AddBraveto
                                 item.IsSelected = false;
                                 Selectedcount = LstNumbers.Count(x => x.IsSelected == true);
                                 IsCartEnabled = Selectedcount == 0 ? false : true;
-
+                                return;
                             }
                             foreach (var k in ReservedNumber.Select(x => x.reservationId).ToArray()) { ReservationNumber = k; }
+                            LstNumbers.Where(c => c.formattedNumber == item.formattedNumber).Select(x => x.reservationId = ReservationNumber).ToList();
                         }
-
-                        LstNumbers.Where(c => c.formattedNumber == item.formattedNumber).Select(x => x.reservationId = ReservationNumber).ToList();
                     }
                     else
                     {
@@ -547,7 +546,7 @@ namespace CalbeVio.ViewModels.AddBraveto
                     IsCartEnabled = Selectedcount == 0 ? false : true;
                     if (!item.localStock)
                     {
-                        RemovedReservation = await App.Instance.BravetoAPI.UnReserveNumber(ReservationNumber);
+                        RemovedReservation = await App.Instance.BravetoAPI.UnReserveNumber(item.reservationId);
                         if (RemovedReservation == false)
                         {
                             item.IsSelected = true;
