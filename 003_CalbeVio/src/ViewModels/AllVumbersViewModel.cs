@@ -276,8 +276,7 @@ namespace CalbeVio.ViewModels
                             {
                                 AppSettings.ActivePublicNumber = App.Instance.AppStates.ActivePublicNumber = App.Instance.BravetoAPI.oVirtualNumbers[0]?.number;
                                 AppSettings.ActivePublicNumberNickName = App.Instance.AppStates.ActivePublicNumberNickName = App.Instance.BravetoAPI.oVirtualNumbers[0]?.NickName;
-                                (LstVirtualNumbers.FirstOrDefault(i => i.boolImage == true)).boolImage = false;
-                                LstVirtualNumbers[0].boolImage = true;
+                                LstVirtualNumbers.ForEach(i => { i.boolImage = (i.StrVirtualNumber == AppSettings.ActivePublicNumber); });
                             }
                             else
                             {
