@@ -359,7 +359,7 @@ namespace CalbeVio.ViewModels
                 }
                 Utilities.HideUserDialog();
             }
-            catch (Exception ex) { Logger.Error(ex); }
+            catch (Exception ex) { Utilities.HideUserDialog(); Logger.Error(ex); Utilities.ToastMessage("Something went wrong. Please try again..."); }
         }
         private async void DeleteTapped(object obj)
         {
