@@ -740,7 +740,7 @@ namespace CalbeVio.ViewModels
                 DragStartedCommand = new Command(async () => { await DoDragStartedCommand(); });
                 DragCompletedCommand = new Command(async () => { await DoDragCompletedCommand(); });
         
-                tmrAudioPositionTimer = new Timer(async x => { await AudioProgressUpdate(); }, null, -1, -1);
+                tmrAudioPositionTimer = new Timer(x => { Device.BeginInvokeOnMainThread(async () => { await AudioProgressUpdate(); }); }, null, -1, -1);
                 DeleteIconWidthHeight = App.PercentageWithScreen(7);
                 CallIconWidthHeight = App.PercentageWithScreen(8);
                 var rowHeight = App.PercentageWithScreen(1);
@@ -1098,7 +1098,7 @@ namespace CalbeVio.ViewModels
                             return;
                         }
 
-                        if (AppSettings.TDMEnabled && !AppSettingsPageViewModel.voipDefault)
+                        if (AppSettings.TDMEnabled && (!AppSettingsPageViewModel.voipDefault || !AppSettings.VoIPEnabled))
                         {
                             await DevicePermissions.QueryPermissions(AppStates.PermissionType.Phone);
                             if (DevicePermissions.oPermissionPhone == Plugin.Permissions.Abstractions.PermissionStatus.Granted)
@@ -1278,15 +1278,16 @@ namespace CalbeVio.ViewModels
                     doUpdate = false;
                 }
                 oActivityRecordsTemp_Previous = oActivityRecordsTemp;
+                var records = oActivityRecordsTemp;
                 if (doUpdate == false || LstCalls.Count == 0)
                 {
                     Xamarin.Forms.Device.BeginInvokeOnMainThread(() =>
                     {
                         try
                         {
-                            if (oActivityRecordsTemp != null && oActivityRecordsTemp.Count() > 0)
+                            if (records != null && records.Count() > 0)
                             {
-                                foreach (var record in oActivityRecordsTemp)
+                                foreach (var record in records)
                                 {
                                     if (record.dir == "INBOUND" && record.subType == "missed")
                                         record.StatusImage = "resource://CalbeVio.Resource.ic_call_missed.svg";
@@ -1301,7 +1302,7 @@ namespace CalbeVio.ViewModels
                                 }
                             }
                             LstCalls.Clear();
-                            oActivityRecordsTemp?.ForEach(LstCalls.Add);
+                            records?.ForEach(LstCalls.Add);
                             if (LstCalls.Count() > 0 && LstCalls != null)
                             {
                                 HistoryEmpty = false;
@@ -1376,7 +1377,7 @@ namespace CalbeVio.ViewModels
         {
             try
             {
-                IsPaused = !IsPaused;
+                IsPaused = true;
                 if (IsPaused)
                 {
                     await PauseVM();
