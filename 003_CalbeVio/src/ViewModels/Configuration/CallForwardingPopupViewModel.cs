@@ -113,6 +113,7 @@ namespace CalbeVio.ViewModels.Configuration
         #region ExecuteMethods
         private async void SelectedItemTapped(object obj)
         {
+            bool popped = false;
             try
             {
                 if (Utilities.NetworkConnected())
@@ -127,6 +128,7 @@ namespace CalbeVio.ViewModels.Configuration
                             App.Instance.oConfigurePage.oConfigurePageViewModel.oAllConfigureDetails.routeCallSubTreatment = selectedItem.Status;
                             await App.Instance.oConfigurePage.oConfigurePageViewModel.RefreshForwardCallDetails(oTreatment, selectedItem);
                         }
+                        if (oTreatment != null)
                         foreach (var item in LstItems)
                         {
                             if (item.Title == selectedItem.Title)
@@ -141,6 +143,7 @@ namespace CalbeVio.ViewModels.Configuration
                         Utilities.HideUserDialog();
                         if (PopupNavigation.Instance.PopupStack.Any())
                         {
+                            popped = true;
                             await PopupNavigation.Instance.PopAsync();
                         }
                     }
@@ -154,11 +157,12 @@ namespace CalbeVio.ViewModels.Configuration
             {
                 Utilities.HideUserDialog();
                 Logger.Error(ex);
+                Utilities.ToastMessage(ex.Message);
             }
 
             finally
             {
-                if (PopupNavigation.Instance.PopupStack.Any())
+                if (!popped && PopupNavigation.Instance.PopupStack.Any())
                 {
                     await PopupNavigation.Instance.PopAsync();
                 }
