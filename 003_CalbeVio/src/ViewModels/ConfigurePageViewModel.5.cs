@@ -503,22 +503,30 @@ namespace CalbeVio.ViewModels
                 IsTapped = true;
                 App.Instance.BravetoAPI.GetConfigureDetails(ActiveSelectedPublicNumber).ContinueWith((ConfigureDetails) =>
                 {
-                    if (ConfigureDetails.Result != null)
+                    if (ConfigureDetails.IsFaulted)
                     {
-                        oAllConfigureDetails = ConfigureDetails.Result;
-                        ActiveSelectedPublicNumber = oAllConfigureDetails.format10Digit;
-                        if (!string.IsNullOrEmpty(oAllConfigureDetails.formatHuman))
+                        Logger.Error(ConfigureDetails.Exception);
+                    }
+                    if (ConfigureDetails.IsCompletedSuccessfully && ConfigureDetails.Result != null)
+                    {
+                        var oDetails = ConfigureDetails.Result;
+                        Device.BeginInvokeOnMainThread(() =>
                         {
-                            if (!string.IsNullOrEmpty(oAllConfigureDetails.alias))
+                            oAllConfigureDetails = oDetails;
+                            ActiveSelectedPublicNumber = oAllConfigureDetails.format10Digit;
+                            if (!string.IsNullOrEmpty(oAllConfigureDetails.formatHuman))
                             {
-                                Title = oAllConfigureDetails.formatHuman + " - " + oAllConfigureDetails.alias;
+                                if (!string.IsNullOrEmpty(oAllConfigureDetails.alias))
+                                {
+                                    Title = oAllConfigureDetails.formatHuman + " - " + oAllConfigureDetails.alias;
+                                }
+                                else
+                                {
+                                    Title = oAllConfigureDetails.formatHuman;
+                                }
                             }
-                            else
-                            {
-                                Title = oAllConfigureDetails.formatHuman;
-                            }
-                        }
-                        NickName = oAllConfigureDetails.alias;
+                            NickName = oAllConfigureDetails.alias;
+                        });
                     }
                     App.Instance.oMyNumbersPage.myNumbersViewModel.RefreshActivePublicNumbers(false).ContinueWith((oConfigureDetails) =>
                     {
@@ -805,10 +813,29 @@ namespace CalbeVio.ViewModels
         public async Task NickNameChanged(string PublicNumber, string NickName)
         {
             await Task.Delay(7000);
-            App.Instance.BravetoAPI.NicknameStatus(PublicNumber, NickName).ContinueWith(async (NickNamestatus) =>
+            App.Instance.BravetoAPI.NicknameStatus(PublicNumber, NickName).ContinueWith((NickNamestatus) =>
             {
+                if (!NickNamestatus.IsCompletedSuccessfully)
+                {
+                    if (NickNamestatus.Exception != null)
+                        Logger.Error(NickNamestatus.Exception);
+                    return;
+                }
                 if (NickNamestatus.Result?.success == false)
-                    await Application.Current.MainPage.DisplayAlert(AppStrings.Alert, NickNamestatus.Result.message, AppConstants.AlertOkTxt);
+                {
+                    var message = NickNamestatus.Result.message;
+                    Device.BeginInvokeOnMainThread(async () =>
+                    {
+                        try
+                        {
+                            await Application.Current.MainPage.DisplayAlert(AppStrings.Alert, message, AppConstants.AlertOkTxt);
+                        }
+                        catch (Exception ex)
+                        {
+                            Logger.Error(ex);
+                        }
+                    });
+                }
             });
         }
         public async Task RefreshConfigureDetails(BravetoAPI.ConfigureDetails configureDetails)
