@@ -170,6 +170,7 @@ namespace CalbeVio.ViewModels
                 Logger.Trace($"CallerName: {CallerName}");
                 IsBusy = true;
 
+                var populated = new TaskCompletionSource<bool>();
                 Device.BeginInvokeOnMainThread(() => {
                     try
                     {
@@ -184,7 +185,12 @@ namespace CalbeVio.ViewModels
                     {
                         Logger.Error(ex);
                     }
+                    finally
+                    {
+                        populated.TrySetResult(true);
+                    }
                 });
+                await populated.Task;
             }
             catch (Exception ex)
             {
@@ -289,7 +295,7 @@ namespace CalbeVio.ViewModels
                             await App.Instance.oMasterDetailedPage.DisplayAlert("", "VoIP nor TDM are enabled. Please enable one or the other.", "OK");
                             return;
                         }
-                        else if (AppSettings.TDMEnabled && !AppSettingsPageViewModel.voipDefault)
+                        else if (AppSettings.TDMEnabled && (!AppSettingsPageViewModel.voipDefault || !AppSettings.VoIPEnabled))
                         {
                             await DevicePermissions.QueryPermissions(AppStates.PermissionType.Phone, false);
                             if (DevicePermissions.oPermissionPhone == Plugin.Permissions.Abstractions.PermissionStatus.Granted)
