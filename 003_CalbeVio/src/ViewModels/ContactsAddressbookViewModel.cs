@@ -178,6 +178,7 @@ namespace CalbeVio.ViewModels
                 Logger.Trace($"CallerName: {CallerName}");
                 IsBusy = true;
 
+                var refillDone = new TaskCompletionSource<bool>();
                 Device.BeginInvokeOnMainThread(() => {
                     try
                     {
@@ -192,7 +193,12 @@ namespace CalbeVio.ViewModels
                     {
                         Logger.Error(ex);
                     }
+                    finally
+                    {
+                        refillDone.TrySetResult(true);
+                    }
                 });
+                await refillDone.Task;
             }
             catch (Exception ex)
             {
