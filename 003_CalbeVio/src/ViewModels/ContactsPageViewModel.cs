@@ -370,7 +370,7 @@ namespace CalbeVio.ViewModels
                     oContact = oContactSelect;
                 }
 
-                oCall.OtherPartyNumber_Raw = oContactSelect.Number;
+                oCall.OtherPartyNumber_Raw = rawPhoneNumber ?? "";
                 oCall.OtherPartyNumber =
                     new string(oCall.OtherPartyNumber_Raw.Where(c =>
                         char.IsDigit(c) || c == '+' || c == '#' || c == ',').ToArray());
@@ -596,7 +596,7 @@ namespace CalbeVio.ViewModels
 
                 if (VoIPEnabled || TDMEnabled)
                 {
-                    if (TDMEnabled && !AppSettingsPageViewModel.voipDefault)
+                    if (TDMEnabled && (!AppSettingsPageViewModel.voipDefault || !VoIPEnabled))
                     {
                         await DevicePermissions.QueryPermissions(AppStates.PermissionType.Phone, false);
                         if (DevicePermissions.oPermissionPhone ==
