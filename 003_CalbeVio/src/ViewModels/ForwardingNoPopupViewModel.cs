@@ -129,6 +129,9 @@ namespace CalbeVio.ViewModels
             {
                 if (selectedItem.assocPrivateNumbers == null)
                 {
+                    CmdSave = new Command(Save);
+                    CmdSelectItem = new Command(SelectItem);
+                    CmdClosePopup = new Command(ClosePopup);
                     return;
                 }
                 else
@@ -215,7 +218,7 @@ namespace CalbeVio.ViewModels
         {
             try
             {var numberToUpdate = App.Instance.oMyNumbersPage.myNumbersViewModel.LstActiveNumbers.FirstOrDefault(i => i.number == publicNumber);
-numberToUpdate.activePrivateNumber = selectedPrivateNumber.Name;if (tempActivePrivateNumber == numberToUpdate.activePrivateNumber)
+if (tempActivePrivateNumber == selectedPrivateNumber.Name)
 {
 if (PopupNavigation.Instance.PopupStack.Any())
 {
@@ -229,7 +232,7 @@ Helper.Utilities.ToastMessage(Helper.AppStrings.NetworkNotConected);
 return;
 }
 Helper.Utilities.ShowUserDialog("Updating Forwarding number...");
-if (await App.Instance.BravetoAPI.SetForwardingNumber(numberToUpdate.number, numberToUpdate.activePrivateNumber)){if (PopupNavigation.Instance.PopupStack.Any())
+if (await App.Instance.BravetoAPI.SetForwardingNumber(numberToUpdate.number, selectedPrivateNumber.Name)){numberToUpdate.activePrivateNumber = selectedPrivateNumber.Name;if (PopupNavigation.Instance.PopupStack.Any())
 {await PopupNavigation.Instance.PopAsync(true);
 }
 }
