@@ -1483,7 +1483,7 @@ public class CallsHistoryPageViewModel : ViewModelBase
           if ((string.IsNullOrEmpty(activityRecord.destNumber) ? activityRecord.ani : activityRecord.destNumber) == OtherPartyPhone && activityRecord.dir == "OUTBOUND")
           {
             Contact contact = DeviceContacts.GetContactAndPhoneFromPhoneNumber(string.IsNullOrEmpty(activityRecord.destNumber) ? activityRecord.ani : activityRecord.destNumber).Item1;
-            activityRecord.DisplayName = !string.IsNullOrWhiteSpace(contact?.Name) || string.IsNullOrEmpty(activityRecord.destNumber) ? contact?.Name : activityRecord.destNumber;
+            activityRecord.DisplayName = !string.IsNullOrWhiteSpace(contact?.Name) ? contact?.Name : (string.IsNullOrEmpty(activityRecord.destNumber) ? activityRecord.ani : activityRecord.destNumber);
             if (activityRecord.destNumber == "123")
               activityRecord.DisplayName = "123";
             oActivityRecordsTemp?.Add(activityRecord);
@@ -1820,8 +1820,8 @@ public class CallsHistoryPageViewModel : ViewModelBase
       else if (await App.Instance.AppAudio.FetchURL(oactivityRecord.fileName))
       {
         VMTitle = oactivityRecord.startTime;
-        OnPropertyChanged(OtherParty);
-        OnPropertyChanged(OtherPartyPhone);
+        OnPropertyChanged(nameof(OtherParty));
+        OnPropertyChanged(nameof(OtherPartyPhone));
         VMDuration = App.Instance.AppAudio.oURLPlayer.Duration;
         DurationDisplay = TimeSpan.FromSeconds(vmDuration).ToString("mm\\:ss");
         tmrAudioPositionTimer.Change(AudioPosInterval, AudioPosInterval);
