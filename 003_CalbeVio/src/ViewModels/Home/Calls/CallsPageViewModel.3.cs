@@ -22,7 +22,7 @@ namespace CalbeVio.ViewModels.Home.Calls
 					return;
 				}
 
-				DisplayLoader(true);
+				DisplayLoader(ShowLoader);
 
 				if (!Settings.isConnected)
 				{
@@ -106,12 +106,15 @@ namespace CalbeVio.ViewModels.Home.Calls
 				}
 
 				activityRecords = activityRecords.GroupBy(i => i.masterId).Select(i => i.First())
-					.OrderByDescending(i => i.id).Take(1).ToList();
+					.OrderByDescending(i => i.id).ToList();
 
 				if (activityRecords.Any())
 				{
 					var activity = activityRecords.ToList().Find(i => !i.status.Equals("100"));
-					activity.status = activity.status;
+					if (activity != null)
+					{
+						activity.status = activity.status;
+					}
 
 					var list = (from oActivityRecord in activityRecords
 								let iCount = activityRecords.Count(i => i.phone.Equals(oActivityRecord.phone) && !i.status.Equals("100"))
@@ -144,6 +147,7 @@ namespace CalbeVio.ViewModels.Home.Calls
 
 							var myphone = (contact.phone == Settings.UserData.phone) ? Functions.MaskPhoneW_IntCode(oActivityRecord.phone) : contact.phone;
 							var tempList = tempActivityRecord.Where(i => i.phone.Equals(myphone)).ToList();
+							var firstRecord = tempList.FirstOrDefault() ?? oActivityRecord;
 							if (tempList.Any())
 							{
 								tempMissedCall = tempList.Count(i => i.status.Equals("100")).ToString();
@@ -160,9 +164,9 @@ namespace CalbeVio.ViewModels.Home.Calls
 								(contact.phone == Settings.UserData.phone) ? Functions.GetCallDateTime(oActivityRecord.date) : oActivityRecord.timestamp,
 								tempMissedCall,
 								Functions.IsMyContactSaved(contact),
-								TimeHelper.GetFormattedDateTimeApi(tempList.First().date),
-								tempList.First().actualDate,
-								TimeHelper.GetFormattedDateTimeApi(tempList.First().date)
+								TimeHelper.GetFormattedDateTimeApi(firstRecord.date),
+								firstRecord.actualDate,
+								TimeHelper.GetFormattedDateTimeApi(firstRecord.date)
 							);
 
 							oActivityRecord.IsHelperAvilable = true;
@@ -227,6 +231,7 @@ namespace CalbeVio.ViewModels.Home.Calls
 			catch (Exception exception)
 			{
 				ex.Error($"{DeclaringType} - RefreshCallList", exception);
+				OnPullRefreshCompleted();
 			}
 		}
 	}
