@@ -94,7 +94,8 @@ namespace CalbeVio.ViewModels.Home.Calls
 
                                 oActivityRecordsOut?.Add(oActivityRecord);
 
-                                await App.Instance.AppDatabase?.SaveItemAsync(oActivityRecord, isExisting);
+                                if (App.Instance.AppDatabase != null)
+                                    await App.Instance.AppDatabase.SaveItemAsync(oActivityRecord, isExisting);
                             }
                         }
 
