@@ -56,11 +56,11 @@ namespace CalbeVio.ViewModels.Home.Calls
                         })
                         select i).Reverse<CalbeVio.Helper.BravetoAPI.activityRecord>().Take<CalbeVio.Helper.BravetoAPI.activityRecord>(this.PageLength).ToList<CalbeVio.Helper.BravetoAPI.activityRecord>();
                     this.LstMissedCalls = new ObservableCollection<CalbeVio.Helper.BravetoAPI.activityRecord>(list2);
-                    if (this.LstMissedCalls.Count > 0)
+                    if (this.LstMissedCalls != null)
                     {
                         try
                         {
-                            this.IsMissedEmpty = false;
+                            this.IsMissedEmpty = this.LstMissedCalls.Count == 0;
                         }
                         catch (Exception exception1)
                         {
@@ -82,11 +82,11 @@ namespace CalbeVio.ViewModels.Home.Calls
                         })
                         select i).Reverse<CalbeVio.Helper.BravetoAPI.activityRecord>().Take<CalbeVio.Helper.BravetoAPI.activityRecord>(this.PageLength).ToList<CalbeVio.Helper.BravetoAPI.activityRecord>();
                     this.LstVoiceCalls = new ObservableCollection<CalbeVio.Helper.BravetoAPI.activityRecord>(list2);
-                    if (this.LstVoiceCalls.Count > 0)
+                    if (this.LstVoiceCalls != null)
                     {
                         try
                         {
-                            this.IsVoiceEmpty = false;
+                            this.IsVoiceEmpty = this.LstVoiceCalls.Count == 0;
                         }
                         catch (Exception exception3)
                         {
@@ -101,11 +101,11 @@ namespace CalbeVio.ViewModels.Home.Calls
                         from i in ((IEnumerable<CalbeVio.Helper.BravetoAPI.activityRecord>)list).Where<CalbeVio.Helper.BravetoAPI.activityRecord>((CalbeVio.Helper.BravetoAPI.activityRecord i) => i.dir == "OUTBOUND")
                         select i).Reverse<CalbeVio.Helper.BravetoAPI.activityRecord>().Take<CalbeVio.Helper.BravetoAPI.activityRecord>(this.PageLength).ToList<CalbeVio.Helper.BravetoAPI.activityRecord>();
                     this.LstOutCalls = new ObservableCollection<CalbeVio.Helper.BravetoAPI.activityRecord>(list2);
-                    if (this.LstOutCalls.Count > 0)
+                    if (this.LstOutCalls != null)
                     {
                         try
                         {
-                            this.IsOutEmpty = false;
+                            this.IsOutEmpty = this.LstOutCalls.Count == 0;
                         }
                         catch (Exception exception5)
                         {
@@ -127,11 +127,11 @@ namespace CalbeVio.ViewModels.Home.Calls
                         })
                         select i).Reverse<CalbeVio.Helper.BravetoAPI.activityRecord>().Take<CalbeVio.Helper.BravetoAPI.activityRecord>(this.PageLength).ToList<CalbeVio.Helper.BravetoAPI.activityRecord>();
                     this.LstInCalls = new ObservableCollection<CalbeVio.Helper.BravetoAPI.activityRecord>(list2);
-                    if (this.LstInCalls.Count > 0)
+                    if (this.LstInCalls != null)
                     {
                         try
                         {
-                            this.IsAllEmpty = false;
+                            this.IsAllEmpty = this.LstInCalls.Count == 0;
                         }
                         catch (Exception exception7)
                         {
@@ -153,11 +153,11 @@ namespace CalbeVio.ViewModels.Home.Calls
                         })
                         select i).Reverse<CalbeVio.Helper.BravetoAPI.activityRecord>().Take<CalbeVio.Helper.BravetoAPI.activityRecord>(this.PageLength).ToList<CalbeVio.Helper.BravetoAPI.activityRecord>();
                     this.LstBlockedCalls = new ObservableCollection<CalbeVio.Helper.BravetoAPI.activityRecord>(list2);
-                    if (this.LstBlockedCalls.Count > 0)
+                    if (this.LstBlockedCalls != null)
                     {
                         try
                         {
-                            this.IsBlockedEmpty = false;
+                            this.IsBlockedEmpty = this.LstBlockedCalls.Count == 0;
                         }
                         catch (Exception exception9)
                         {
