@@ -1036,7 +1036,7 @@ namespace CalbeVio.ViewModels.Home.Calls
 
                             await LocalDbInitLoading(App.Instance.AppStates.ActivePublicNumber, true);
                             await RefreshData(LoadNow,"", "Listen");
-                            LocalDbInitLoading(App.Instance.AppStates.ActivePublicNumber, true);
+                            await LocalDbInitLoading(App.Instance.AppStates.ActivePublicNumber, true);
                             FetchOutbound();
                         }
                         catch (Exception ex)
