@@ -246,12 +246,13 @@ namespace CalbeVio.ViewModels
                     {
                         if (status[1])
                         {
-                            Helper.AppSettings.DevicePhoneNumber = new string(FormatedPrivateNumber.Where(c => char.IsDigit(c)
+                            string newDeviceNumber = new string(FormatedPrivateNumber.Where(c => char.IsDigit(c)
                         || (c == '+') || c == '#' || c == ',').ToArray());
 
-                            status1 = await App.Instance?.BravetoAPI?.TDMCallUpdate(Helper.AppSettings.DevicePhoneNumber, Helper.AppSettings.PushSandBox);
+                            status1 = await App.Instance?.BravetoAPI?.TDMCallUpdate(newDeviceNumber, Helper.AppSettings.PushSandBox);
                             if (status1 != null && status1[0] && status1[1])
                             {
+                                Helper.AppSettings.DevicePhoneNumber = newDeviceNumber;
                                 await AppSettings.Save();
                                 App.Instance.oAppSettingsPage.oAppSettingsPageViewModel.DevicePhoneNumber = Helper.AppSettings.DevicePhoneNumber;
                                 App.Instance.oAppSettingsPage.oAppSettingsPageViewModel.OnPropertyChanged(nameof(App.Instance.oAppSettingsPage.oAppSettingsPageViewModel.DevicePhoneNumber));
@@ -269,6 +270,11 @@ namespace CalbeVio.ViewModels
                                     Navigation.InsertPageBefore(App.Instance.oMasterDetailedPage, App.Instance.oLinkYourMobilePage);
                                     await Navigation.PopAsync();
                                 }
+                            }
+                            else
+                            {
+                                Helper.Utilities.HideUserDialog();
+                                await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("Please try again...", "", "OK");
                             }
                         }
                         else
@@ -294,6 +300,7 @@ namespace CalbeVio.ViewModels
             catch (Exception ex)
             {
                 Logger.Error(ex);
+                Helper.Utilities.ToastMessage("Please try again...");
             }
             finally
             {
@@ -418,6 +425,8 @@ namespace CalbeVio.ViewModels
             catch (Exception ex)
             {
                 Logger.Error(ex);
+                Helper.Utilities.HideUserDialog();
+                Helper.Utilities.ToastMessage("Please try again...");
             }
         }
 
