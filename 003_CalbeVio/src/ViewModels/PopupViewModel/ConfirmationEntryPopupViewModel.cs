@@ -273,6 +273,14 @@ namespace CalbeVio.ViewModels.PopupViewModel
                         }
                         return;
                     }
+                    else
+                    {
+                        Utilities.ToastMessage("Something went wrong. Please try again...");
+                    }
+                }
+                else
+                {
+                    Utilities.ToastMessage("Type confirm to continue");
                 }
 
             }
