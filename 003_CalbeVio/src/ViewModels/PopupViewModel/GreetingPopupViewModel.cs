@@ -207,6 +207,7 @@ namespace CalbeVio.ViewModels.PopupViewModel
                 {
                     if ((GreetingText).Length == 0)
                     {
+                        SaveGreetingTextEnabled = false;
                         EditorBorderColor = Color.FromHex("#C4C4C4");
                         LabelConstraint = string.Empty;
                     }
@@ -442,7 +443,7 @@ namespace CalbeVio.ViewModels.PopupViewModel
                         {
                             oConfigureDetails = App.Instance.oConfigurePage.oConfigurePageViewModel.oAllConfigureDetails = ConfigureDetails.Result;
                         }
-                    });
+                    }, System.Threading.Tasks.TaskScheduler.FromCurrentSynchronizationContext());
 
                 }
                 else
