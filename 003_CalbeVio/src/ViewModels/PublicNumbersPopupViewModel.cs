@@ -154,6 +154,8 @@ namespace CalbeVio.ViewModels
 
         async void NumberSelected(object obj)
         {
+            string previousNumber = null;
+            bool numberChanged = false;
             try
             {
                 if (!Utilities.NetworkConnected())
@@ -171,6 +173,8 @@ namespace CalbeVio.ViewModels
                         {
                             App.Instance.oConfigurePage.oConfigurePageViewModel.SaveVisible = false;
                         }
+                        previousNumber = App.Instance.oConfigurePage.oConfigurePageViewModel.ActiveSelectedPublicNumber;
+                        numberChanged = true;
                         App.Instance.oConfigurePage.oConfigurePageViewModel.ActiveSelectedPublicNumber = item.number;
                         foreach (var item2 in LstPublicNumbers)
                         {
@@ -191,7 +195,7 @@ namespace CalbeVio.ViewModels
                                 await App.Instance.oConfigurePage.oConfigurePageViewModel.GetBlockCallerList(item.number);
                             }
                             var ConfigureDetailsCleaner = App.Instance.oConfigurePage.oConfigurePageViewModel;
-                            ConfigureDetailsCleaner.oAllConfigureDetails = await App.Instance.BravetoAPI.GetConfigureDetails(item.number);
+                            ConfigureDetailsCleaner.oAllConfigureDetails = await App.Instance.BravetoAPI.GetConfigureDetails(item.number) ?? throw new InvalidOperationException("No configure details for " + item.number);
                             ConfigureDetailsCleaner = null;
                             await App.Instance.oConfigurePage.oConfigurePageViewModel.StatusUpdate(App.Instance.oConfigurePage.oConfigurePageViewModel.oAllConfigureDetails);
                         }
@@ -214,6 +218,16 @@ namespace CalbeVio.ViewModels
             {
                 Utilities.HideUserDialog();
                 Logger.Error(ex);
+                if (numberChanged)
+                {
+                    App.Instance.oConfigurePage.oConfigurePageViewModel.ActiveSelectedPublicNumber = previousNumber;
+                    foreach (var item2 in LstPublicNumbers)
+                    {
+                        item2.IsChecked = item2.number == previousNumber;
+                    }
+                    App.Instance.oConfigurePage.oConfigurePageViewModel.TempActivePublicNumbersList = new List<VirtualNumberWithDetail>(LstPublicNumbers);
+                    Utilities.ToastMessage("Unable to load details for the selected number.");
+                }
             }
         }
     }
