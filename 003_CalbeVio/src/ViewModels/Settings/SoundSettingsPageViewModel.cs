@@ -261,6 +261,7 @@ AppStates.StateChanges.UnAuthenticated.ToString(), async (x) =>
                 {
                     OnPropertyChanged(Property.Name);
                 }
+                OnPropertyChanged(nameof(SoundsVolumePercent));
             }
             catch (Exception ex)
             {
