@@ -186,6 +186,7 @@ namespace CalbeVio.ViewModels.Settings
             try
             {
                 voIPToggleEnabled = false;
+                OnPropertyChanged(nameof(VoIPToggleEnabled));
                 Utilities.ShowUserDialog(Register ? AppStrings.TurningOnVoIP : AppStrings.TurningOffVoIP);
                 await App.Instance.AppVoIP.RegisterVoIP(Register, AppStates.VoIPPageType.Settings);
                 OnPropertyChanged(nameof(VoIPEnabled));
@@ -194,6 +195,7 @@ namespace CalbeVio.ViewModels.Settings
             {
                 Utilities.HideUserDialog();
                 voIPToggleEnabled = true;
+                OnPropertyChanged(nameof(VoIPToggleEnabled));
                 Logger.Error(ex);
             }
         }
@@ -247,7 +249,7 @@ namespace CalbeVio.ViewModels.Settings
                 IsBusy = true;
 
                 foreach (var Property in typeof(TestSettingsPageViewModel).GetProperties(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public).Where
-                    (c => c.CanWrite))
+                    (c => c.CanRead))
                 {
                     OnPropertyChanged(Property.Name);
                 }
