@@ -204,7 +204,7 @@ namespace CalbeVio.ViewModels.Settings
             {
                 this.View = View;
 
-                RefreshDataCommand = new Command<int>(async x => await RefreshData());
+                RefreshDataCommand = new Command(async () => await RefreshData());
 
                 // The page is cleared when AppStates announces UnAuthenticated.
                 MessagingCenter.Subscribe<AppStates>(this, AppStates.StateChanges.UnAuthenticated.ToString(), async x => await Clear());
