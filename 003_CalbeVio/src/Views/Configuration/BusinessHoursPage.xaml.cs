@@ -33,6 +33,11 @@ namespace CalbeVio.Views.Configuration
                     App.Instance.BravetoAPI.GetConfigureDetails(App.Instance.oConfigurePage.oConfigurePageViewModel.ActiveSelectedPublicNumber)
                         .ContinueWith(ConfigureDetails =>
                         {
+                            if (ConfigureDetails.IsFaulted || ConfigureDetails.IsCanceled)
+                            {
+                                Logger.Error(ConfigureDetails.Exception);
+                                return;
+                            }
                             if (ConfigureDetails.Result != null)
                             {
                                 App.Instance.oMyNumbersPage.myNumbersViewModel.oConfigureDetails = ConfigureDetails.Result;
