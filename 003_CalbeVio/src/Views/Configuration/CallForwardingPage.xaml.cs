@@ -59,7 +59,9 @@ namespace CalbeVio.Views.Configuration
                 {
                     App.Instance.BravetoAPI.GetConfigureDetails(App.Instance.oConfigurePage.oConfigurePageViewModel.ActiveSelectedPublicNumber).ContinueWith((ConfigureDetails) =>
                     {
-                        if (ConfigureDetails.Result != null)
+                        if (ConfigureDetails.IsFaulted)
+                            Logger.Error(ConfigureDetails.Exception);
+                        else if (!ConfigureDetails.IsCanceled && ConfigureDetails.Result != null)
                         {
                             App.Instance.oConfigurePage.oConfigurePageViewModel.oAllConfigureDetails = ConfigureDetails.Result;
                             App.Instance.oConfigurePage.oConfigurePageViewModel.ResetAudioResponse("Call\nForwarding");
