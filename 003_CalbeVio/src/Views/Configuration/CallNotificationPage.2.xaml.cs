@@ -17,6 +17,11 @@ namespace CalbeVio.Views.Configuration
                     App.Instance.oConfigurePage.oConfigurePageViewModel.GetListHeight("Call Notification");
                     App.Instance.BravetoAPI.GetConfigureDetails(App.Instance.oConfigurePage.oConfigurePageViewModel.ActiveSelectedPublicNumber).ContinueWith(ConfigureDetails =>
                     {
+                        if (ConfigureDetails.IsFaulted || ConfigureDetails.IsCanceled)
+                        {
+                            Logger.Error(ConfigureDetails.Exception);
+                            return;
+                        }
                         if (ConfigureDetails.Result != null)
                         {
                             App.Instance.oConfigurePage.oConfigurePageViewModel.oAllConfigureDetails = ConfigureDetails.Result;
