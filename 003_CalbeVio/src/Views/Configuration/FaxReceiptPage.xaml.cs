@@ -33,6 +33,7 @@ namespace CalbeVio.Views.Configuration
 
         protected override async void OnParentSet()
         {
+            base.OnParentSet();
             try
             {
                 if (this.BindingContext is ConfigurePageViewModel viewModel && viewModel.PublicNumberList.Count <= 0)
