@@ -60,6 +60,11 @@ namespace CalbeVio.Views.Configuration
                     App.Instance.BravetoAPI.GetConfigureDetails(App.Instance.oConfigurePage.oConfigurePageViewModel.ActiveSelectedPublicNumber).
                    ContinueWith(delegate (System.Threading.Tasks.Task<CalbeVio.Helper.BravetoAPI.ConfigureDetails> ConfigureDetails)
                    {
+                       if (ConfigureDetails.IsFaulted)
+                       {
+                           Logger.Error(ConfigureDetails.Exception);
+                           return;
+                       }
                        if (ConfigureDetails.Result != null)
                        {
                            App.Instance.oConfigurePage.oConfigurePageViewModel.oAllConfigureDetails = ConfigureDetails.Result;
