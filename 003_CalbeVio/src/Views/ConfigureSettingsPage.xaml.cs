@@ -51,7 +51,7 @@ namespace CalbeVio.Views
                 if (Parent != null)
                 {
                    
-                    App.Instance.BravetoAPI.GetConfigureDetails(App.Instance.oConfigurePage.oConfigurePageViewModel.ActiveSelectedPublicNumber)
+                    await App.Instance.BravetoAPI.GetConfigureDetails(App.Instance.oConfigurePage.oConfigurePageViewModel.ActiveSelectedPublicNumber)
                         .ContinueWith(ConfigureDetails =>
                         {
                             if (ConfigureDetails.Result != null)
@@ -67,7 +67,7 @@ namespace CalbeVio.Views
                     {
                         if (App.Instance.oConfigurePage.oConfigurePageViewModel.SaveVisible)
                         {
-                            App.Instance.oConfigurePage.oConfigurePageViewModel.NickName = App.Instance.oConfigurePage.oConfigurePageViewModel.oAllConfigureDetails.alias;
+                            App.Instance.oConfigurePage.oConfigurePageViewModel.NickName = App.Instance.oConfigurePage.oConfigurePageViewModel.oAllConfigureDetails?.alias ?? "";
                             App.Instance.oConfigurePage.oConfigurePageViewModel.SaveVisible = false;
                             nickName.Unfocus();
                         }
