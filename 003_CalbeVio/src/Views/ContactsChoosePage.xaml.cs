@@ -180,6 +180,7 @@ namespace CalbeVio.Views
                 else
                 {
                     lvContacts.ItemsSource = oContactsChoosePageViewModel.ItemsGrouped;
+                    isRecordsVisible.IsVisible = oContactsChoosePageViewModel.IsRecordsVisible;
                 }
             }
             catch (Exception ex)
