@@ -161,6 +161,7 @@ namespace CalbeVio.Views
                 else
                 {
                     lvContacts.ItemsSource = oContactsPageViewModel.ItemsGrouped;
+                    isRecordsVisible.IsVisible = oContactsPageViewModel.IsRecordsVisible;
                 }
             }
             catch (Exception ex)
