@@ -159,6 +159,7 @@ namespace CalbeVio.Views.Menu
                         // is already showing. The switch is posted to the main thread, so it runs
                         // after the stack reset has been queued.
                         if (App.Instance.oMessageNavPage != null
+                            && Children.Contains(App.Instance.oMessageNavPage)
                             && CurrentPage != App.Instance.oMessageNavPage 
                             && CurrentPage != App.Instance.oChatPage)
                         {
