@@ -50,7 +50,7 @@ namespace CalbeVio.Views.Menu
                 }
              
 
-                var bSent = AppEmail.SendLogsEmail(Convert.ToInt32(App.Instance.BravetoAPI.oUser?.accountNo), App.Instance.BravetoAPI.oUser.userName, filenames);
+                var bSent = AppEmail.SendLogsEmail(Convert.ToInt32(App.Instance.BravetoAPI.oUser?.accountNo), App.Instance.BravetoAPI.oUser?.userName, filenames);
 
                 if (bSent == true)
                 {
