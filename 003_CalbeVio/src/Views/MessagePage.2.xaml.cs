@@ -228,7 +228,9 @@ namespace CalbeVio.Views
 
         void lvSMSList_ItemSelected(System.Object sender, Xamarin.Forms.SelectedItemChangedEventArgs e)
         {
+            if (e.SelectedItem == null) return;
             ((SMSListViewModel)BindingContext).ReadSMSCommand.Execute(e.SelectedItem);
+            lvSMSList.SelectedItem = null;
         }
 
         #endregion
