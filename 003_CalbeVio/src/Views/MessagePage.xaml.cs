@@ -126,7 +126,7 @@ namespace CalbeVio.Views
                         if (oMessagePageViewModel?.Items != null && oMessagePageViewModel.Items.Count > 3)
                         {
                             if (lvSMSList?.ItemsSource != null)
-                                lvSMSList.ScrollTo(oMessagePageViewModel.Items.First(), oMessagePageViewModel.Items.First(), ScrollToPosition.Start, false);
+                                lvSMSList.ScrollTo(oMessagePageViewModel.Items.First(), ScrollToPosition.Start, false);
                         }
                     }
                     catch (Exception ex)
