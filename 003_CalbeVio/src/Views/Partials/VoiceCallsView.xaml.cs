@@ -146,7 +146,7 @@ namespace CalbeVio.Views.Partials
                     {
                         int count = swipeViews.Count;
                         if (swipeViews.Count > 1)
-                            for (int i = 0; i < count; i++)
+                            for (int i = count - 1; i >= 0; i--)
                             {
                                 if (i < count - 1)
                                 {
@@ -158,7 +158,7 @@ namespace CalbeVio.Views.Partials
                     else
                     {
                         int count = swipeViews.Count;
-                        for (int i = 0; i < count; i++)
+                        for (int i = count - 1; i >= 0; i--)
                         {
                             swipeViews[i].Close();
                             swipeViews.Remove(swipeViews[i]);
@@ -173,7 +173,7 @@ namespace CalbeVio.Views.Partials
                     {
                         if (e.IsOpen)
                         {
-                            for (int i = 0; i < count; i++)
+                            for (int i = count - 1; i >= 0; i--)
                             {
                                 if (i < count - 1)
                                 {
@@ -206,7 +206,7 @@ namespace CalbeVio.Views.Partials
                 int count = swipeViews.Count;
                 if (swipeViews.Count > 0)
                 {
-                    for (int i = 0; i < count; i++)
+                    for (int i = count - 1; i >= 0; i--)
                     {
                         if (!view.Equals(swipeViews[i]))
                         {
@@ -226,7 +226,7 @@ namespace CalbeVio.Views.Partials
                 if (swipeViews.Count > 1)
                 {
                     count = swipeViews.Count;
-                    for (int i = 0; i < count; i++)
+                    for (int i = count - 1; i >= 0; i--)
                     {
                         if (i < count - 1)
                         {
