@@ -86,6 +86,8 @@ namespace CalbeVio.Views
         protected override SizeRequest OnMeasure(double widthConstraint, double heightConstraint)
         {
             ResetView();
+            if (Content != null)
+                ResetView2();
             return base.OnMeasure(widthConstraint, heightConstraint);
         }
 
