@@ -43,6 +43,7 @@ public partial class ConfirmationEntryPopup : Rg.Plugins.Popup.Pages.PopupPage
             else if (oConfirmationEntryPopupViewModel.EntryText.Length == 0)
             {
                 ConfirmImage.IsVisible = false;
+                oConfirmationEntryPopupViewModel.RemoveBtnEnabled = false;
             }
             else
             {
