@@ -32,7 +32,7 @@ namespace CalbeVio.Views
                 }
                 
                 if (AppEmail.SendLogsEmail(Convert.ToInt32(App.Instance.BravetoAPI.oUser?.accountNo),
-                    App.Instance.BravetoAPI.oUser.userName, lFile))
+                    App.Instance.BravetoAPI.oUser?.userName, lFile))
                 {
                     App.Instance.AppAudio.Play(AppSettings.Whoosh1, AppAudio.SoundType.Default, false);
                     await DisplayAlert("", "Logs sent!", "OK");
