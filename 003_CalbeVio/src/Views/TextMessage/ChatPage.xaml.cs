@@ -291,12 +291,12 @@ namespace CalbeVio.Views.TextMessage
                                 }
                             case "Open":
                                 {
-                                    Xamarin.Forms.Device.OpenUri(new System.Uri(splitAction[1].ToLower()));
+                                    Xamarin.Forms.Device.OpenUri(new System.Uri(splitAction[1]));
                                     break;
                                 }
                             case "Send":
                                 {
-                                    Xamarin.Forms.Device.OpenUri(new Uri("mailto:" + splitAction[1]));
+                                    Xamarin.Forms.Device.OpenUri(new Uri("mailto:" + splitAction[splitAction.Length - 1]));
                                     break;
                                 }
                             default:
