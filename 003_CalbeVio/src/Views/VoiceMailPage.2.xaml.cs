@@ -14,15 +14,15 @@ namespace CalbeVio.Views
                 if (Parent != null)
                 {
                     OnPageAppeared = true;
-                    App.Instance.BravetoAPI.GetConfigureDetails(App.Instance.oConfigurePage.oConfigurePageViewModel.ActiveSelectedPublicNumber).ContinueWith((ConfigureDetails) =>
+                    var ConfigureDetails = await App.Instance.BravetoAPI.GetConfigureDetails(App.Instance.oConfigurePage.oConfigurePageViewModel.ActiveSelectedPublicNumber);
                     {
-                        if (ConfigureDetails.Result != null)
+                        if (ConfigureDetails != null)
                         {
-                            App.Instance.oConfigurePage.oConfigurePageViewModel.oAllConfigureDetails = ConfigureDetails.Result;
+                            App.Instance.oConfigurePage.oConfigurePageViewModel.oAllConfigureDetails = ConfigureDetails;
                             App.Instance.oConfigurePage.oConfigurePageViewModel.ResetAudioResponse("VoiceMail");
                             App.Instance.oConfigurePage.oConfigurePageViewModel.StatusUpdate(App.Instance.oConfigurePage.oConfigurePageViewModel.oAllConfigureDetails);
                         }
-                    });
+                    }
                     if (App.Instance.oConfigurePage.oConfigurePageViewModel.oAllConfigureDetails.routeCallSubTreatment == 16 || App.Instance.oConfigurePage.oConfigurePageViewModel.oAllConfigureDetails.routeCallSubTreatment == 4)
                     {
                         App.Instance.oConfigurePage.oConfigurePageViewModel.IsVoiceMailEnabled = false;
