@@ -40,7 +40,7 @@ namespace CalbeVio.Droid.Classes
             {
                 Logger.Debug("");
                 // creates a new insert intent for a contact
-                var activity = Android.App.Application.Context as Activity;
+                var activity = Xamarin.Forms.Forms.Context as Activity;
                 Intent contactAddIntent = new Intent(Intent.ActionInsert);
                 contactAddIntent.SetType(Android.Provider.ContactsContract.Contacts.ContentType);
                 // sets a new name
@@ -386,6 +386,8 @@ namespace CalbeVio.Droid.Classes
             {
                 string[] projection = { ContactsContract.Contacts.InterfaceConsts.LookupKey, ContactsContract.Contacts.InterfaceConsts.DisplayName };
                 ICursor resolver = Android.App.Application.Context.ContentResolver.Query(ContactsContract.Contacts.ContentUri, projection, null, null, null);
+                try
+                {
                 while (resolver != null && resolver.MoveToNext())
                 {
                     var lookupkey = resolver.GetString(0);
@@ -399,7 +401,11 @@ namespace CalbeVio.Droid.Classes
 
                     }
                 }
-                resolver.Close();
+                }
+                finally
+                {
+                    resolver?.Close();
+                }
             }
             catch (System.Exception e)
             {
