@@ -1,6 +1,7 @@
 // Stand-in for the Xamarin.AndroidX.Core binding: NotificationCompat.Builder and NotificationManagerCompat (which build and
-// post Android.App notifications through the phone's NotificationManager), ContextCompat and ActivityCompat.
+// post Android.App notifications through the phone's NotificationManager), ContextCompat, ActivityCompat and FileProvider.
 using System;
+using System.Linq;
 using Android.App;
 using Android.Content;
 using Android.Content.PM;
@@ -84,5 +85,40 @@ namespace AndroidX.Core.Content
         public static Permission CheckSelfPermission(Context context, string permission) => context.CheckSelfPermission(permission);
         public static Drawable GetDrawable(Context context, int id) => context.GetDrawable(id);
         public static void StartForegroundService(Context context, Intent intent) => context.StartForegroundService(intent);
+    }
+
+    /// <summary>Gives a file a content:// URI as AndroidX's FileProvider does: the manifest's provider with that authority
+    /// names its paths resource (meta-data android.support.FILE_PROVIDER_PATHS), the file must lie under one of its roots,
+    /// and the URI is content://AUTHORITY/ROOT-NAME/PATH-UNDER-ROOT (the manifest and Resources/xml beside the app).</summary>
+    public class FileProvider : Java.Lang.Object
+    {
+        public static Android.Net.Uri GetUriForFile(Context context, string authority, Java.IO.File file)
+        {
+            System.Xml.Linq.XNamespace android = "http://schemas.android.com/apk/res/android";
+            string Beside(string relative) => new[] { AppContext.BaseDirectory, System.IO.Directory.GetCurrentDirectory() }
+                .Select(d => System.IO.Path.Combine(d, relative)).FirstOrDefault(System.IO.File.Exists);
+            var manifest = Beside(System.IO.Path.Combine("Properties", "AndroidManifest.xml"));
+            var provider = manifest == null ? null : System.Xml.Linq.XDocument.Load(manifest).Descendants("provider")
+                .FirstOrDefault(p => (string)p.Attribute(android + "authorities") == authority);
+            var resource = (string)provider?.Elements("meta-data")
+                .FirstOrDefault(m => (string)m.Attribute(android + "name") == "android.support.FILE_PROVIDER_PATHS")?.Attribute(android + "resource");
+            var paths = resource == null ? null : Beside(System.IO.Path.Combine("Resources", "xml", resource.Substring("@xml/".Length) + ".xml"));
+            if (paths == null) throw new IllegalArgumentException("Couldn't find meta-data for provider with authority " + authority);
+            var path = System.IO.Path.GetFullPath(file.AbsolutePath);
+            foreach (var root in System.Xml.Linq.XDocument.Load(paths).Root.Elements()
+                .Select(e => (Name: (string)e.Attribute("name"), Dir: System.IO.Path.GetFullPath(System.IO.Path.Combine(e.Name.LocalName switch
+                {
+                    "external-path" => Android.OS.Environment.ExternalStorageDirectory.AbsolutePath,
+                    "external-media-path" => context.GetExternalMediaDirs()[0].AbsolutePath,
+                    "files-path" => context.FilesDir.AbsolutePath,
+                    "cache-path" => context.CacheDir.AbsolutePath,
+                    _ => throw new IllegalArgumentException("Unknown paths element " + e.Name.LocalName),
+                }, (string)e.Attribute("path") ?? "")).TrimEnd('/')))
+                .OrderByDescending(r => r.Dir.Length))
+                if (path.StartsWith(root.Dir + "/", StringComparison.Ordinal))
+                    return Android.Net.Uri.Parse("content://" + authority + "/" + Android.Net.Uri.Encode(root.Name) + "/"
+                        + Android.Net.Uri.Encode(path.Substring(root.Dir.Length + 1), "/"));
+            throw new IllegalArgumentException("Failed to find configured root that contains " + path);
+        }
     }
 }

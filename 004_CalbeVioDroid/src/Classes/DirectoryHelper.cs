@@ -234,11 +234,11 @@ namespace CalbeVio.Droid.Classes
 
 
                 Android.Net.Uri android_uri =
-                    Android.Net.Uri.FromFile(file);
+                    FileProvider.GetUriForFile(Android.App.Application.Context, Android.App.Application.Context.PackageName + ".fileprovider", file);
 
                 Intent intent = new Intent(Intent.ActionView);
                 // NewTask lets the viewer start in its own task.
-                intent.SetFlags(ActivityFlags.NewTask);
+                intent.SetFlags(ActivityFlags.NewTask | ActivityFlags.GrantReadUriPermission);
 
                 //Get MimiType From mimiTypeMap Class
                 String mimeType = MimeTypeMap.Singleton.GetMimeTypeFromExtension(MimeTypeMap.GetFileExtensionFromUrl(android_uri.ToString()).ToLower());
