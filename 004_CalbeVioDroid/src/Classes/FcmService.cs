@@ -299,8 +299,8 @@ namespace CalbeVio.Droid.Classes
                 if (contactExists && lookupCursor.MoveToFirst())
                 {
                     rawContactId = lookupCursor.GetString(lookupCursor.GetColumnIndex(ContactsContract.Contacts.InterfaceConsts.Id));
-                    lookupCursor.Close();
                 }
+                lookupCursor?.Close();
 
             }
             catch (Exception ex) { LogService.ErrorLog(TAG, ex); Logger.Error(ex); }
@@ -323,8 +323,8 @@ namespace CalbeVio.Droid.Classes
                 if (lookupCursor != null && lookupCursor.MoveToFirst())
                 {
                     displayName = lookupCursor.GetString(lookupCursor.GetColumnIndex(ContactsContract.Contacts.InterfaceConsts.DisplayName));
-                    lookupCursor.Close();
                 }
+                lookupCursor?.Close();
             }
             catch (Exception ex) { LogService.ErrorLog(TAG, ex); Logger.Error(ex); }
             return displayName;
