@@ -65,7 +65,8 @@ namespace CalbeVio.Droid.Renderers
                     var control = Control;
                     // Iconified then SetIconifiedByDefault(false) leaves the search field
                     // expanded.
-                    control.Iconified = true;
+                    if (control.Iconified)
+                        control.Iconified = true;
                     control.SetIconifiedByDefault(false);
 
                     int closeID = Context.Resources.GetIdentifier("android:id/search_close_btn", null, null);
