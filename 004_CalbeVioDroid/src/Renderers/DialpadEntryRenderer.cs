@@ -39,6 +39,11 @@ namespace CalbeVio.Droid.Renderers
 
             try
             {
+                if (e.OldElement is EntryBorder oldEntryBorder)
+                {
+                    oldEntryBorder.PropertyChanging -= OnPropertyChanging;
+                }
+
                 // Setup runs only on first attach. An element swap or detach returns here, so the
                 // focus handler is subscribed at most once per renderer.
                 if (e.OldElement != null || e.NewElement == null)
