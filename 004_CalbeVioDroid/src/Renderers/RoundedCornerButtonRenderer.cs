@@ -74,7 +74,7 @@ namespace CalbeVio.Droid.Renderers
                 if (e.PropertyName == RoundedCornerButton.CurvedBackgroundColorProperty.PropertyName)
                 {
                     _gradientBackground.SetColor((int)formsButton.CurvedBackgroundColor.ToAndroid());
-                    _gradientBackground.SetStroke(2, formsButton.BorderColor.ToAndroid());
+                    _gradientBackground.SetStroke(3, formsButton.BorderColor.ToAndroid());
                 }
             }
             catch (Exception ex)
