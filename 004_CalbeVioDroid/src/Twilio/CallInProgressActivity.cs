@@ -8,6 +8,7 @@ using CalbeVio.Droid.Classes;
 using CalbeVio.Interfaces.Twilio;
 using Xamarin.Twilio.AudioSwitch;
 using System;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using TwilioVoice;
@@ -118,7 +119,7 @@ namespace CalbeVio.Droid.Twilio
                             case "B": Digit = 13; break;
                             case "C": Digit = 14; break;
                             case "D": Digit = 15; break;
-                            case "FLASH": Digit = 15; break;
+                            case "FLASH": return;
                             case "0":
                             case "1":
                             case "2":
@@ -137,7 +138,7 @@ namespace CalbeVio.Droid.Twilio
 
                         if (activeCall != null)
                         {
-                            activeCall.SendDigits(Digit.ToString());
+                            activeCall.SendDigits(Digit < 10 ? Digit.ToString() : DTMF);
                         }
                     }
                     catch (Exception ex)
@@ -193,7 +194,7 @@ namespace CalbeVio.Droid.Twilio
                     activeCall.Mute(isMicMuted);
                 }
 
-                isMicMuted = activeCall.IsMuted;
+                isMicMuted = activeCall?.IsMuted ?? !isMicMuted;
                 micBtn.SetImageResource(isMicMuted ? Resource.Drawable.ic_mute : Resource.Drawable.ic_unmute);
             }
             catch (Exception ex)
@@ -213,7 +214,7 @@ namespace CalbeVio.Droid.Twilio
 
                 if (isSpeakerEnabled)
                 {
-                    var speakerphone = audioDevices[1];
+                    var speakerphone = audioDevices.First(d => d is Xamarin.Twilio.AudioSwitch.AudioDevice.Speakerphone);
                     audioSwitch.SelectDevice(speakerphone);
                 }
                 else
@@ -271,7 +272,7 @@ namespace CalbeVio.Droid.Twilio
                     activeCall.Hold(isOnHold);
                 }
 
-                isOnHold = activeCall.IsOnHold;
+                isOnHold = activeCall?.IsOnHold ?? !isOnHold;
                 holdBtn.SetImageResource(isOnHold ? Resource.Drawable.ic_hold : Resource.Drawable.ic_play);
 
             }
@@ -346,6 +347,8 @@ namespace CalbeVio.Droid.Twilio
             try
             {
                 LogService.DebugLog(TAG, "override OnDestroy");
+                twilioListener.eonConnected -= OTwilioEvents_eonConnected;
+                tmrDurarionTimer?.Dispose();
                 audioSwitch.Stop();
                 base.OnDestroy();
             }
