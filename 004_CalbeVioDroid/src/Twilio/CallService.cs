@@ -211,9 +211,24 @@ namespace CalbeVio.Droid.Twilio
 
                 if (loudSpeakerStatus)
                 {
-                    AudioDevice speakerphone = audioDevices[1];
-                    MainActivity.mainContext.audioSwitch.SelectDevice(speakerphone);
-                    status = 1;
+                    AudioDevice speakerphone = null;
+                    foreach (AudioDevice device in audioDevices)
+                    {
+                        if (device is AudioDevice.Speakerphone)
+                        {
+                            speakerphone = device;
+                            break;
+                        }
+                    }
+                    if (speakerphone != null)
+                    {
+                        MainActivity.mainContext.audioSwitch.SelectDevice(speakerphone);
+                        status = 1;
+                    }
+                    else
+                    {
+                        status = -1;
+                    }
                 }
                 else
                 {
