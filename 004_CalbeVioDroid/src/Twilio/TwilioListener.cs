@@ -250,7 +250,7 @@ namespace CalbeVio.Droid.Twilio
 
                 var IsAlive = MainActivity.mainContext == null || MainActivity.mainContext.IsFinishing ? false : true;
 
-                if (!IsAlive)
+                if (!IsAlive && CallInProgressActivity.context != null)
                 {
                     CallInProgressActivity.context.feedbackText.Text = "Reconnecting...";
                     CallInProgressActivity.context.feedbackText.Visibility = Android.Views.ViewStates.Visible;
@@ -276,7 +276,7 @@ namespace CalbeVio.Droid.Twilio
 
                 var IsAlive = MainActivity.mainContext == null || MainActivity.mainContext.IsFinishing ? false : true;
 
-                if (!IsAlive)
+                if (!IsAlive && CallInProgressActivity.context != null)
                 {
                     CallInProgressActivity.context.feedbackText.Text = "";
                     CallInProgressActivity.context.feedbackText.Visibility = Android.Views.ViewStates.Gone;
