@@ -77,5 +77,17 @@ namespace CalbeVio.Tests
             device.Send("back");
             Assert.Contains("row: Web Phone | pat@calbevio.test", device.Send("tap Call Forwarding"));
         }
+
+        [Fact]
+        public void A_notification_address_with_capitals_is_saved_on_the_server()
+        {
+            using var device = server.SignedInAndLinked("5185550144");
+            OpenConfiguration(device);
+            device.Send("tap Call Notification");
+            var entry = Regex.Match(device.Send("tap Add new email address"), @"\[(\d+)\] entry ""E-mail address"": *\r?\n").Groups[1].Value;
+            device.Send("type " + entry + " Front.Desk@Rivera.EXAMPLE");
+            device.Send("tap Save");
+            Assert.Equal("pat@calbevio.test,Front.Desk@Rivera.EXAMPLE", MainOffice().GetProperty("forwardingEmail").GetString());
+        }
     }
 }
