@@ -280,7 +280,7 @@ namespace CalbeVio.Views
                         }
 
                         // Call Mode Selection
-                        if (AppSettings.TDMEnabled && !AppSettingsPageViewModel.voipDefault)
+                        if (AppSettings.TDMEnabled && (!AppSettingsPageViewModel.voipDefault || !AppSettings.VoIPEnabled))
                         {
                             await DevicePermissions.QueryPermissions(AppStates.PermissionType.Phone);
 
