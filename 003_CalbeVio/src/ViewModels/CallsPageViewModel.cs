@@ -2004,7 +2004,7 @@ namespace CalbeVio.ViewModels
                             return;
                         }
 
-                        if (AppSettings.TDMEnabled && !AppSettingsPageViewModel.voipDefault)
+                        if (AppSettings.TDMEnabled && (!AppSettingsPageViewModel.voipDefault || !AppSettings.VoIPEnabled))
                         {
                             await Helper.DevicePermissions.QueryPermissions(AppStates.PermissionType.Phone);
                             if (Helper.DevicePermissions.oPermissionPhone == Plugin.Permissions.Abstractions.PermissionStatus.Granted)
