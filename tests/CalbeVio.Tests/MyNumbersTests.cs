@@ -101,5 +101,26 @@ namespace CalbeVio.Tests
             Assert.Contains("row: Number | (206) 555-0321", screen);
             Assert.Contains("label: Upgrade your plan", buyer.Send("tap 1"));
         }
+
+        [Fact]
+        public void Unselecting_a_searched_number_releases_its_own_reservation()
+        {
+            var seed = Path.GetTempFileName();
+            File.WriteAllText(seed, File.ReadAllText(Path.Combine(DeviceSession.Root, "tests", "CalbeVio.Tests", "seed-one-more-number.json")).Replace("\"pnMaximum\": 1", "\"pnMaximum\": 2"));
+            using var server = new ServerFixture(seed);
+            using var buyer = server.SignedInAndLinked("5185550164");
+            buyer.Send("menu");
+            buyer.Send("select My Numbers");
+            buyer.Send("tap 1");
+            buyer.Send("type Area 206");
+            var screen = buyer.Send("tap Search");
+            screen = Tap(buyer, screen, "button: (206) 555-0321");
+            screen = Tap(buyer, screen, "button: (206) 555-0320");
+            Assert.Contains("label: 2 selected", screen);
+            screen = Tap(buyer, screen, "button: (206) 555-0321");
+            Assert.Contains("label: 1 selected", screen);
+            var reserved = JsonDocument.Parse(server.State()).RootElement.GetProperty("reservations").EnumerateObject().Select(r => r.Value.GetString());
+            Assert.Equal(new[] { "2065550320" }, reserved);
+        }
     }
 }
