@@ -27,6 +27,20 @@ namespace CalbeVio.Tests
         }
 
         [Fact]
+        public void An_e_mail_and_a_web_address_in_a_text_open_as_written()
+        {
+            using var device = server.SignedInAndLinked("5185550144");
+            device.Send("tap Message");
+            device.Send("select Jordan Lee");
+            device.Send("type Type your message here Mail sam@example.com or see https://example.com/Path");
+            device.Send("tap Button");
+            Assert.Contains("choice: Send Mail to : sam@example.com", device.Send("tap Mail sam@example.com or see https://example.com/Path"));
+            Assert.Contains("notice open: mailto:sam@example.com", device.Send("answer Send Mail to : sam@example.com"));
+            device.Send("tap Mail sam@example.com or see https://example.com/Path");
+            Assert.Contains("notice open: https://example.com/Path", device.Send("answer Open https://example.com/Path"));
+        }
+
+        [Fact]
         public async Task Threads_are_listed_a_picture_thread_opens_and_takes_new_texts_after_a_send_and_a_thread_is_deleted()
         {
             using var device = server.SignedInAndLinked("5185550142");
