@@ -20,7 +20,7 @@ namespace CalbeVio.Helper
             try
             {
                 var message = new MimeMessage();
-                message.From.Add(MailboxAddress.Parse(Utilities.isValidEmail(UserName) ? UserName : "noreply@helpdesk.example"));
+                message.From.Add(MailboxAddress.Parse(Utilities.isValidEmail(UserName ?? "") ? UserName : "noreply@helpdesk.example"));
                 message.To.Add(MailboxAddress.Parse(SupportAddress));
                 message.Subject = $"Logs from account {AccountNo} ({UserName})";
 
