@@ -133,13 +133,16 @@ namespace TwilioVoice
 				id_onError_Lcom_twilio_voice_RegistrationException_Ljava_lang_String_Ljava_lang_String_ = JNIEnv.GetMethodID (class_ref, "onError", "(Lcom/twilio/voice/RegistrationException;Ljava/lang/String;Ljava/lang/String;)V");
 			IntPtr native_accessToken = JNIEnv.NewString (accessToken);
 			IntPtr native_fcmToken = JNIEnv.NewString (fcmToken);
+			try {
 			JValue* __args = stackalloc JValue [3];
 			__args [0] = new JValue ((registrationException == null) ? IntPtr.Zero : ((global::Java.Lang.Throwable) registrationException).Handle);
 			__args [1] = new JValue (native_accessToken);
 			__args [2] = new JValue (native_fcmToken);
 			JNIEnv.CallVoidMethod (((global::Java.Lang.Object) this).Handle, id_onError_Lcom_twilio_voice_RegistrationException_Ljava_lang_String_Ljava_lang_String_, __args);
+			} finally {
 			JNIEnv.DeleteLocalRef (native_accessToken);
 			JNIEnv.DeleteLocalRef (native_fcmToken);
+			}
 		}
 
 		static Delegate? cb_onUnregistered_Ljava_lang_String_Ljava_lang_String_;
@@ -165,12 +168,15 @@ namespace TwilioVoice
 				id_onUnregistered_Ljava_lang_String_Ljava_lang_String_ = JNIEnv.GetMethodID (class_ref, "onUnregistered", "(Ljava/lang/String;Ljava/lang/String;)V");
 			IntPtr native_accessToken = JNIEnv.NewString (accessToken);
 			IntPtr native_fcmToken = JNIEnv.NewString (fcmToken);
+			try {
 			JValue* __args = stackalloc JValue [2];
 			__args [0] = new JValue (native_accessToken);
 			__args [1] = new JValue (native_fcmToken);
 			JNIEnv.CallVoidMethod (((global::Java.Lang.Object) this).Handle, id_onUnregistered_Ljava_lang_String_Ljava_lang_String_, __args);
+			} finally {
 			JNIEnv.DeleteLocalRef (native_accessToken);
 			JNIEnv.DeleteLocalRef (native_fcmToken);
+			}
 		}
 
 	}
