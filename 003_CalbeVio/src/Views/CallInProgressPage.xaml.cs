@@ -239,7 +239,6 @@ namespace CalbeVio.Views
                         digit = 14;
                         break;
                     case "D":
-                    case "FLASH":
                         digit = 15;
                         break;
                     case "0":
@@ -257,7 +256,7 @@ namespace CalbeVio.Views
                     default:
                         return;
                 }
-                App.Instance.AppVoIP.oCallService.sendDigits(digit.ToString());
+                App.Instance.AppVoIP.oCallService.sendDigits(digit < 10 ? digit.ToString() : e.NewTextValue);
             }
             catch (Exception ex)
             {
