@@ -3,7 +3,7 @@ using Xunit;
 
 namespace CalbeVio.Tests
 {
-    /// <summary>Recent calls (job 4) and one caller's history (job 5), on the seed's calls.</summary>
+    /// <summary>Recent calls and one caller's history, on the seed's calls.</summary>
     public class CallsTests : IClassFixture<ServerFixture>
     {
         readonly ServerFixture server;

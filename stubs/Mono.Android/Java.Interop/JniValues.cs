@@ -102,8 +102,8 @@ namespace Java.Interop
         Replaceable = 2,
     }
 
-    /// <summary>A managed peer of a Java object. (Kept to the two members the stand-in reads: see droid.md 1.6 about
-    /// TwilioListener re-implementing the real interface's other members.)</summary>
+    /// <summary>A managed peer of a Java object. (Kept to the two members the stand-in reads: TwilioListener
+    /// re-implements the real interface's other members.)</summary>
     public interface IJavaPeerable : IDisposable
     {
         JniObjectReference PeerReference { get; }
