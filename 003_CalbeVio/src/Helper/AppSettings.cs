@@ -277,7 +277,7 @@ namespace CalbeVio.Helper
                     Application.Current.Properties[nameof(SoundsVolume)] = SoundsVolume;
 
                 if (Application.Current.Properties.ContainsKey(nameof(AppVoIP.AudioDeviceLayer)))
-                    AppVoIP.AudioDeviceLayer = (int)Convert.ToInt32(Application.Current.Properties[nameof(AppVoIP.AudioDeviceLayer)]);
+                    AppVoIP.AudioDeviceLayer = Convert.ToInt32(Application.Current.Properties[nameof(AppVoIP.AudioDeviceLayer)]);
                 else
                     Application.Current.Properties[nameof(AppVoIP.AudioDeviceLayer)] = AppVoIP.AudioDeviceLayer;
 

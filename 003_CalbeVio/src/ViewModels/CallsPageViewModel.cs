@@ -866,7 +866,7 @@ namespace CalbeVio.ViewModels
                 {
                     alertMsg = "Delete call to " + System.Environment.NewLine + oActivityRecord.DisplayName + "?";
                 }
-                if (!AppSettingsPageViewModel.deleteConfirmations || await (App.Instance.oMasterDetailedPage as Page).DisplayAlert("Delete?", alertMsg, "Yes", "No"))
+                if (!AppSettingsPageViewModel.deleteConfirmations || await App.Instance.oMasterDetailedPage.DisplayAlert("Delete?", alertMsg, "Yes", "No"))
                 {
                     
 
@@ -1032,7 +1032,7 @@ namespace CalbeVio.ViewModels
                     }
                     #endregion
 
-                    if (ShowLoader && ((Xamarin.Forms.MultiPage<Page>)App.Instance.oHomeDashBoard).CurrentPage.Title == "Calls")
+                    if (ShowLoader && App.Instance.oHomeDashBoard.CurrentPage.Title == "Calls")
                     {
                         await Xamarin.Forms.Device.InvokeOnMainThreadAsync(() =>
                         {
@@ -1309,7 +1309,7 @@ namespace CalbeVio.ViewModels
                             }
                         }
 
-                        LstAllCalls = new ObservableCollection<activityRecord>((await App.Instance.AppDatabase.GetItemsAsync()) as List<activityRecord>);
+                        LstAllCalls = new ObservableCollection<activityRecord>(await App.Instance.AppDatabase.GetItemsAsync());
 
                         List<activityRecord> finDesList = new List<activityRecord>();//pass result details
                         List<activityRecord> alldesList = new List<activityRecord>();//all record from local db
@@ -1402,7 +1402,7 @@ namespace CalbeVio.ViewModels
                                 }
                             }
                         }
-                        LstAllCalls = new ObservableCollection<activityRecord>((await App.Instance.AppDatabase.GetItemsAsync()) as List<activityRecord>);
+                        LstAllCalls = new ObservableCollection<activityRecord>(await App.Instance.AppDatabase.GetItemsAsync());
                         await DbList(false);
                         
                         if (LstInCalls.Count == 0)
@@ -1992,7 +1992,7 @@ namespace CalbeVio.ViewModels
                         oCall.OtherPartyNumber_Formatted = CalbeVio.Helper.PhoneNumbersFormat.oPhoneNumberUtil.Format(oCall.OtherPartyNumber_PhoneNumber, PhoneNumbers.PhoneNumberFormat.NATIONAL);
                     else
                         oCall.OtherPartyNumber_Formatted = oCall.OtherPartyNumber != "123" ? oCall.OtherPartyNumber_E164 : "123";
-                    if (!AppSettingsPageViewModel.voipDefault || !AppSettingsPageViewModel.callConfirmations || await (App.Instance.oMasterDetailedPage as Page).DisplayAlert(oCall.OtherPartyNumber_Friendly, "", "Call", "Cancel"))
+                    if (!AppSettingsPageViewModel.voipDefault || !AppSettingsPageViewModel.callConfirmations || await App.Instance.oMasterDetailedPage.DisplayAlert(oCall.OtherPartyNumber_Friendly, "", "Call", "Cancel"))
                     {
                         oCall.PublicNumber = CalbeVio.Helper.Utilities.StripNonNumeric(item.publicNumber, false);
                         oCall.PublicNumber_NickName = item.pnAlias;
@@ -2000,7 +2000,7 @@ namespace CalbeVio.ViewModels
                         oCall.PublicNumber_Formatted = CalbeVio.Helper.PhoneNumbersFormat.GetFormattedNumber(oCall.PublicNumber, AppSettings.DialingFromRegion, PhoneNumbers.PhoneNumberFormat.NATIONAL);
                         if (!AppSettings.VoIPEnabled && !AppSettings.TDMEnabled)
                         {
-                            await (App.Instance.oMasterDetailedPage as Page).DisplayAlert("", "VoIP nor TDM are enabled. Please enable one or the other.", "OK");
+                            await App.Instance.oMasterDetailedPage.DisplayAlert("", "VoIP nor TDM are enabled. Please enable one or the other.", "OK");
                             return;
                         }
 
@@ -2011,7 +2011,7 @@ namespace CalbeVio.ViewModels
                             {
                                 if (App.Instance.BravetoAPI.oVirtualNumbers.Any(i => i.number == oCall.OtherPartyNumber))
                                 {
-                                    await (App.Instance.oMasterDetailedPage as Page).DisplayAlert("", "Can't call yourself: " + System.Environment.NewLine + oCall.OtherPartyNumber, "OK");
+                                    await App.Instance.oMasterDetailedPage.DisplayAlert("", "Can't call yourself: " + System.Environment.NewLine + oCall.OtherPartyNumber, "OK");
                                     return;
                                 }
                                 await App.Instance.AppTDM.MakeCall(View as ContentPage, oCall);
@@ -2025,12 +2025,12 @@ namespace CalbeVio.ViewModels
                             {
                                 if (!App.Instance.IsConnected())
                                 {
-                                    await (App.Instance.oMasterDetailedPage as Page).DisplayAlert("Error", "Not connected to Internet.", "OK");
+                                    await App.Instance.oMasterDetailedPage.DisplayAlert("Error", "Not connected to Internet.", "OK");
                                     return;
                                 }
                                 if (App.Instance.BravetoAPI.oVirtualNumbers.Any(i => i.number == oCall.OtherPartyNumber))
                                 {
-                                    await (App.Instance.oMasterDetailedPage as Page).DisplayAlert("", "Can't call yourself: " + System.Environment.NewLine + oCall.OtherPartyNumber, "OK");
+                                    await App.Instance.oMasterDetailedPage.DisplayAlert("", "Can't call yourself: " + System.Environment.NewLine + oCall.OtherPartyNumber, "OK");
                                     return;
                                 }
                                 await App.Instance.AppVoIP.MakeCall(View as ContentPage, oCall);
@@ -2042,7 +2042,7 @@ namespace CalbeVio.ViewModels
                 }
                 else
                 {
-                    await (App.Instance.oMasterDetailedPage as Page).DisplayAlert("", "Invalid Number: " + System.Environment.NewLine + oCall.OtherPartyNumber, "OK");
+                    await App.Instance.oMasterDetailedPage.DisplayAlert("", "Invalid Number: " + System.Environment.NewLine + oCall.OtherPartyNumber, "OK");
                 }
             }
             catch (Exception ex)

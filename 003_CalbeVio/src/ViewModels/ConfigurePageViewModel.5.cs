@@ -273,10 +273,10 @@ namespace CalbeVio.ViewModels
                     CheckShowAni = configureDetails.showANI;
                     CheckPresentation = (configureDetails.presentation == 2) ? true : false;
 
-                    LoadForwardCallDetails(configureDetails.treatments, (int)configureDetails.routeCallSubTreatment);
+                    LoadForwardCallDetails(configureDetails.treatments, configureDetails.routeCallSubTreatment);
                     foreach (CallForwardingItems i in LstItems)
                     {
-                        if ((int)configureDetails.routeCallSubTreatment == i.Status)
+                        if (configureDetails.routeCallSubTreatment == i.Status)
                         {
                             AddNumberText = (i.Status == 1) ? "Only the first number listed below will ring when someone calls your Braveto number. All listed numbers will be able to make outbound calls." : (i.Status == 2) ? "All numbers listed below will ring simultaneously when someone calls your Braveto number." : "The numbers listed below will ring in the order shown.";
                             i.IsChecked = true;

@@ -2439,7 +2439,7 @@ namespace CalbeVio.ViewModels
         public static string FormatSize(Int64 bytes)
         {
             int counter = 0;
-            decimal number = (decimal)bytes;
+            decimal number = bytes;
             while (Math.Round(number / 1024) >= 1)
             {
                 number = number / 1024;

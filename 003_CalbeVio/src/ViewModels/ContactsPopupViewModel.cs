@@ -28,7 +28,7 @@ namespace CalbeVio.ViewModels
             get => numberAllVumbers;
             set
             {
-                if ((object)numberAllVumbers != (object)value)
+                if (numberAllVumbers != value)
                 {
                     numberAllVumbers = value;
                     DeviceNumberSelect();

@@ -18,7 +18,7 @@ namespace CalbeVio.Views
       try
       {
         this.InitializeComponent();
-        this.BindingContext = (object) (this.oVoipSettingsPageViewModel = new VoipSettingsPageViewModel(this.Navigation, (IView) this));
+        this.BindingContext = (this.oVoipSettingsPageViewModel = new VoipSettingsPageViewModel(this.Navigation, this));
       }
       catch (Exception ex)
       {
