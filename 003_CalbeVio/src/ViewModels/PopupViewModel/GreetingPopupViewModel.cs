@@ -196,11 +196,11 @@ namespace CalbeVio.ViewModels.PopupViewModel
                 if ((GreetingText).Length > 129)
                 {
                     App.Instance.MainPage.DisplayAlert("Prompt is trimmed to max characters", "Max characters is " + AppConstants.MaxGreetingCharacterCount128, "OK");
-                    GreetingText = (GreetingText).Substring(0, 128);
+                    GreetingText = (GreetingText).Substring(0, AppConstants.MaxGreetingCharacterCount128);
                 }
                 else if ((GreetingText).Length == 129)
                 {
-                    GreetingText = (GreetingText).Substring(0, 128);
+                    GreetingText = (GreetingText).Substring(0, AppConstants.MaxGreetingCharacterCount128);
                 }
 
                 if ((GreetingText).Length < 10)
@@ -215,7 +215,7 @@ namespace CalbeVio.ViewModels.PopupViewModel
                     {
                         SaveGreetingTextEnabled = false;
                         EditorBorderColor = Color.Red;
-                        var defaultCharacters = 128 - GreetingText.Length;
+                        var defaultCharacters = AppConstants.MaxGreetingCharacterCount128 - GreetingText.Length;
 
                         LabelConstraint = "Must be at least 10 characters. " + defaultCharacters.ToString() + " characters remaining.";
                     }
