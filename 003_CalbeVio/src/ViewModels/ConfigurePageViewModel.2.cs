@@ -75,126 +75,126 @@ namespace CalbeVio.ViewModels
 						}
 				}
 
-				double brd;
+				double _height;
 				public double height
 				{
-						get => brd;
+						get => _height;
 						set
 						{
-								if (brd == value)
+								if (_height == value)
 										return;
 
-								brd = value;
+								_height = value;
 								OnPropertyChanged();
 						}
 				}
 
 				public double notificationTempHeight
 				{
-						get => bre;
+						get => _notificationTempHeight;
 						set
 						{
-								if (bre == value)
+								if (_notificationTempHeight == value)
 										return;
 
-								bre = value;
+								_notificationTempHeight = value;
 								OnPropertyChanged();
 						}
 				}
 
 				public int displayMaxItemCount
 				{
-						get => brf;
+						get => _displayMaxItemCount;
 						set
 						{
-								if (brf == value)
+								if (_displayMaxItemCount == value)
 										return;
 
-								brf = value;
+								_displayMaxItemCount = value;
 								OnPropertyChanged();
 						}
 				}
 
-				Command brg;
+				Command cmdEmailDeleteTapped;
 				public Command CmdEmailDeleteTapped
 				{
-						get => brg;
+						get => cmdEmailDeleteTapped;
 						set
 						{
-								if (Equals(brg, value))
+								if (Equals(cmdEmailDeleteTapped, value))
 										return;
 
-								brg = value;
+								cmdEmailDeleteTapped = value;
 								OnPropertyChanged();
 						}
 				}
 
-				Command brh;
+				Command cmdCancelTapped;
 				public Command CmdCancelTapped
 				{
-						get => brh;
+						get => cmdCancelTapped;
 						set
 						{
-								if (Equals(brh, value))
+								if (Equals(cmdCancelTapped, value))
 										return;
 
-								brh = value;
+								cmdCancelTapped = value;
 								OnPropertyChanged();
 						}
 				}
 
-				Command bri;
+				Command cmdEditTapped;
 				public Command CmdEditTapped
 				{
-						get => bri;
+						get => cmdEditTapped;
 						set
 						{
-								if (Equals(bri, value))
+								if (Equals(cmdEditTapped, value))
 										return;
 
-								bri = value;
+								cmdEditTapped = value;
 								OnPropertyChanged();
 						}
 				}
 
-				Command brj;
+				Command cmdAddEmailTapped;
 				public Command CmdAddEmailTapped
 				{
-						get => brj;
+						get => cmdAddEmailTapped;
 						set
 						{
-								if (Equals(brj, value))
+								if (Equals(cmdAddEmailTapped, value))
 										return;
 
-								brj = value;
+								cmdAddEmailTapped = value;
 								OnPropertyChanged();
 						}
 				}
 
-				Command brk;
+				Command cmdSaveTapped;
 				public Command CmdSaveTapped
 				{
-						get => brk;
+						get => cmdSaveTapped;
 						set
 						{
-								if (Equals(brk, value))
+								if (Equals(cmdSaveTapped, value))
 										return;
 
-								brk = value;
+								cmdSaveTapped = value;
 								OnPropertyChanged();
 						}
 				}
 
-				Command brl;
+				Command cmdSendEmailNotificaition;
 				public Command CmdSendEmailNotificaition
 				{
-						get => brl;
+						get => cmdSendEmailNotificaition;
 						set
 						{
-								if (Equals(brl, value))
+								if (Equals(cmdSendEmailNotificaition, value))
 										return;
 
-								brl = value;
+								cmdSendEmailNotificaition = value;
 								OnPropertyChanged();
 						}
 				}
@@ -294,44 +294,44 @@ namespace CalbeVio.ViewModels
 						}
 				}
 
-				Command brm;
+				Command cmdCallRecordingCheckboxTapped;
 				public Command CmdCallRecordingCheckboxTapped
 				{
-						get => brm;
+						get => cmdCallRecordingCheckboxTapped;
 						set
 						{
-								if (Equals(brm, value))
+								if (Equals(cmdCallRecordingCheckboxTapped, value))
 										return;
 
-								brm = value;
+								cmdCallRecordingCheckboxTapped = value;
 								OnPropertyChanged();
 						}
 				}
 
-				Command brn;
+				Command cmdAcceptTapped;
 				public Command CmdAcceptTapped
 				{
-						get => brn;
+						get => cmdAcceptTapped;
 						set
 						{
-								if (Equals(brn, value))
+								if (Equals(cmdAcceptTapped, value))
 										return;
 
-								brn = value;
+								cmdAcceptTapped = value;
 								OnPropertyChanged();
 						}
 				}
 
-				Command bro;
+				Command cmdDeclineTapped;
 				public Command CmdDeclineTapped
 				{
-						get => bro;
+						get => cmdDeclineTapped;
 						set
 						{
-								if (Equals(bro, value))
+								if (Equals(cmdDeclineTapped, value))
 										return;
 
-								bro = value;
+								cmdDeclineTapped = value;
 								OnPropertyChanged();
 						}
 				}
@@ -402,42 +402,42 @@ namespace CalbeVio.ViewModels
 						}
 				}
 
-				double brp;
+				double _faxHeight;
 				public double faxHeight
 				{
-						get => brp;
+						get => _faxHeight;
 						set
 						{
-								if (brp == value)
+								if (_faxHeight == value)
 										return;
 
-								brp = value;
+								_faxHeight = value;
 								OnPropertyChanged();
 						}
 				}
 
 				public double faxTempHeight
 				{
-						get => brq;
+						get => _faxTempHeight;
 						set
 						{
-								if (brq == value)
+								if (_faxTempHeight == value)
 										return;
 
-								brq = value;
+								_faxTempHeight = value;
 								OnPropertyChanged();
 						}
 				}
 
 				public int faxLstCount
 				{
-						get => brr;
+						get => _faxLstCount;
 						set
 						{
-								if (brr == value)
+								if (_faxLstCount == value)
 										return;
 
-								brr = value;
+								_faxLstCount = value;
 								OnPropertyChanged();
 						}
 				}
@@ -496,100 +496,100 @@ namespace CalbeVio.ViewModels
 						}
 				}
 
-				Command brs;
+				Command cmdSendFaxInEmail;
 				public Command CmdSendFaxInEmail
 				{
-						get => brs;
+						get => cmdSendFaxInEmail;
 						set
 						{
-								if (Equals(brs, value))
+								if (Equals(cmdSendFaxInEmail, value))
 										return;
 
-								brs = value;
+								cmdSendFaxInEmail = value;
 								OnPropertyChanged();
 						}
 				}
 
-				Command brt;
+				Command cmdFaxCheckboxTapped;
 				public Command CmdFaxCheckboxTapped
 				{
-						get => brt;
+						get => cmdFaxCheckboxTapped;
 						set
 						{
-								if (Equals(brt, value))
+								if (Equals(cmdFaxCheckboxTapped, value))
 										return;
 
-								brt = value;
+								cmdFaxCheckboxTapped = value;
 								OnPropertyChanged();
 						}
 				}
 
-				Command bru;
+				Command cmdFaxAddEmailTapped;
 				public Command CmdFaxAddEmailTapped
 				{
-						get => bru;
+						get => cmdFaxAddEmailTapped;
 						set
 						{
-								if (Equals(bru, value))
+								if (Equals(cmdFaxAddEmailTapped, value))
 										return;
 
-								bru = value;
+								cmdFaxAddEmailTapped = value;
 								OnPropertyChanged();
 						}
 				}
 
-				Command brv;
+				Command cmdFaxDeleteTapped;
 				public Command CmdFaxDeleteTapped
 				{
-						get => brv;
+						get => cmdFaxDeleteTapped;
 						set
 						{
-								if (Equals(brv, value))
+								if (Equals(cmdFaxDeleteTapped, value))
 										return;
 
-								brv = value;
+								cmdFaxDeleteTapped = value;
 								OnPropertyChanged();
 						}
 				}
 
-				Command brw;
+				Command cmdFaxCancelTapped;
 				public Command CmdFaxCancelTapped
 				{
-						get => brw;
+						get => cmdFaxCancelTapped;
 						set
 						{
-								if (Equals(brw, value))
+								if (Equals(cmdFaxCancelTapped, value))
 										return;
 
-								brw = value;
+								cmdFaxCancelTapped = value;
 								OnPropertyChanged();
 						}
 				}
 
-				Command brx;
+				Command cmdFaxEditTapped;
 				public Command CmdFaxEditTapped
 				{
-						get => brx;
+						get => cmdFaxEditTapped;
 						set
 						{
-								if (Equals(brx, value))
+								if (Equals(cmdFaxEditTapped, value))
 										return;
 
-								brx = value;
+								cmdFaxEditTapped = value;
 								OnPropertyChanged();
 						}
 				}
 
-				Command bry;
+				Command cmdFaxSaveTapped;
 				public Command CmdFaxSaveTapped
 				{
-						get => bry;
+						get => cmdFaxSaveTapped;
 						set
 						{
-								if (Equals(bry, value))
+								if (Equals(cmdFaxSaveTapped, value))
 										return;
 
-								bry = value;
+								cmdFaxSaveTapped = value;
 								OnPropertyChanged();
 						}
 				}
@@ -860,142 +860,142 @@ namespace CalbeVio.ViewModels
             }
         }
 
-				Command brz;
+				Command daysCommand;
 				public Command DaysCommand
 				{
-						get => brz;
+						get => daysCommand;
 						set
 						{
-								if (Equals(brz, value))
+								if (Equals(daysCommand, value))
 										return;
 
-								brz = value;
+								daysCommand = value;
 								OnPropertyChanged();
 						}
 				}
 
-        Command bsa;
+        Command cmdAllDaysTapped;
         public Command CmdAllDaysTapped
         {
-            get => bsa;
+            get => cmdAllDaysTapped;
             set
             {
-                if (Equals(bsa, value))
+                if (Equals(cmdAllDaysTapped, value))
                     return;
 
-                bsa = value;
+                cmdAllDaysTapped = value;
                 OnPropertyChanged();
             }
         }
 
-        Command bsb;
+        Command cmdWeekDaysTapped;
         public Command CmdWeekDaysTapped
         {
-            get => bsb;
+            get => cmdWeekDaysTapped;
             set
             {
-                if (Equals(bsb, value))
+                if (Equals(cmdWeekDaysTapped, value))
                     return;
 
-                bsb = value;
+                cmdWeekDaysTapped = value;
                 OnPropertyChanged();
             }
         }
 
-        Command bsc;
+        Command cmdWeekEndTapped;
         public Command CmdWeekEndTapped
         {
-            get => bsc;
+            get => cmdWeekEndTapped;
             set
             {
-                if (Equals(bsc, value))
+                if (Equals(cmdWeekEndTapped, value))
                     return;
 
-                bsc = value;
+                cmdWeekEndTapped = value;
                 OnPropertyChanged();
             }
         }
 
-        Command bsd;
+        Command cmdSessionChangeTapped;
         public Command CmdSessionChangeTapped
         {
-            get => bsd;
+            get => cmdSessionChangeTapped;
             set
             {
-                if (Equals(bsd, value))
+                if (Equals(cmdSessionChangeTapped, value))
                     return;
 
-                bsd = value;
+                cmdSessionChangeTapped = value;
                 OnPropertyChanged();
             }
         }
 
-        Command bse;
+        Command cmdCheckboxTapped;
         public Command CmdCheckboxTapped
         {
-            get => bse;
+            get => cmdCheckboxTapped;
             set
             {
-                if (Equals(bse, value))
+                if (Equals(cmdCheckboxTapped, value))
                     return;
 
-                bse = value;
+                cmdCheckboxTapped = value;
                 OnPropertyChanged();
             }
         }
 
-        List<Treatment> bsf;
+        List<Treatment> _oTreatment;
         public List<Treatment> oTreatment
         {
-            get => bsf;
+            get => _oTreatment;
             set
             {
                 if (Equals(oTreatment, value))
                     return;
 
-                bsf = value;
+                _oTreatment = value;
                 OnPropertyChanged();
             }
         }
 
-        Command bsg;
+        Command cmdChallengeCallerORNot;
         public Command CmdChallengeCallerORNot
         {
-            get => bsg;
+            get => cmdChallengeCallerORNot;
             set
             {
-                if (Equals(bsg, value))
+                if (Equals(cmdChallengeCallerORNot, value))
                     return;
 
-                bsg = value;
+                cmdChallengeCallerORNot = value;
                 OnPropertyChanged();
             }
         }
 
-        Command bsh;
+        Command cmdCallStraightORNot;
         public Command CmdCallStraightORNot
         {
-            get => bsh;
+            get => cmdCallStraightORNot;
             set
             {
-                if (Equals(bsh, value))
+                if (Equals(cmdCallStraightORNot, value))
                     return;
 
-                bsh = value;
+                cmdCallStraightORNot = value;
                 OnPropertyChanged();
             }
         }
 
-        Command bsi;
+        Command cmdCallerORBravetoChecked;
         public Command CmdCallerORBravetoChecked
         {
-            get => bsi;
+            get => cmdCallerORBravetoChecked;
             set
             {
-                if (Equals(bsi, value))
+                if (Equals(cmdCallerORBravetoChecked, value))
                     return;
 
-                bsi = value;
+                cmdCallerORBravetoChecked = value;
                 OnPropertyChanged();
             }
         }
@@ -1236,44 +1236,44 @@ namespace CalbeVio.ViewModels
 
         public System.Windows.Input.ICommand AnnouncementDragStartedCommand { get; }
 
-        Command bsj;
+        Command announcementCmdUploadTapped;
         public Command AnnouncementCmdUploadTapped
         {
-            get => bsj;
+            get => announcementCmdUploadTapped;
             set
             {
-                if (Equals(bsj, value))
+                if (Equals(announcementCmdUploadTapped, value))
                     return;
 
-                bsj = value;
+                announcementCmdUploadTapped = value;
                 OnPropertyChanged();
             }
         }
 
-        Command bsk;
+        Command announcementCmdKeyboardTapped;
         public Command AnnouncementCmdKeyboardTapped
         {
-            get => bsk;
+            get => announcementCmdKeyboardTapped;
             set
             {
-                if (Equals(bsk, value))
+                if (Equals(announcementCmdKeyboardTapped, value))
                     return;
 
-                bsk = value;
+                announcementCmdKeyboardTapped = value;
                 OnPropertyChanged();
             }
         }
 
-        Command bsl;
+        Command announcementCmdDeleteTapped;
         public Command AnnouncementCmdDeleteTapped
         {
-            get => bsl;
+            get => announcementCmdDeleteTapped;
             set
             {
-                if (Equals(bsl, value))
+                if (Equals(announcementCmdDeleteTapped, value))
                     return;
 
-                bsl = value;
+                announcementCmdDeleteTapped = value;
                 OnPropertyChanged();
             }
         }

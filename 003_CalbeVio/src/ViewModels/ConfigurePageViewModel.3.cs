@@ -63,47 +63,47 @@ namespace CalbeVio.ViewModels
 
         public ICommand WhisperDragStartedCommand { get; }
 
-        Command bsm;
+        Command whisperCmdUploadTapped;
         public Command WhisperCmdUploadTapped
         {
-            get => bsm;
+            get => whisperCmdUploadTapped;
             set
             {
-                if (Equals(bsm, value))
+                if (Equals(whisperCmdUploadTapped, value))
                 {
                     return;
                 }
-                bsm = value;
+                whisperCmdUploadTapped = value;
                 OnPropertyChanged(nameof(WhisperCmdUploadTapped));
             }
         }
 
-        Command bsn;
+        Command whisperCmdKeyboardTapped;
         public Command WhisperCmdKeyboardTapped
         {
-            get => bsn;
+            get => whisperCmdKeyboardTapped;
             set
             {
-                if (Equals(bsn, value))
+                if (Equals(whisperCmdKeyboardTapped, value))
                 {
                     return;
                 }
-                bsn = value;
+                whisperCmdKeyboardTapped = value;
                 OnPropertyChanged(nameof(WhisperCmdKeyboardTapped));
             }
         }
 
-        Command bso;
+        Command whisperCmdDeleteTapped;
         public Command WhisperCmdDeleteTapped
         {
-            get => bso;
+            get => whisperCmdDeleteTapped;
             set
             {
-                if (Equals(bso, value))
+                if (Equals(whisperCmdDeleteTapped, value))
                 {
                     return;
                 }
-                bso = value;
+                whisperCmdDeleteTapped = value;
                 OnPropertyChanged(nameof(WhisperCmdDeleteTapped));
             }
         }
@@ -208,47 +208,47 @@ namespace CalbeVio.ViewModels
 
         public ICommand CallerDragStartedCommand { get; }
 
-        Command bsp;
+        Command callerCmdUploadTapped;
         public Command CallerCmdUploadTapped
         {
-            get => bsp;
+            get => callerCmdUploadTapped;
             set
             {
-                if (Equals(bsp, value))
+                if (Equals(callerCmdUploadTapped, value))
                 {
                     return;
                 }
-                bsp = value;
+                callerCmdUploadTapped = value;
                 OnPropertyChanged(nameof(CallerCmdUploadTapped));
             }
         }
 
-        Command bsq;
+        Command callerCmdKeyboardTapped;
         public Command CallerCmdKeyboardTapped
         {
-            get => bsq;
+            get => callerCmdKeyboardTapped;
             set
             {
-                if (Equals(bsq, value))
+                if (Equals(callerCmdKeyboardTapped, value))
                 {
                     return;
                 }
-                bsq = value;
+                callerCmdKeyboardTapped = value;
                 OnPropertyChanged(nameof(CallerCmdKeyboardTapped));
             }
         }
 
-        Command bsr;
+        Command callerCmdDeleteTapped;
         public Command CallerCmdDeleteTapped
         {
-            get => bsr;
+            get => callerCmdDeleteTapped;
             set
             {
-                if (Equals(bsr, value))
+                if (Equals(callerCmdDeleteTapped, value))
                 {
                     return;
                 }
-                bsr = value;
+                callerCmdDeleteTapped = value;
                 OnPropertyChanged(nameof(CallerCmdDeleteTapped));
             }
         }
@@ -588,7 +588,7 @@ namespace CalbeVio.ViewModels
 
         public List<Treatment> TempTreatments
         {
-            get => bss;
+            get => tempTreatments;
 
             set
             {
@@ -597,44 +597,44 @@ namespace CalbeVio.ViewModels
                     return;
                 }
 
-                bss = value;
+                tempTreatments = value;
                 OnPropertyChanged(nameof(TempTreatments));
             }
         }
 
         public bool FirstTimeComing
         {
-            get => bst;
+            get => firstTimeComing;
             set
             {
-                if (bst == value)
+                if (firstTimeComing == value)
                     return;
 
-                bst = value;
+                firstTimeComing = value;
                 OnPropertyChanged();
             }
         }
 
-        ICommand bsu;
+        ICommand onDragEnded;
         public ICommand OnDragEnded
         {
-            get => bsu;
+            get => onDragEnded;
             private set
             {
-                if (Equals(bsu, value))
+                if (Equals(onDragEnded, value))
                 {
                     return;
                 }
 
-                bsu = value;
+                onDragEnded = value;
                 OnPropertyChanged(nameof(OnDragEnded));
             }
         }
 
-        Command bsv;
+        Command cmdDragListDeleteTapped;
         public Command CmdDragListDeleteTapped
         {
-            get => bsv;
+            get => cmdDragListDeleteTapped;
             set
             {
                 if (Equals(CmdDragListDeleteTapped, value))
@@ -642,15 +642,15 @@ namespace CalbeVio.ViewModels
                     return;
                 }
 
-                bsv = value;
+                cmdDragListDeleteTapped = value;
                 OnPropertyChanged(nameof(CmdDragListDeleteTapped));
             }
         }
 
-        Command bsw;
+        Command cmdForwardingNumberEditTapped;
         public Command CmdForwardingNumberEditTapped
         {
-            get => bsw;
+            get => cmdForwardingNumberEditTapped;
             set
             {
                 if (Equals(CmdForwardingNumberEditTapped, value))
@@ -658,15 +658,15 @@ namespace CalbeVio.ViewModels
                     return;
                 }
 
-                bsw = value;
+                cmdForwardingNumberEditTapped = value;
                 OnPropertyChanged(nameof(CmdForwardingNumberEditTapped));
             }
         }
 
-        Command bsx;
+        Command cmdCallForwardPopup;
         public Command CmdCallForwardPopup
         {
-            get => bsx;
+            get => cmdCallForwardPopup;
             set
             {
                 if (Equals(CmdCallForwardPopup, value))
@@ -674,15 +674,15 @@ namespace CalbeVio.ViewModels
                     return;
                 }
 
-                bsx = value;
+                cmdCallForwardPopup = value;
                 OnPropertyChanged(nameof(CmdCallForwardPopup));
             }
         }
 
-        Command bsy;
+        Command cmdForwardCallTo;
         public Command CmdForwardCallTo
         {
-            get => bsy;
+            get => cmdForwardCallTo;
             set
             {
                 if (Equals(CmdForwardCallTo, value))
@@ -690,15 +690,15 @@ namespace CalbeVio.ViewModels
                     return;
                 }
 
-                bsy = value;
+                cmdForwardCallTo = value;
                 OnPropertyChanged(nameof(CmdForwardCallTo));
             }
         }
 
-        Command bsz;
+        Command cmdPublicNumberDropDown;
         public Command CmdPublicNumberDropDown
         {
-            get => bsz;
+            get => cmdPublicNumberDropDown;
             set
             {
                 if (Equals(CmdPublicNumberDropDown, value))
@@ -706,7 +706,7 @@ namespace CalbeVio.ViewModels
                     return;
                 }
 
-                bsz = value;
+                cmdPublicNumberDropDown = value;
                 OnPropertyChanged(nameof(CmdPublicNumberDropDown));
             }
         }
@@ -789,75 +789,75 @@ namespace CalbeVio.ViewModels
             }
         }
 
-        Command bta;
+        Command cmdWhenIReceive;
         public Command CmdWhenIReceive
         {
-            get => bta;
+            get => cmdWhenIReceive;
             set
             {
                 if (Equals(CmdWhenIReceive, value))
                 {
                     return;
                 }
-                bta = value;
+                cmdWhenIReceive = value;
                 OnPropertyChanged(nameof(CmdWhenIReceive));
             }
         }
 
-        Command btb;
+        Command cmdSaveTxtBlockAllTxt;
         public Command CmdSaveTxtBlockAllTxt
         {
-            get => btb;
+            get => cmdSaveTxtBlockAllTxt;
             set
             {
                 if (Equals(CmdSaveTxtBlockAllTxt, value))
                 {
                     return;
                 }
-                btb = value;
+                cmdSaveTxtBlockAllTxt = value;
                 OnPropertyChanged(nameof(CmdSaveTxtBlockAllTxt));
             }
         }
 
-        Command btc;
+        Command cmdDeleteBlocked;
         public Command CmdDeleteBlocked
         {
-            get => btc;
+            get => cmdDeleteBlocked;
             set
             {
                 if (Equals(CmdDeleteBlocked, value))
                     return;
 
-                btc = value;
+                cmdDeleteBlocked = value;
                 OnPropertyChanged(nameof(CmdDeleteBlocked));
 
             }
         }
 
-        Command btd;
+        Command addBlock;
         public Command AddBlock
         {
-            get => btd;
+            get => addBlock;
             set
             {
                 if (Equals(AddBlock, value))
                     return;
 
-                btd = value;
+                addBlock = value;
                 OnPropertyChanged(nameof(AddBlock));
             }
         }
 
-        Command bte;
+        Command cmdEditBlocked;
         public Command CmdEditBlocked
         {
-            get => bte;
+            get => cmdEditBlocked;
             set
             {
                 if (Equals(CmdEditBlocked, value))
                     return;
 
-                bte = value;
+                cmdEditBlocked = value;
                 OnPropertyChanged(nameof(CmdEditBlocked));
             }
         }
@@ -937,10 +937,10 @@ namespace CalbeVio.ViewModels
             }
         }
 
-        ConfigureDetails btf;
+        ConfigureDetails _oAllConfigureDetails;
         public ConfigureDetails oAllConfigureDetails
         {
-            get => btf;
+            get => _oAllConfigureDetails;
 
             set
             {
@@ -949,7 +949,7 @@ namespace CalbeVio.ViewModels
                     return;
                 }
 
-                btf = value;
+                _oAllConfigureDetails = value;
                 OnPropertyChanged(nameof(oAllConfigureDetails));
             }
         }

@@ -64,15 +64,15 @@ namespace CalbeVio.ViewModels
 
         ObservableCollection<FaxNotificationEmail> lstEmails = new ObservableCollection<FaxNotificationEmail>();
         List<string> emails = new List<string>();
-        double bre = 13;
-        int brf = 4;
+        double _notificationTempHeight = 13;
+        int _displayMaxItemCount = 4;
         string strCallRecordingStatus = "Enable (Call Recording switched off)";
 
         //Fax
         ObservableCollection<FaxNotificationEmail> faxLstEmails = new ObservableCollection<FaxNotificationEmail>();
         List<string> faxEmails = new List<string>();
-        double brq = 13;
-        int brr = 4;
+        double _faxTempHeight = 13;
+        int _faxLstCount = 4;
         string strFaxStatus = "Enable (Fax Receipt switched off)";
 
         //BusinessHours
@@ -122,7 +122,7 @@ namespace CalbeVio.ViewModels
         bool challengeCallerEnabled = true;
 
         #region When i Recevie a Text Message Section
-        List<Treatment> bss = new List<Treatment>();
+        List<Treatment> tempTreatments = new List<Treatment>();
         #endregion
         #region Blocked Callers Section
 

@@ -1130,7 +1130,7 @@ namespace CalbeVio.ViewModels
 
         #region variables for sms
 
-        bool bst;
+        bool firstTimeComing;
 
         ICommand smsIsToggled;
 
