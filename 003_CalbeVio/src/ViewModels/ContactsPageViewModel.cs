@@ -26,11 +26,11 @@ namespace CalbeVio.ViewModels
 
         private IView View
         {
-            get { return cvk; }
+            get { return _view; }
             set
             {
-                if (Equals(cvk, value)) return;
-                cvk = value;
+                if (Equals(_view, value)) return;
+                _view = value;
                 OnPropertyChanged();
             }
         }
@@ -42,44 +42,44 @@ namespace CalbeVio.ViewModels
 
         public INavigation Navigation
         {
-            get { return cvl; }
+            get { return _navigation; }
             set
             {
-                if (Equals(cvl, value)) return;
-                cvl = value;
+                if (Equals(_navigation, value)) return;
+                _navigation = value;
                 OnPropertyChanged();
             }
         }
 
         public Command CmdText
         {
-            get { return cvm; }
+            get { return _cmdText; }
             private set
             {
-                if (Equals(cvm, value)) return;
-                cvm = value;
+                if (Equals(_cmdText, value)) return;
+                _cmdText = value;
                 OnPropertyChanged();
             }
         }
 
         public Command CmdCall
         {
-            get { return cvn; }
+            get { return _cmdCall; }
             private set
             {
-                if (Equals(cvn, value)) return;
-                cvn = value;
+                if (Equals(_cmdCall, value)) return;
+                _cmdCall = value;
                 OnPropertyChanged();
             }
         }
 
         public Command CmdContacts
         {
-            get { return cvo; }
+            get { return _cmdContacts; }
             private set
             {
-                if (Equals(cvo, value)) return;
-                cvo = value;
+                if (Equals(_cmdContacts, value)) return;
+                _cmdContacts = value;
                 OnPropertyChanged();
             }
         }
@@ -264,11 +264,11 @@ namespace CalbeVio.ViewModels
         public bool isRecordsVisible;
         public ObservableCollection<Grouping<string, Contact>> ItemsGrouped { get; } = new ObservableCollection<Grouping<string, Contact>>();
 
-        private IView cvk;
-        private INavigation cvl;
-        private Command cvm;
-        private Command cvn;
-        private Command cvo;
+        private IView _view;
+        private INavigation _navigation;
+        private Command _cmdText;
+        private Command _cmdCall;
+        private Command _cmdContacts;
 
         public ContactsPageViewModel(INavigation navigation, IView View)
         {
