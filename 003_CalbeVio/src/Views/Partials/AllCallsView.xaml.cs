@@ -13,15 +13,15 @@ namespace CalbeVio.Views.Partials
     {
         private static readonly Logger Logger = LogManager.GetCurrentClassLogger();
 
-        private List<SwipeView> beb;
+        private List<SwipeView> lstSwipeViews;
         public List<SwipeView> swipeViews
         {
-            get => beb;
+            get => lstSwipeViews;
             set
             {
                 if (Equals(swipeViews, value))
                     return;
-                beb = value;
+                lstSwipeViews = value;
                 OnPropertyChanged(nameof(swipeViews));
             }
         }
