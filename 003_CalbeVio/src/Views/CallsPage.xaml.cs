@@ -16,17 +16,17 @@ namespace CalbeVio.Views
     {
         public CallsPageViewModel oCallsPageViewModel;
         private static readonly NLog.Logger Logger = NLog.LogManager.GetCurrentClassLogger();
-        List<SwipeView> ahl;
+        List<SwipeView> lstSwipeViews;
         public List<SwipeView> swipeViews
         {
-            get { return ahl; }
+            get { return lstSwipeViews; }
             set
             {
                 if (Equals(swipeViews, value))
                 {
                     return;
                 }
-                ahl = value;
+                lstSwipeViews = value;
                 this.OnPropertyChanged(nameof(swipeViews));
             }
         }
