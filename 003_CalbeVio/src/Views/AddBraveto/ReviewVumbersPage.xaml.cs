@@ -106,7 +106,7 @@ namespace CalbeVio.Views.AddBraveto
             reviewvumberlst.SetBinding(ListView.ItemsSourceProperty, "LstReviews");
             reviewvumberlst.SetDynamicResource(ListView.RowHeightProperty, "PercentageWithScreenWidth40");
 
-            var itemLoader = new ig();
+            var itemLoader = new ItemTemplateLoader();
             var itemTemplate = new DataTemplate(itemLoader.LoadDataTemplate);
             itemLoader.parentValues = new object[] { itemTemplate, reviewvumberlst, listGrid, mainGrid, this };
             itemLoader.root = this;
@@ -249,7 +249,7 @@ namespace CalbeVio.Views.AddBraveto
         /// The review list's item template (the DataTemplate of ReviewVumbersPage.xaml): a number's card with its
         /// monthly price and the forwarding number, which opens the forwarding number popup when tapped.
         /// </summary>
-        private sealed class ig
+        private sealed class ItemTemplateLoader
         {
             internal object[] parentValues;
             internal ReviewVumbersPage root;
