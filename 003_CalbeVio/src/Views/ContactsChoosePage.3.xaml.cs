@@ -15,7 +15,7 @@ namespace CalbeVio.Views
     {
         private static readonly NLog.Logger Logger = NLog.LogManager.GetCurrentClassLogger();
 
-        private async Task asy()
+        private async Task RefreshContactsIfAllowed()
         {
             try
             {
