@@ -680,7 +680,7 @@ namespace StubServer
             {
                 var privateNumber = State.N10(Ctx.Str(o["privateNumber"]));
                 if (privateNumber == "") privateNumber = S.PrivateNumbers.FirstOrDefault() ?? "";
-                var v = new Vn
+                var v = new VirtualNumber
                 {
                     number = n, NickName = Ctx.Str(o["alias"]) ?? "", smsCapable = Ctx.Str(o["smsEnabled"]) != "false", faxCapable = Ctx.Str(o["faxEnabled"]) == "true",
                     activePrivateNumber = privateNumber, assocPrivateNumbers = S.PrivateNumbers.ToList(),
@@ -696,13 +696,13 @@ namespace StubServer
             return true;
         }
 
-        static void Setting(string path, Func<Ctx, Vn, object> h) => On("POST", A + "virtualnumber/" + path, c =>
+        static void Setting(string path, Func<Ctx, VirtualNumber, object> h) => On("POST", A + "virtualnumber/" + path, c =>
         {
             var v = S.FindNumber(c.Pn);
             return v == null ? Fail(404, "This number is not on the account.") : h(c, v);
         });
 
-        static object Set(Vn v, string key, JsonNode value)
+        static object Set(VirtualNumber v, string key, JsonNode value)
         {
             v.configure[key] = value;
             return Said($"{key} of {v.number}: {value?.ToJsonString()}");
@@ -716,7 +716,7 @@ namespace StubServer
 
         static bool IsTime(string s) => s != null && DateTime.TryParseExact(s.Trim(), new[] { "hh:mm tt", "h:mm tt", "hh : mm tt" }, Inv, DateTimeStyles.None, out _);
 
-        static object Emails(Ctx c, Vn v, string key)
+        static object Emails(Ctx c, VirtualNumber v, string key)
         {
             var emails = (c.B("emails") ?? "").Trim();
             var bad = emails.Split(new[] { ',', ';' }, StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries).FirstOrDefault(e => !e.Contains('@'));
@@ -737,7 +737,7 @@ namespace StubServer
         static (string id, string file, string text) GreetingOf(int type) =>
             type switch { 1 => Greetings[0], 7 => Greetings[2], 8 => Greetings[3], 0 or 2 => Greetings[4], _ => default };
 
-        static object DeleteGreeting(Ctx c, Vn v, params int[] which)
+        static object DeleteGreeting(Ctx c, VirtualNumber v, params int[] which)
         {
             var id = c.I("id").ToString(Inv);
             foreach (var g in which.Select(i => Greetings[i]))

@@ -17,7 +17,7 @@ namespace StubServer
 {
     // ---- entities (seed.json uses the same field names) ----
 
-    public sealed class Vn
+    public sealed class VirtualNumber
     {
         public string number, NickName, activePrivateNumber;
         public bool smsCapable, faxCapable;
@@ -83,7 +83,7 @@ namespace StubServer
         public int accountNo;
         public JsonObject login, token, user, plan, numberPlan, sip, configureDefaults;
         public List<string> privateNumbers;
-        public List<Vn> virtualNumbers;
+        public List<VirtualNumber> virtualNumbers;
         public List<Call> calls;
         public List<SmsThread> threads;
         public List<Blocked> blocked;
@@ -110,7 +110,7 @@ namespace StubServer
         public string UserName, Password;
         public JsonObject TokenInfo, User, Plan, NumberPlan, Sip, ConfigureDefaults;
         public List<string> PrivateNumbers;
-        public List<Vn> Numbers;
+        public List<VirtualNumber> Numbers;
         public List<Call> Calls;
         public List<SmsThread> Threads;
         public List<Blocked> BlockList;
@@ -147,7 +147,7 @@ namespace StubServer
                 Sip = seed.sip,
                 ConfigureDefaults = seed.configureDefaults ?? new JsonObject(),
                 PrivateNumbers = (seed.privateNumbers ?? new List<string>()).Select(N10).ToList(),
-                Numbers = seed.virtualNumbers ?? new List<Vn>(),
+                Numbers = seed.virtualNumbers ?? new List<VirtualNumber>(),
                 Calls = seed.calls ?? new List<Call>(),
                 Threads = seed.threads ?? new List<SmsThread>(),
                 BlockList = seed.blocked ?? new List<Blocked>(),
@@ -247,7 +247,7 @@ namespace StubServer
 
         // ---- lookups ----
 
-        public Vn FindNumber(string pn) => Numbers.FirstOrDefault(v => Same(v.number, pn));
+        public VirtualNumber FindNumber(string pn) => Numbers.FirstOrDefault(v => Same(v.number, pn));
         public string Alias(string pn) => FindNumber(pn)?.NickName;
         public string CallerId(string number) => CallerIds.TryGetValue(N10(number), out var n) ? n : null;
 
@@ -263,8 +263,8 @@ namespace StubServer
             { 3, "Ring several numbers in sequence" }, { 4, "Block" }, { 16, "Announcement" },
         };
 
-        public int Route(Vn v) => (int?)Config(v, "routeCallSubTreatment") ?? 1;
-        public JsonNode Config(Vn v, string key) => v.configure.ContainsKey(key) ? v.configure[key] : ConfigureDefaults[key];
+        public int Route(VirtualNumber v) => (int?)Config(v, "routeCallSubTreatment") ?? 1;
+        public JsonNode Config(VirtualNumber v, string key) => v.configure.ContainsKey(key) ? v.configure[key] : ConfigureDefaults[key];
 
         public SmsThread ThreadFor(string pn, string other, bool create)
         {
@@ -330,7 +330,7 @@ namespace StubServer
             treatmentName = BlockTreatments.TryGetValue(b.treatment, out var n) ? n : "", b.description, b.accountBlock, b.publicNumber,
         };
 
-        public List<object> Treatments(Vn v) => v.forwarding.Select((f, i) => (object)new
+        public List<object> Treatments(VirtualNumber v) => v.forwarding.Select((f, i) => (object)new
         {
             seqNo = i + 1, f.id, description = string.IsNullOrEmpty(f.alias) ? Shown(f) : f.alias, f.isWebPhone, detail = f.number,
             friendlyDescription = (string.IsNullOrEmpty(f.alias) ? "" : f.alias + " ") + Shown(f), f.active, f.alias, f.secsToRing,
@@ -339,7 +339,7 @@ namespace StubServer
 
         static string Shown(Fwd f) => f.isWebPhone ? f.number : Human(f.number);
 
-        public object NumberDetailView(Vn v) => new
+        public object NumberDetailView(VirtualNumber v) => new
         {
             v.number, v.NickName, v.smsCapable, v.faxCapable, v.activePrivateNumber,
             currentTreatment = RouteTreatments.TryGetValue(Route(v), out var n) ? n : "", routeCallSubTreatment = Route(v).ToString(Inv),
@@ -352,7 +352,7 @@ namespace StubServer
             "outHoursMainGreetingFilename", "announcementFilename", "inboundWhisperFilename", "screenCallsPromptFile",
         };
 
-        public JsonObject ConfigureView(Vn v, string baseUrl)
+        public JsonObject ConfigureView(VirtualNumber v, string baseUrl)
         {
             var o = (JsonObject)ConfigureDefaults.DeepClone();
             foreach (var kv in v.configure) o[kv.Key] = kv.Value?.DeepClone();
