@@ -38,7 +38,7 @@ namespace Plugin.SimpleAudioPlayer
 
 namespace Plugin.SimpleAudioPlayer.Abstractions
 {
-    /// <summary>The player (the app's ConfigurePageViewModel.6.cs imports this namespace).</summary>
+    /// <summary>The player (the app's ConfigurePageViewModel.PageCommands.cs imports this namespace).</summary>
     public sealed class SimpleAudioPlayerImplementation : ISimpleAudioPlayer
     {
         readonly object gate = new object();
