@@ -110,8 +110,6 @@ namespace AndroidX.Core.Content
                 {
                     "external-path" => Android.OS.Environment.ExternalStorageDirectory.AbsolutePath,
                     "external-media-path" => context.GetExternalMediaDirs()[0].AbsolutePath,
-                    "files-path" => context.FilesDir.AbsolutePath,
-                    "cache-path" => context.CacheDir.AbsolutePath,
                     _ => throw new IllegalArgumentException("Unknown paths element " + e.Name.LocalName),
                 }, (string)e.Attribute("path") ?? "")).TrimEnd('/')))
                 .OrderByDescending(r => r.Dir.Length))
