@@ -263,7 +263,10 @@ namespace CalbeVio.Droid.Twilio
                     intent.PutExtra("INCOMING_CALL_INVITE", callInvite);
                 } else
                 {
-                    intent = new Intent(Application.Context, typeof(IncomingCallNotificationService));
+                    intent = new Intent(Application.Context, typeof(MainActivity));
+                    intent.SetAction("ACTION_INCOMING_CALL_NOTIFICATION");
+                    intent.PutExtra("INCOMING_CALL_NOTIFICATION_ID", notificationId);
+                    intent.PutExtra("INCOMING_CALL_INVITE", callInvite);
                 }
 
                 if ((int)Build.VERSION.SdkInt >= 26)
