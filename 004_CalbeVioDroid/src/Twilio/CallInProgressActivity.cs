@@ -214,12 +214,19 @@ namespace CalbeVio.Droid.Twilio
 
                 if (isSpeakerEnabled)
                 {
-                    var speakerphone = audioDevices.First(d => d is Xamarin.Twilio.AudioSwitch.AudioDevice.Speakerphone);
-                    audioSwitch.SelectDevice(speakerphone);
+                    var speakerphone = audioDevices.FirstOrDefault(d => d is Xamarin.Twilio.AudioSwitch.AudioDevice.Speakerphone);
+                    if (speakerphone != null)
+                    {
+                        audioSwitch.SelectDevice(speakerphone);
+                    }
+                    else
+                    {
+                        isSpeakerEnabled = false;
+                    }
                 }
                 else
                 {
-                    var earpiece = audioDevices[0];
+                    var earpiece = audioDevices.FirstOrDefault(d => !(d is Xamarin.Twilio.AudioSwitch.AudioDevice.Speakerphone));
                     audioSwitch.SelectDevice(earpiece);
                 }
 

@@ -9,6 +9,7 @@ using CalbeVio.Views;
 using Xamarin.Twilio.AudioSwitch;
 using AudioDevice = Xamarin.Twilio.AudioSwitch.AudioDevice;
 using System.Collections.Generic;
+using System.Linq;
 using TwilioVoice;
 using Call = TwilioVoice.Call;
 using System.Threading.Tasks;
@@ -232,7 +233,7 @@ namespace CalbeVio.Droid.Twilio
                 }
                 else
                 {
-                    AudioDevice earpiece = audioDevices[0];
+                    AudioDevice earpiece = audioDevices.FirstOrDefault(d => !(d is AudioDevice.Speakerphone));
                     MainActivity.mainContext.audioSwitch.SelectDevice(earpiece);
                     status = 0;
                 }
