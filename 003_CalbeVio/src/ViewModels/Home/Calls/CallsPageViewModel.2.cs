@@ -573,6 +573,7 @@ namespace CalbeVio.ViewModels.Home.Calls
                              {
                                  Logger.Error(ex);
                              }
+                             Utilities.HideUserDialog();
                          });
                      }
                      else if (result.error?.Code == Constants.Sessionexpired)
