@@ -610,7 +610,7 @@ namespace CalbeVio.ViewModels.Home.Calls
                 try
                 {
                     List<activityRecord> AlllstCalls = new List<activityRecord>();
-                    List<activityRecord> DonelstCalls = new List<activityRecord>();
+                    List<activityRecord> DonelstCalls = LstAllCalls.ToList();
                     RecentActivity call = App.Instance.AppDatabase?.oCallsConfig;
                     List<activityRecord> lstactivityRecord = call.lstactivityRecord;
                     if (!Equal)
