@@ -605,7 +605,7 @@ namespace CalbeVio.ViewModels.Home.Calls
 
         public async Task DbList(bool Equal)
         {
-            await Task.Run(() =>
+            await Xamarin.Forms.Device.InvokeOnMainThreadAsync(() =>
             {
                 try
                 {
