@@ -1590,7 +1590,7 @@ namespace CalbeVio.ViewModels
 
         public async Task DbList(bool Equal)
         {
-            await Task.Run(() =>
+            await Xamarin.Forms.Device.InvokeOnMainThreadAsync(() =>
             {
                 if (Equal == false || LstCalls.Count == 0)
                 {
