@@ -883,7 +883,7 @@ namespace CalbeVio.Helper
             {
                 if (oUser != null)
                 {
-                    url = url + oUser.accountNo.ToString() + "/validatetn?tn=" + privateNumber;
+                    url = url + oUser.accountNo.ToString() + "/validatetn?tn=" + Uri.EscapeDataString(privateNumber);
                     result = await SendData(url, body, isMultipart: false, method: "GET", content: null, timeout: RequestTimeOutNormal, callerName: "ValidatePhone");
                     if (result.Success)
                     {
@@ -917,7 +917,7 @@ namespace CalbeVio.Helper
             {
                 if (oUser != null)
                 {
-                    url = url + oUser.accountNo.ToString() + "/validatetn?tn=" + privateNumber + "&otp=" + pin;
+                    url = url + oUser.accountNo.ToString() + "/validatetn?tn=" + Uri.EscapeDataString(privateNumber) + "&otp=" + pin;
                     result = await SendData(url, body, isMultipart: false, method: "GET", content: null, timeout: RequestTimeOutNormal, callerName: "ValidatePin");
                     if (result.Success)
                     {
