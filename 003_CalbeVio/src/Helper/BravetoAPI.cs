@@ -1077,8 +1077,8 @@ namespace CalbeVio.Helper
 
             try
             {
-                url = url + oUser.accountNo.ToString() + "/publicnumber?accountNo=" + oUser.accountNo.ToString() + "&publicNumber=" + PublicNumber;
-                body = "accountNo=" + oUser.accountNo.ToString() + "&publicNumber=" + PublicNumber;
+                url = url + oUser.accountNo.ToString() + "/publicnumber?accountNo=" + oUser.accountNo.ToString() + "&publicNumber=" + Uri.EscapeDataString(PublicNumber);
+                body = "accountNo=" + oUser.accountNo.ToString() + "&publicNumber=" + Uri.EscapeDataString(PublicNumber);
 
                 var result = await SendData(url, body, isMultipart: false, method: "DELETE", content: null, timeout: RequestTimeOutNormal, callerName: "RemovePublicNumber");
                 if (result.Success)
