@@ -422,7 +422,7 @@ namespace CalbeVio.Helper
             try
             {
                 url = url + oUser.accountNo.ToString() + "/upload";
-                url = url + "?publicnumber=" + PublicNumber + "&filetype=" + FileType.ToString();
+                url = url + "?publicnumber=" + Uri.EscapeDataString(PublicNumber) + "&filetype=" + FileType.ToString();
 
                 result = await SendData(url, body, isMultipart: false, method: "POST", content: content, timeout: RequestTimeOutNormal, callerName: "UploadMMS");
                 if (result.Success)
