@@ -1027,7 +1027,7 @@ namespace CalbeVio.Helper
             {
                 if (oUser != null)
                 {
-                    url = url + oUser.accountNo.ToString() + "/publicnumber/reserve?reserationtns=" + number;
+                    url = url + oUser.accountNo.ToString() + "/publicnumber/reserve?reserationtns=" + Uri.EscapeDataString(number);
 
                     result = await SendData(url, body, isMultipart: false, method: "GET", content: null, timeout: RequestTimeOutNormal, callerName: "ReserveNumber");
                     if (result.Success)
