@@ -496,7 +496,7 @@ namespace CalbeVio.Helper
                 if (oUser != null)
                 {
                     url = url + oUser.accountNo.ToString() + "/message/ping?accountNo=" + oUser.accountNo.ToString();
-                    url = url + "&publicNumber=" + System.Uri.EscapeDataString(PublicNumber);
+                    url = url + "&publicNumber=" + System.Uri.EscapeDataString(PublicNumber ?? "");
                     url = url + "&startDate=" + tempStartdateTime;
                     url = url + "&endDate=" + tempDateTime;
                     url = url + "&lastUpdateId=" + LastUpdateId.ToString();
