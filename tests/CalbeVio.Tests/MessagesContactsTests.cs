@@ -41,6 +41,21 @@ namespace CalbeVio.Tests
         }
 
         [Fact]
+        public async Task A_picture_the_server_does_not_have_is_not_shown_as_downloaded()
+        {
+            using (var client = new HttpClient())
+                await client.PostAsync(server.Url + "/control/inbound-text", new StringContent(
+                    "{\"from\":\"3125550177\",\"to\":\"5125550101\",\"text\":\"Photo of the van\",\"mmsLinks\":\"van.jpg\"}", Encoding.UTF8, "application/json"));
+            using var device = server.SignedInAndLinked("5185550145");
+            device.Send("tap Message");
+            Assert.Contains("button: Download", device.Send("select Photo of the van"));
+
+            var after = device.Send("tap Download");
+            Assert.Contains("Unable to download the file from the server.", after);
+            Assert.Contains("button: Download", device.Send("wait 1000"));
+        }
+
+        [Fact]
         public async Task Threads_are_listed_a_picture_thread_opens_and_takes_new_texts_after_a_send_and_a_thread_is_deleted()
         {
             using var device = server.SignedInAndLinked("5185550142");

@@ -666,6 +666,7 @@ namespace CalbeVio.ViewModels.TextMessage
                             _sdlist.Add(uri.ToString());
                             break;
                         default:
+                            _sdlist.Add(uri.ToString());
                             break;
                     }
                 }
