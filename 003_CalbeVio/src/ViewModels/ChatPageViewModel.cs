@@ -1054,7 +1054,7 @@ namespace CalbeVio.ViewModels.TextMessage
                     if (item.mmsLinks != null)
                     {
                         string currentSmsFileExtension = Path.GetExtension(item.mmsLinks);
-                        if (currentSmsFileExtension != ".mp4" || currentSmsFileExtension != ".mp3")
+                        if (currentSmsFileExtension != ".mp4")
                         {
 
                             var UserName = Name;
