@@ -824,7 +824,7 @@ namespace CalbeVio.ViewModels.TextMessage
                     Items.Remove(osmsMessage);
                     return;
                 }
-                for (int i = Items.Count - 1; i >= 0; i--)
+                for (int i = Math.Min(Items.Count, 10) - 1; i >= 0; i--)
                 {
                     if (Items[i].messageId == Int32.MaxValue)
                         Items.RemoveAt(i);
