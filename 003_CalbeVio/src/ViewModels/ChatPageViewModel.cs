@@ -828,8 +828,6 @@ namespace CalbeVio.ViewModels.TextMessage
                 {
                     if (Items[i].messageId == Int32.MaxValue)
                         Items.RemoveAt(i);
-                    if ((10 - i) <= 0)
-                        break;
                 }
 
 
